@@ -1,0 +1,7 @@
+namespace EvvoTia.Models
+{
+    public class GrammarCheckResponse
+    {
+        public string? corrected_text { get; set; }
+    }
+}

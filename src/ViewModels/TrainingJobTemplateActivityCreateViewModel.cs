@@ -1,0 +1,8 @@
+namespace EvvoTia.ViewModels
+{
+    public class TrainingJobTemplateActivityCreateViewModel
+    {
+        public int? TrainingJobTemplateId { get; set; }
+        public int? TemplateId { get; set; }
+    }
+}
