@@ -19,7 +19,7 @@ namespace EvvoTia.Services
 
             _telemetryClient.Context.Session.Id = Guid.NewGuid().ToString();
             _telemetryClient.Context.Device.OperatingSystem = Environment.OSVersion.ToString();
-            _telemetryClient.Context.Device.Model = Registry.LocalMachine.OpenSubKey(@"HARDWARE\DESCRIPTION\System\BIOS")?.GetValue("SystemProductName")?.ToString();
+            _telemetryClient.Context.Device.Model = !OperatingSystem.IsWindows() ? null : Registry.LocalMachine.OpenSubKey(@"HARDWARE\DESCRIPTION\System\BIOS")?.GetValue("SystemProductName")?.ToString();
             _telemetryClient.Context.Component.Version = Application.ProductVersion;
         }
 
