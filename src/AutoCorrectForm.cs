@@ -7,12 +7,10 @@
  */
 using System.Collections.Generic;
 using System.Windows.Forms;
-using System.Windows.Input;
 using Microsoft.AspNetCore.Components.WebView.WindowsForms;
 using Microsoft.Extensions.DependencyInjection;
 using EvvoTia.Pages;
 using EvvoTia.Services;
-using Keyboard = System.Windows.Input.Keyboard;
 
 namespace EvvoTia
 {
@@ -38,7 +36,7 @@ namespace EvvoTia
 
 		private void BlazorWebView_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			if (Keyboard.IsKeyDown(Key.Escape))
+			if (e.KeyCode == Keys.Escape)
 			{
 				Close();
 			}
