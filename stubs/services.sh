@@ -1,0 +1,55 @@
+#!/usr/bin/env bash
+# Starts and stops the local stand-ins the program and its tests talk to: the stand-in web server
+# (stubs/Server, on 127.0.0.1:$EVVOTIA_STUB_PORT, default 5077) and the azurite blob emulator
+# (127.0.0.1:10000). Installs are not done here: `npm ci` in stubs/ brings azurite.
+#   stubs/services.sh start | stop
+set -euo pipefail
+here="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
+state="${TMPDIR:-/tmp}/evvotia-services"
+pids="$state/pids"
+port="${EVVOTIA_STUB_PORT:-5077}"
+
+stop() {
+	if [ -f "$pids" ]; then
+		while read -r pid; do kill "$pid" 2>/dev/null || true; done < "$pids"
+		rm -f "$pids"
+	fi
+}
+
+# wait_for PID PORT NAME LOG: until something listens on PORT, or the process has ended.
+wait_for() {
+	for _ in $(seq 1 120); do
+		if (exec 3<>"/dev/tcp/127.0.0.1/$2") 2>/dev/null; then return 0; fi
+		if ! kill -0 "$1" 2>/dev/null; then break; fi
+		sleep 0.5
+	done
+	echo "$3 did not start; its log ($4):" >&2
+	cat "$4" >&2
+	stop
+	exit 1
+}
+
+case "${1:-}" in
+start)
+	stop
+	rm -rf "$state" && mkdir -p "$state/azurite"
+	dotnet build "$here/Server/Server.csproj" -nologo -v q > "$state/build.log" 2>&1 || { cat "$state/build.log" >&2; exit 1; }
+	EVVOTIA_STUB_PORT="$port" nohup dotnet "$here/Server/bin/Debug/net10.0/Server.dll" < /dev/null > "$state/server.log" 2>&1 &
+	server=$!
+	echo "$server" >> "$pids"
+	nohup "$here/node_modules/.bin/azurite-blob" --blobHost 127.0.0.1 --blobPort 10000 --location "$state/azurite" \
+		--skipApiVersionCheck --loose < /dev/null > "$state/azurite.log" 2>&1 &
+	azurite=$!
+	echo "$azurite" >> "$pids"
+	wait_for "$server" "$port" "stand-in server" "$state/server.log"
+	wait_for "$azurite" 10000 "azurite" "$state/azurite.log"
+	echo "services started: stand-in server on 127.0.0.1:$port, azurite blob on 127.0.0.1:10000 (pids in $pids)"
+	;;
+stop)
+	stop
+	;;
+*)
+	echo "usage: $0 start|stop" >&2
+	exit 2
+	;;
+esac
