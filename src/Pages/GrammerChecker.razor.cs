@@ -120,7 +120,7 @@ namespace EvvoTia.Pages {
                          { "mode", "allButTextLevelOnly" }
                      };
 
-                     var url = "https://api.languagetoolplus.com/v2/check";
+                     var url = Environment.GetEnvironmentVariable("EVVOTIA_LANGUAGETOOL_URL") ?? "https://api.languagetoolplus.com/v2/check";
                     
                     var response = await _httpClient.PostAsync(url, new FormUrlEncodedContent(parameters!));
                     var responseBody = await response.Content.ReadAsStringAsync();

@@ -136,7 +136,7 @@ namespace EvvoTia.Pages
         {
             using (var httpClient = new HttpClient())
             {
-                var response = httpClient.GetAsync("https://downloads.example/publicbinaries/CurrentBelvoViaVersion.txt").Result;
+                var response = httpClient.GetAsync((Environment.GetEnvironmentVariable("EVVOTIA_DOWNLOADS_URL") ?? "https://downloads.example/publicbinaries") + "/CurrentBelvoViaVersion.txt").Result;
 
                 if (!response.IsSuccessStatusCode)
                 {
@@ -155,7 +155,7 @@ namespace EvvoTia.Pages
                     return;
                 }
 
-                var downloadAddress = @"https://downloads.example/publicbinaries/EvvoTia.exe";
+                var downloadAddress = (Environment.GetEnvironmentVariable("EVVOTIA_DOWNLOADS_URL") ?? "https://downloads.example/publicbinaries") + "/EvvoTia.exe";
 
                 System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
                 {

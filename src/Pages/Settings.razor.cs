@@ -64,7 +64,7 @@ namespace EvvoTia.Pages
         protected override void OnParametersSet()
         {
             System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
-            _sendGridClient = new SendGridClient(apiKey: "SENDGRID_API_KEY_PLACEHOLDER");
+            _sendGridClient = new SendGridClient(apiKey: "SENDGRID_API_KEY_PLACEHOLDER", host: Environment.GetEnvironmentVariable("EVVOTIA_SENDGRID_HOST") ?? "https://api.sendgrid.com");
 
             _typistAppUrl = $"{NotificationService.MainForm.TypistAppServiceUrl}/Home";
             _onlineHelpUrl = $"https://help.transcripts.example/wiki/spaces/STH/overview?homepageId=12648521";

@@ -60,7 +60,7 @@ namespace EvvoTia.Pages
         /// A POST to this base endpoint creates a transcript job, and a GET on it with the returned
         /// id appended reads that job's status.
         /// </summary>
-        private string _aiTranscriptionUrl = "https://api.assemblyai.com/v2/transcript";
+        private string _aiTranscriptionUrl = Environment.GetEnvironmentVariable("EVVOTIA_ASSEMBLYAI_URL") ?? "https://api.assemblyai.com/v2/transcript";
         private string _aiTranscriptionApiKey = "YOUR_ASSEMBLYAI_API_KEY";
         /// <summary>
         /// Text and CSS color of the current-speaker label. UpdateSpeakerLabels writes them from a

@@ -36,13 +36,13 @@ namespace EvvoTia.Services
 
             if (environment == EvlaLinEnvironment.Development)
             {
-                _authApiServiceUrl = "https://auth-dev.transcribe.example";
-                _typistApiServiceUrl = "https://typist-api-dev.transcribe.example";
+                _authApiServiceUrl = Environment.GetEnvironmentVariable("EVVOTIA_AUTH_DEV_URL") ?? "https://auth-dev.transcribe.example";
+                _typistApiServiceUrl = Environment.GetEnvironmentVariable("EVVOTIA_TYPIST_API_DEV_URL") ?? "https://typist-api-dev.transcribe.example";
             }
             else
             {
-                _authApiServiceUrl = "https://auth.transcribe.example";
-                _typistApiServiceUrl = "https://typist-api.transcribe.example";
+                _authApiServiceUrl = Environment.GetEnvironmentVariable("EVVOTIA_AUTH_URL") ?? "https://auth.transcribe.example";
+                _typistApiServiceUrl = Environment.GetEnvironmentVariable("EVVOTIA_TYPIST_API_URL") ?? "https://typist-api.transcribe.example";
             }
             
             var loginInfo = new
@@ -589,7 +589,7 @@ namespace EvvoTia.Services
 
         public async Task<string> GetAnswerFromEvlaLinChatBot(string question)
         {
-            string url = "http://chatbot-dev.transcribe.example:8000/ragchatbot/answer?question=" + Uri.EscapeDataString(question ?? "");
+            string url = (Environment.GetEnvironmentVariable("EVVOTIA_CHATBOT_URL") ?? "http://chatbot-dev.transcribe.example:8000/ragchatbot/answer") + "?question=" + Uri.EscapeDataString(question ?? "");
             return await _chatBotHttpClient.GetStringAsync(url);
         }
 
