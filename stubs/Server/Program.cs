@@ -70,7 +70,7 @@ void Requeue(Job job)
 	job.AssignedTypistId = null;
 	job.AssignedTypistName = null;
 	job.AssignedDateTime = null;
-	job.JobStatus = null;
+	job.JobStatus = job.CompletedDateTime == null ? JobStatus.Queued : JobStatus.Completed;
 }
 
 TrainingJob? NextTrainingJob(int typistId) => s.TrainingJobs.OrderBy(j => j.TrainingJobNumber)
@@ -309,7 +309,7 @@ typist.MapGet("/trainingjob/{trainingJobId:int}/start", (int id, int trainingJob
 	var ttj = s.TypistTrainingJobs.FindLast(x => x.TypistId == id && x.TrainingJobId == trainingJobId && !x.Done);
 	if (ttj == null)
 	{
-		ttj = new TypistTrainingJob { Id = State.NextId(s.TypistTrainingJobs, x => x.Id), TypistId = id, TrainingJobId = trainingJobId, AssignedDateTime = DateTime.UtcNow };
+		ttj = new TypistTrainingJob { Id = State.NextId(s.TypistTrainingJobs, x => x.Id), TypistId = id, TrainingJobId = trainingJobId, AssignedDateTime = DateTime.UtcNow, TrainingJobStatus = TrainingJobStatus.Started };
 		s.TypistTrainingJobs.Add(ttj);
 	}
 	return Results.Ok(ttj);
@@ -356,9 +356,9 @@ typist.MapPost("/trainingjobtemplateactivity/typisttrainingjob/{typistTrainingJo
 app.MapGet("/typist/trainees/{traineeType}", (string traineeType, HttpContext c) =>
 {
 	if (!Me(c).IsAdmin) return Fail(403, "Only an admin may list trainees");
-	if (!IsName<TraineeType>(traineeType, out _)) return Fail(400, "Unknown trainee type " + traineeType);
-	return Results.Ok(s.Typists.Where(t => t.TypistType == TypistType.Trainee && s.TrainingJobs.Any(j =>
-		!s.TypistTrainingJobs.Any(x => x.TypistId == t.Id && x.TrainingJobId == j.Id && x.TrainingJobStatus == TrainingJobStatus.Approved))));
+	if (!IsName<TraineeType>(traineeType, out var type)) return Fail(400, "Unknown trainee type " + traineeType);
+	return Results.Ok(s.Typists.Where(t => t.TypistType == TypistType.Trainee && (type == TraineeType.Graduated) == s.TrainingJobs.All(j =>
+		s.TypistTrainingJobs.Any(x => x.TypistId == t.Id && x.TrainingJobId == j.Id && x.TrainingJobStatus == TrainingJobStatus.Approved))));
 });
 
 app.MapPost("/typist/typisttrainingjobs", (List<int> typistIds, HttpContext c) =>
@@ -448,7 +448,7 @@ app.MapPost("/ticket/{ticketId:int}/typist/{id:int}", (int ticketId, int id, [Fr
 	if (string.IsNullOrWhiteSpace(comment)) return Fail(400, "The comment is empty");
 	var name = s.Typist(id)!.User.Name;
 	s.TicketComments.Add(new TicketComment { TicketId = ticketId, Note = comment, UserName = name, CreatedDateTime = DateTime.UtcNow });
-	(ticket.UpdatedDateTime, ticket.LastUpdatedByUserName, ticket.LastUpdatedByManageUser, ticket.TicketResponsibility) = (DateTime.UtcNow, name, false, null);
+	(ticket.UpdatedDateTime, ticket.LastUpdatedByUserName, ticket.LastUpdatedByManageUser, ticket.TicketResponsibility) = (DateTime.UtcNow, name, false, TicketResponsibility.Staff);
 	return Results.Ok();
 });
 
@@ -465,7 +465,7 @@ app.MapPost("/ticket/{ticketId:int}/typist/{id:int}/clear", (int ticketId, int i
 {
 	var ticket = OwnTicket(ticketId, id);
 	if (ticket == null) return Fail(404, "No such ticket");
-	ticket.TicketResponsibility = null;
+	ticket.TicketResponsibility = TicketResponsibility.Staff;
 	return Results.Ok();
 });
 

@@ -9,18 +9,18 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace EvvoTia.Stubs.Server;
 
-public enum JobStatus { AssignedToTypist, AssignedToProofreader }
+public enum JobStatus { Queued, AssignedToTypist, AssignedToProofreader, Completed }
 public enum JobSubmitType { Complete, Partial, NoAudio, RejectToClient, RejectToTyping }
 public enum JobStreamType { Normal, HighQuality }
 public enum HistoryType { CustomerInstruction, TypistJobComments, ProofreaderJobComments }
 public enum TypistType { None, Typist, Trainee }
 public enum TypistEventType { AtWork, NotAtWork, OnBreak }
 public enum TicketStatus { Open, Closed }
-public enum TicketResponsibility { Typist }
+public enum TicketResponsibility { Customer, Typist, Staff }
 public enum CannedResponseType { ScheduleChangeTicket }
-public enum TrainingJobStatus { Approved, Complete, Rejected, Partial }
+public enum TrainingJobStatus { New, Started, Partial, Complete, Approved, Rejected }
 public enum TemplateActivityType { Used, Accessed }
-public enum TraineeType { OnTrainingJobs }
+public enum TraineeType { OnTrainingJobs, Graduated }
 
 /// <summary>Writes a stored relative address ("/files/x") as an absolute one on the requested host.</summary>
 public class UrlConverter : JsonConverter<string>
@@ -94,7 +94,7 @@ public class Job
 	public int Id { get; set; }
 	public int JobTypeId { get; set; }
 	public int CustomerId { get; set; }
-	public JobStatus? JobStatus { get; set; }
+	public JobStatus JobStatus { get; set; }
 	public bool IsPartialJob { get; set; }
 	public bool NeedsProofing { get; set; }
 	public bool ProofingRequired { get; set; }
@@ -287,7 +287,7 @@ public class Ticket
 	public bool LastUpdatedByManageUser { get; set; }
 	public string? ClaimedByUserName { get; set; }
 	public TicketStatus TicketStatus { get; set; }
-	public TicketResponsibility? TicketResponsibility { get; set; }
+	public TicketResponsibility TicketResponsibility { get; set; } = TicketResponsibility.Staff;
 	public CannedResponseType? TicketCannedResponseType { get; set; }
 	Job? Job => State.S.Jobs.Find(j => j.Id == JobId);
 	public string? TypistName => State.S.Typists.Find(t => t.Id == TypistId)?.User.Name;
@@ -346,7 +346,7 @@ public class TypistTrainingJob
 	public int TrainingJobId { get; set; }
 	[JsonConverter(typeof(UrlConverter))] public string? DocumentUrl { get; set; }
 	[JsonConverter(typeof(UrlConverter))] public string? CorrectedDocumentUrl { get; set; }
-	public TrainingJobStatus? TrainingJobStatus { get; set; }
+	public TrainingJobStatus TrainingJobStatus { get; set; }
 	public DateTime AssignedDateTime { get; set; }
 	public DateTime? TypedDateTime { get; set; }
 	public DateTime? ReviewedDateTime { get; set; }
