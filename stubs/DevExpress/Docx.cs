@@ -1,7 +1,9 @@
 // Stands in for DevExpress's DOCX import and export, handing on to the served DocumentFormat.OpenXml:
-// text and character formatting, paragraphs and their indent, sections (margins, start type, primary,
-// first and even headers and footers), tables, inline images, comments and the odd/even pages setting.
+// text and character formatting, paragraphs and their indent, sections (margins, start type, page
+// numbering, primary, first and even headers and footers), tables, inline images, comments and the
+// odd/even pages setting.
 using System.Globalization;
+using DevExpress.Office.NumberConverters;
 using DevExpress.XtraRichEdit.API.Native;
 using DevExpress.XtraRichEdit.Model;
 using A = DocumentFormat.OpenXml.Drawing;
@@ -164,6 +166,9 @@ namespace DevExpress.XtraRichEdit
 			return new W.Drawing($@"<w:drawing xmlns:w=""http://schemas.openxmlformats.org/wordprocessingml/2006/main""><wp:inline xmlns:wp=""http://schemas.openxmlformats.org/drawingml/2006/wordprocessingDrawing""><wp:extent cx=""{cx}"" cy=""{cy}""/><wp:docPr id=""{id}"" name=""Picture {id}""/><a:graphic xmlns:a=""http://schemas.openxmlformats.org/drawingml/2006/main""><a:graphicData uri=""http://schemas.openxmlformats.org/drawingml/2006/picture""><pic:pic xmlns:pic=""http://schemas.openxmlformats.org/drawingml/2006/picture""><pic:nvPicPr><pic:cNvPr id=""{id}"" name=""image{id}.png""/><pic:cNvPicPr/></pic:nvPicPr><pic:blipFill><a:blip r:embed=""{part.GetIdOfPart(ip)}"" xmlns:r=""http://schemas.openxmlformats.org/officeDocument/2006/relationships""/><a:stretch><a:fillRect/></a:stretch></pic:blipFill><pic:spPr><a:xfrm><a:off x=""0"" y=""0""/><a:ext cx=""{cx}"" cy=""{cy}""/></a:xfrm><a:prstGeom prst=""rect""><a:avLst/></a:prstGeom></pic:spPr></pic:pic></a:graphicData></a:graphic></wp:inline></w:drawing>");
 		}
 
+		// The page-number formats in the order of NumberingFormat.
+		static readonly W.NumberFormatValues[] PageNumberFormats = { W.NumberFormatValues.Decimal, W.NumberFormatValues.LowerRoman, W.NumberFormatValues.UpperRoman, W.NumberFormatValues.LowerLetter, W.NumberFormatValues.UpperLetter };
+
 		static W.SectionProperties SectPr(Section sec, Pkg.MainDocumentPart main)
 		{
 			var sp = new W.SectionProperties();
@@ -187,6 +192,9 @@ namespace DevExpress.XtraRichEdit
 			var m = sec.Margins;
 			sp.AppendChild(new W.PageSize { Width = 12240, Height = 15840 });
 			sp.AppendChild(new W.PageMargin { Top = m.Top, Right = (uint)m.Right, Bottom = m.Bottom, Left = (uint)m.Left, Header = 720, Footer = 720, Gutter = 0 });
+			var pn = sec.PageNumbering;
+			if (pn.NumberingFormat != NumberingFormat.Decimal || !pn.ContinueNumbering)
+				sp.AppendChild(new W.PageNumberType { Format = PageNumberFormats[(int)pn.NumberingFormat], Start = pn.ContinueNumbering ? null : pn.FirstPageNumber });
 			if (sec.Headers.ContainsKey(HeaderFooterType.First) || sec.Footers.ContainsKey(HeaderFooterType.First)) sp.AppendChild(new W.TitlePage());
 			return sp;
 		}
@@ -317,6 +325,13 @@ namespace DevExpress.XtraRichEdit
 			if (sp.GetFirstChild<W.SectionType>()?.Val?.Value == W.SectionMarkValues.Continuous) sec.StartType = SectionStartType.Continuous;
 			if (sp.GetFirstChild<W.PageMargin>() is W.PageMargin m)
 				sec.Margins = new PageMargins { Left = (int)(m.Left?.Value ?? 1800), Right = (int)(m.Right?.Value ?? 1800), Top = m.Top?.Value ?? 1440, Bottom = m.Bottom?.Value ?? 1440 };
+			if (sp.GetFirstChild<W.PageNumberType>() is W.PageNumberType pn)
+			{
+				int format = pn.Format == null ? 0 : Array.IndexOf(PageNumberFormats, pn.Format.Value);
+				sec.PageNumbering.NumberingFormat = (NumberingFormat)Math.Max(0, format);
+				sec.PageNumbering.ContinueNumbering = pn.Start == null;
+				sec.PageNumbering.FirstPageNumber = pn.Start?.Value ?? 1;
+			}
 			HeaderFooterType Kind(OX.EnumValue<W.HeaderFooterValues> v) => Kinds.FirstOrDefault(k => v != null && k.Val == v.Value).Type;
 			foreach (var hr in sp.Elements<W.HeaderReference>())
 				if (main.GetPartById(hr.Id) is Pkg.HeaderPart hp)

@@ -190,7 +190,7 @@ namespace DevExpress.XtraRichEdit.API.Native
 				var f = resolve ? it.F with { Font = it.F.Font ?? src.Owner.DefaultFont, Size = it.F.Size > 0 ? it.F.Size : src.Owner.DefaultSize } : it.F;
 				object obj = it.Obj switch
 				{
-					Section sec => keepSections ? new Section((Document)this) { StartType = sec.StartType, Margins = sec.Margins.Clone() } : null,
+					Section sec => keepSections ? new Section((Document)this) { StartType = sec.StartType, Margins = sec.Margins.Clone(), PageNumbering = sec.PageNumbering.Clone() } : null,
 					TableCell cell => CopyCell(cell, map),
 					_ => it.Obj,
 				};
@@ -631,6 +631,7 @@ namespace DevExpress.XtraRichEdit.API.Native
 		public SectionStartType StartType { get; set; }
 		// Page margins in twips.
 		public PageMargins Margins { get; set; } = new() { Left = 1800, Right = 1800, Top = 1440, Bottom = 1440 };
+		public SectionPageNumbering PageNumbering { get; internal set; } = new();
 		public DocumentRange Range
 		{
 			get
@@ -674,6 +675,16 @@ namespace DevExpress.XtraRichEdit.API.Native
 			}
 			return own[type] = sub;
 		}
+	}
+
+	// How a section numbers its pages (w:pgNumType): the format, and either continuing from the
+	// previous section or starting at FirstPageNumber.
+	public class SectionPageNumbering
+	{
+		public DevExpress.Office.NumberConverters.NumberingFormat NumberingFormat { get; set; }
+		public bool ContinueNumbering { get; set; } = true;
+		public int FirstPageNumber { get; set; } = 1;
+		internal SectionPageNumbering Clone() => (SectionPageNumbering)MemberwiseClone();
 	}
 
 	public class SectionCollection : IEnumerable<Section>
@@ -871,6 +882,11 @@ namespace DevExpress.XtraRichEdit.API.Native
 			return true;
 		}
 	}
+}
+
+namespace DevExpress.Office.NumberConverters
+{
+	public enum NumberingFormat { Decimal, LowerRoman, UpperRoman, LowerLetter, UpperLetter }
 }
 
 namespace DevExpress.Office.History
