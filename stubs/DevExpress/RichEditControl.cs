@@ -103,6 +103,9 @@ namespace DevExpress.XtraRichEdit
 		public Document Document { get; } = new();
 		public RichEditControlOptions Options { get; } = new();
 		public RichEditView ActiveView { get; } = new();
+		// A read-only control still selects, copies and scrolls; the keys and menu items that edit
+		// do nothing.
+		public bool ReadOnly { get; set; }
 		public event EventHandler ContentChanged, SelectionChanged, DocumentLoaded, EmptyDocumentCreated, ZoomChanged, ModifiedChanged;
 
 		public bool Modified
@@ -260,6 +263,7 @@ namespace DevExpress.XtraRichEdit
 			[Keys.Control | Keys.Alt | Keys.T] = "\u2122", [Keys.Control | Keys.Alt | Keys.R] = "\u00AE", [Keys.Control | Keys.Alt | Keys.C] = "\u00A9",
 			[Keys.Control | Keys.Subtract] = "\u2013", [Keys.Control | Keys.Alt | Keys.Subtract] = "\u2014", [Keys.Control | Keys.Shift | Keys.OemMinus] = "\u2011",
 		};
+		static readonly RichEditCommandId[] ReadOnlyCommands = { RichEditCommandId.CopySelection, RichEditCommandId.SelectAll, RichEditCommandId.StartOfDocument, RichEditCommandId.EndOfDocument, RichEditCommandId.ToggleShowWhitespace };
 		static readonly Keys[] Navigation = { Keys.Left, Keys.Right, Keys.Up, Keys.Down, Keys.PageUp, Keys.PageDown, Keys.Home, Keys.End, Keys.ControlKey, Keys.ShiftKey, Keys.Menu };
 
 		void ViewKeyDown(object sender, KeyEventArgs e)
@@ -268,12 +272,12 @@ namespace DevExpress.XtraRichEdit
 			if (!e.Handled && KeyCommands.TryGetValue(e.KeyData, out var id))
 			{
 				e.Handled = true;
-				CreateCommand(id).Execute();
+				if (!ReadOnly || ReadOnlyCommands.Contains(id)) CreateCommand(id).Execute();
 			}
 			else if (!e.Handled && KeySymbols.TryGetValue(e.KeyData, out var symbol))
 			{
 				e.Handled = true;
-				Document.Type(symbol);
+				if (!ReadOnly) Document.Type(symbol);
 			}
 			else if (e.Control && !e.Alt && !Navigation.Contains(e.KeyCode)) e.Handled = true;
 			if (e.Handled) e.SuppressKeyPress = true;
@@ -284,7 +288,7 @@ namespace DevExpress.XtraRichEdit
 			OnKeyPress(e);
 			bool handled = e.Handled;
 			e.Handled = true;
-			if (handled || char.IsControl(e.KeyChar)) return;
+			if (handled || ReadOnly || char.IsControl(e.KeyChar)) return;
 			var sel = Document.Selection;
 			Document.MergeNextEdit = sel.Length == 0 && sel.End.Pos == typedTo && !char.IsWhiteSpace(e.KeyChar);
 			Document.Type(e.KeyChar.ToString());
@@ -294,6 +298,7 @@ namespace DevExpress.XtraRichEdit
 		// The editing behind the control's own keys and menu (the factory's default commands).
 		internal void Run(RichEditCommandId id)
 		{
+			if (ReadOnly && !ReadOnlyCommands.Contains(id)) return;
 			var d = Document;
 			int s = d.Selection.Start.Pos, e = d.Selection.End.Pos;
 			int WordStart(int p)
