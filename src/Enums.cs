@@ -29,7 +29,7 @@ namespace EvvoTia
     public enum TypistEventType { AtWork, NotAtWork, OnBreak }
     public enum TicketStatus { Open, Closed }
     public enum TicketResponsibility { Customer, Typist, Staff }
-    public enum CannedResponseType { ScheduleChangeTicket }
+    public enum CannedResponseType { None, ScheduleChangeTicket }
     public enum TrainingJobStatus { New, Started, Partial, Complete, Approved, Rejected }
     public enum TemplateActivityType { Used, Accessed }
     public enum TraineeType { OnTrainingJobs, Graduated }

@@ -97,11 +97,15 @@ namespace EvvoTia
         {
             try
             {
+                Close();
+                void Close()
+                {
                 if (_mediaPlayer == null)
                 {
                     return;
                 }
                 _mediaPlayer.Close();
+                }
             }
             catch (Exception ex)
             {
@@ -136,6 +140,10 @@ namespace EvvoTia
         {
             try
             {
+                // WPF is compiled against, not always present: the local function keeps its loading inside the try.
+                Play();
+                void Play()
+                {
                 if (_mediaPlayer == null)
                     _mediaPlayer = new MediaPlayer();
 
@@ -199,6 +207,7 @@ namespace EvvoTia
 
                     _mediaPlayer.Play();
                 }
+                }
             }
             catch (Exception)
             {
@@ -208,6 +217,20 @@ namespace EvvoTia
             }
 
 
+        }
+
+        // The auto corrects every typist has; entries of the typist's own list take precedence.
+        public static List<AutoCorrectModel> GetDefaultAutoCorrects()
+        {
+            var pairs = new[]
+            {
+                ("teh", "the"), ("hte", "the"), ("adn", "and"), ("nad", "and"), ("taht", "that"), ("thier", "their"),
+                ("recieve", "receive"), ("recieved", "received"), ("beleive", "believe"), ("occured", "occurred"),
+                ("seperate", "separate"), ("definately", "definitely"), ("accomodate", "accommodate"), ("untill", "until"),
+                ("wich", "which"), ("becuase", "because"), ("alot", "a lot"), ("dont", "don't"), ("doesnt", "doesn't"),
+                ("cant", "can't"), ("wont", "won't"), ("isnt", "isn't"), ("didnt", "didn't"), ("i", "I")
+            };
+            return pairs.Select(x => new AutoCorrectModel { What = x.Item1, With = x.Item2 }).ToList();
         }
 
         public static List<TrainingJobCommentModel> GetTrainingJobComments()

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using MouseEventArgs = Microsoft.AspNetCore.Components.Web.MouseEventArgs;
 using EvvoTia.Services;
 using EvvoTia.ViewModels;
 using DevExpress.XtraRichEdit.API.Native;

@@ -11,7 +11,7 @@ using SendGrid;
 using SendGrid.Helpers.Mail;
 using System.Text;
 using System.Windows.Forms;
-using Utility = EvvoTia.Services.Utility;
+using Utility = EvvoTia.Utility;
 using Microsoft.AspNetCore.Components.QuickGrid;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components.Forms;

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MouseEventArgs = Microsoft.AspNetCore.Components.Web.MouseEventArgs;
-using EvvoTia.Logic;
 using EvvoTia.Models;
 using EvvoTia.Services;
 using EvvoTia.ViewModels;

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using EvvoTia.BusinessLogic;
 using EvvoTia.Models;
 using EvvoTia.Services;
 using EvvoTia.ViewModels;

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using EvvoTia.Services;
 using EvvoTia.ViewModels;
 using Microsoft.AspNetCore.Components.Web;
-using EvvoTia.Components.Pages;
 using EvvoTia.Models;
 using System.Windows.Forms;
 using System;
