@@ -21,7 +21,7 @@ namespace EvvoTia
 			}
 			else if (wordDocumentTheme == WordDocumentTheme.DarkGrey)
 			{
-				templateRichEditControl.BackColor = Color.DimGray;
+				templateRichEditControl.BackColor = Color.FromArgb(64, 64, 64);
 				templateRichEditControl.ForeColor = Color.White;
 			}
 		}
