@@ -13,6 +13,8 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 		private System.Windows.Forms.Timer? _findWindow;
 		private IntPtr _window;
 		private Form? _form;
+		private string? _hostPage;
+		private IServiceProvider? _services;
 
 		public BlazorWebView()
 		{
@@ -28,9 +30,25 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 		}
 
 		/// <summary>Path of the host page, relative to the program's folder (e.g. wwwroot\index.html).</summary>
-		public string? HostPage { get; set; }
+		public string? HostPage
+		{
+			get => _hostPage;
+			set
+			{
+				_hostPage = value;
+				StartIfReady();
+			}
+		}
 
-		public IServiceProvider? Services { get; set; }
+		public IServiceProvider? Services
+		{
+			get => _services;
+			set
+			{
+				_services = value;
+				StartIfReady();
+			}
+		}
 
 		public RootComponentsCollection RootComponents { get; }
 
