@@ -216,9 +216,11 @@ namespace DevExpress.XtraRichEdit
 				updating = true;
 				view.Select(V(s), ViewText(removed).Length);
 				view.SelectedText = ViewText(Document.Items.Skip(s).Take(inserted));
-				for (int i = s, j; i < s + inserted; i = j)
+				// Mono's view keeps formatting reliably only when the whole paragraph's runs are set again.
+				int to = Math.Min(Document.NextMark(s + inserted) + 1, Document.Items.Count - 1);
+				for (int i = Document.ParagraphStart(s), j; i < to; i = j)
 				{
-					for (j = i; j < s + inserted && Document.Items[j].F == Document.Items[i].F; j++) { }
+					for (j = i; j < to && Document.Items[j].F == Document.Items[i].F; j++) { }
 					view.Select(V(i), V(j) - V(i));
 					view.SelectionFont = FontOf(Document.Items[i].F);
 				}
