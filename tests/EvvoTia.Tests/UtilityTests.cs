@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using EvvoTia.DataAccess.SqLite;
 using EvvoTia.Services;
 using EvvoTia.ViewModels;
 
