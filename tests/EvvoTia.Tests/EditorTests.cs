@@ -1,0 +1,121 @@
+using DevExpress.Office.Utils;
+using DevExpress.XtraRichEdit;
+using DevExpress.XtraRichEdit.API.Native;
+using DevExpress.XtraRichEdit.Commands;
+using DevExpress.XtraRichEdit.Services;
+using EvvoTia.Models;
+
+namespace EvvoTia.Tests
+{
+    // The project's editor classes on the DevExpress stand-in: each editor gets the project's command
+    // factory the way MainForm installs it, and the commands run through that factory as the keys do.
+    [Collection("WinForms")]
+    public class EditorTests
+    {
+        readonly List<string> clipboardHistory = new();
+        readonly TextFormatState formatState = new();
+
+        RichEditControl Editor(string text)
+        {
+            var editor = new RichEditControl();
+            editor.ReplaceService<IRichEditCommandFactoryService>(new CustomRichEditCommandFactoryService(editor, editor.GetService<IRichEditCommandFactoryService>(), clipboardHistory, formatState));
+            editor.Document.AppendText(text);
+            return editor;
+        }
+
+        static string Text(SubDocument document) => document.GetText(document.Range);
+        static void Write(SubDocument document, string text) => document.InsertText(document.Range.Start, text);
+
+        [Fact]
+        public void Tab_end_of_document_toggles_and_margins_run_the_projects_commands()
+        {
+            using var editor = Editor("Hello world\nSecond");
+            var doc = editor.Document;
+            // At a paragraph start the library's Tab would indent; the project's types a tab.
+            doc.CaretPosition = doc.CreatePosition(0);
+            editor.CreateCommand(RichEditCommandId.TabKey).Execute();
+            Assert.Equal("\tHello world\nSecond", Text(doc));
+            editor.CreateCommand(RichEditCommandId.EndOfDocument).Execute();
+            Assert.Equal((doc.Range.End.ToInt() - 1, 0), (doc.Selection.Start.ToInt(), doc.Selection.Length));
+
+            doc.Selection = doc.CreateRange(1, 5);
+            editor.CreateCommand(RichEditCommandId.ToggleFontBold).Execute();
+            editor.CreateCommand(RichEditCommandId.ToggleFontItalic).Execute();
+            editor.CreateCommand(RichEditCommandId.ToggleFontUnderline).Execute();
+            Assert.True(formatState.IsBoldToggled && formatState.IsItalicsToggled && formatState.IsUnderlineToggled);
+            var hello = doc.BeginUpdateCharacters(doc.CreateRange(1, 5));
+            Assert.True(hello.Bold == true && hello.Italic == true && hello.Underline == UnderlineType.Single);
+
+            var margins = editor.CreateCommand(RichEditCommandId.SetNormalSectionPageMargins);
+            Assert.Equal("Normal\r\nTop:\t1\"\tBottom:\t1\"\r\nLeft:\t1\"\tRight:\t1\"", margins.MenuCaption);
+            margins.Execute();
+            var m = doc.Sections[0].Margins;
+            Assert.Equal((1440, 1440, 1440, 1440), (m.Left, m.Top, m.Right, m.Bottom));
+        }
+
+        [Fact]
+        public void Copy_of_two_selections_puts_their_text_and_rtf_on_the_clipboard_and_in_the_history()
+        {
+            using var editor = Editor("alpha beta\ngamma");
+            var doc = editor.Document;
+            doc.Selection = doc.CreateRange(11, 5);
+            doc.Selections.Add(doc.CreateRange(0, 5));
+            editor.CreateCommand(RichEditCommandId.CopySelection).Execute();
+            Assert.Equal(new[] { "alphagamma" }, clipboardHistory);
+            var rtf = (string)Clipboard.GetDataObject().GetData(OfficeDataFormats.Rtf);
+            Assert.Equal("alphagamma", new RichTextBox { Rtf = rtf }.Text);
+        }
+
+        [Fact]
+        public void SectionsMerger_appends_two_sections_with_their_headers_and_footers()
+        {
+            var source = new RichEditDocumentServer().Document;
+            source.AppendText("one");
+            source.AppendSection();
+            source.AppendText("two");
+            source.DifferentOddAndEvenPages = true;
+            Write(source.Sections[0].BeginUpdateHeader(), "header one");
+            Write(source.Sections[1].BeginUpdateFooter(HeaderFooterType.First), "first-page footer two");
+            var target = new RichEditDocumentServer().Document;
+            target.AppendText("start");
+            Write(target.Sections[0].BeginUpdateHeader(HeaderFooterType.Even), "old even header");
+
+            SectionsMerger.Append(source, target);
+
+            Assert.Equal("start\none\ntwo", Text(target));
+            Assert.Equal(2, target.Sections.Count);
+            Assert.True(target.DifferentOddAndEvenPages);
+            // Source section 0 went into the target's last section: its header replaces, its missing even header clears.
+            Assert.Equal("header one", Text(target.Sections[0].BeginUpdateHeader()));
+            Assert.Equal("", Text(target.Sections[0].BeginUpdateHeader(HeaderFooterType.Even)));
+            Assert.False(target.Sections[0].HasFooter(HeaderFooterType.First));
+            Assert.Equal("first-page footer two", Text(target.Sections[1].BeginUpdateFooter(HeaderFooterType.First)));
+        }
+
+        [Fact]
+        public void Docx_saved_and_loaded_keeps_a_table_and_a_comment()
+        {
+            using var editor = Editor("Checked text");
+            var doc = editor.Document;
+            var table = doc.Tables.Create(doc.Range.Start, 1, 2, AutoFitBehaviorType.AutoFitToWindow);
+            doc.InsertText(table[0, 0].Range.Start, "Name");
+            doc.InsertText(table[0, 1].Range.Start, "Value");
+            var row = table.Rows.Append();
+            doc.InsertSingleLineText(row.Cells[0].Range.Start, "teh");
+            doc.InsertSingleLineText(row.Cells[1].Range.Start, "the");
+            doc.Selection = doc.CreateRange(Text(doc).IndexOf("Checked"), 7);
+            var comment = ((SubDocument)doc).Comments.Create(doc.Selection, string.Empty);
+            var body = comment.BeginUpdate();
+            body.InsertText(body.CreatePosition(0), "spelling");
+            comment.EndUpdate(body);
+
+            using var server = new RichEditDocumentServer();
+            server.LoadDocument(editor.SaveDocument(DocumentFormat.OpenXml));
+            var loaded = server.Document;
+            Assert.Equal(new[] { "Name=Value", "teh=the" }, loaded.Tables.Single().Rows.Select(r => loaded.GetText(r.Cells[0].ContentRange) + "=" + loaded.GetText(r.Cells[1].ContentRange)));
+            var saved = Assert.Single(loaded.Comments);
+            Assert.Equal("Checked", loaded.GetText(saved.Range));
+            Assert.Equal("spelling", Text(saved.BeginUpdate()));
+        }
+    }
+}
