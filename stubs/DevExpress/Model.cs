@@ -601,7 +601,7 @@ namespace DevExpress.XtraRichEdit.API.Native
 		{
 			int p = doc.Items.Count - 1;
 			doc.Splice(p, 0, new[] { doc.Items[p] with { Obj = null } });
-			return new Paragraph(doc.CreateRange(p, 1));
+			return new Paragraph(doc.CreateRange(p + 1, 1));
 		}
 		public Paragraph Get(DocumentPosition position)
 		{

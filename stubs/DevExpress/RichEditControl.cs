@@ -93,6 +93,7 @@ namespace DevExpress.XtraRichEdit
 			view.KeyPress += ViewKeyPress;
 			view.KeyUp += (s, e) => OnKeyUp(e);
 			view.SelectionChanged += ViewSelectionChanged;
+			view.VisibleChanged += (s, e) => { if (view.Visible) Render(); }; // Mono's view loses its formatting when first shown
 			view.MouseWheel += (s, e) =>
 			{
 				if (ModifierKeys == Keys.Control) ActiveView.ZoomFactor = MathF.Round(ActiveView.ZoomFactor + (e.Delta > 0 ? 0.1f : -0.1f), 1);
