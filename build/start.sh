@@ -10,7 +10,7 @@ source stubs/services.env
 export MONO_WINFORMS_XIM_STYLE=disabled
 dotnet build src/EvvoTia.csproj
 bash stubs/services.sh start
-trap 'bash stubs/services.sh stop' EXIT
+trap "bash $PWD/stubs/services.sh stop" EXIT
 cd src/bin/Debug/net10.0
 if [ -n "${DISPLAY:-}" ]; then
 	dotnet EvvoTia.dll

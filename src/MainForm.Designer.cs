@@ -68,6 +68,8 @@ namespace EvvoTia
 			this.wordListsPanel = new System.Windows.Forms.Panel();
 			this.heartbeatTimer = new System.Windows.Forms.Timer(this.components);
 			this.autoSaveTimer = new System.Windows.Forms.Timer(this.components);
+			this.footPedalTimer = new System.Windows.Forms.Timer(this.components);
+			this.typingPauseTimer = new System.Windows.Forms.Timer(this.components);
 			this.mainTabControl.SuspendLayout();
 			this.documentsSplitContainer.SuspendLayout();
 			this.SuspendLayout();
@@ -346,6 +348,16 @@ namespace EvvoTia
 			this.autoSaveTimer.Interval = 60000;
 			this.autoSaveTimer.Tick += new System.EventHandler(this.autoSaveTimer_Tick);
 			// 
+			// footPedalTimer
+			// 
+			this.footPedalTimer.Interval = 50;
+			this.footPedalTimer.Tick += new System.EventHandler(this.footPedalTimer_Tick);
+			// 
+			// typingPauseTimer
+			// 
+			this.typingPauseTimer.Interval = 1500;
+			this.typingPauseTimer.Tick += new System.EventHandler(this.typingPauseTimer_Tick);
+			// 
 			// MainForm
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
@@ -404,5 +416,7 @@ namespace EvvoTia
 		private System.Windows.Forms.Panel wordListsPanel;
 		private System.Windows.Forms.Timer heartbeatTimer;
 		private System.Windows.Forms.Timer autoSaveTimer;
+		private System.Windows.Forms.Timer footPedalTimer;
+		private System.Windows.Forms.Timer typingPauseTimer;
 	}
 }

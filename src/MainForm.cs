@@ -5,13 +5,20 @@
  * program. The pages run in BlazorWebViews on the tabs; the job tabs come and go with the job
  * (SetupJob, SetupTrainingJob, RemoveTabs, ResetTabs). A heartbeat timer reports the job's audio
  * progress and raises HeartBeatUpdated with the answer; an autosave timer keeps the draft of the
- * open job in SQLite, as do Not At Work, logout and closing the window.
+ * open job in SQLite, as do Not At Work, logout and closing the window. The editors run their keys
+ * through the project's command factory; the word editor applies the auto corrects as a word ends,
+ * checks spelling with the Hunspell dictionaries and the typist's own words (F7), and holds the
+ * shortcuts of the Settings page. The audio answers Ctrl+6/7/8 and the foot pedal, which a timer
+ * polls.
  */
 using DevExpress.XtraRichEdit;
+using DevExpress.XtraRichEdit.Services;
+using DevExpress.XtraSpellChecker;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.WebView.WindowsForms;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using SharpDX.DirectInput;
 using EvvoTia.Models;
 using EvvoTia.Pages;
 using EvvoTia.Repositories;
@@ -25,6 +32,15 @@ namespace EvvoTia
         private readonly NotificationService _notificationService;
         private readonly HttpClient _httpClient = new HttpClient();
         private bool _closing;
+        private readonly TextFormatState _textFormatState = new TextFormatState();
+        private readonly SpellChecker _spellChecker = new SpellChecker();
+        private Dictionary<string, string> _autoCorrects = new Dictionary<string, string>();
+        private bool _altFPressed;
+        private bool _pausedByTyping;
+        private readonly DirectInput _directInput = new DirectInput();
+        private Joystick? _footPedalJoystick;
+        private JoystickOffset? _pressedPedalButton;
+        private int _footPedalDetectTicks;
 
         public TypistFullViewModel Typist { get; private set; }
         public JobFullViewModel? Job { get; set; }
@@ -119,12 +135,38 @@ namespace EvvoTia
             HostComponent<Settings>(settingsBlazorWebView);
             HostComponent<Admin>(adminBlazorWebView);
 
+            foreach (var richEditControl in new[] { wordRichEditControl, ratingsRichEditControl, trainingJobRichEditControl })
+            {
+                richEditControl.ReplaceService<IRichEditCommandFactoryService>(new CustomRichEditCommandFactoryService(richEditControl,
+                    richEditControl.GetService<IRichEditCommandFactoryService>(), ClipboardHistory, _textFormatState));
+            }
+            wordRichEditControl.KeyDown += wordRichEditControl_KeyDown;
+            wordRichEditControl.KeyPress += wordRichEditControl_KeyPress;
+            _spellChecker.AddDictionary(Properties.Resources.en_US_dic, Properties.Resources.en_US_aff);
+            _spellChecker.AddDictionary(Properties.Resources.en_CA_dic, Properties.Resources.en_CA_aff);
+            if (userMetadata?.LoadSpanishDictionary == true)
+            {
+                _spellChecker.AddDictionary(Properties.Resources.es_ANY_dic, Properties.Resources.es_ANY_aff);
+            }
+            _spellChecker.WordAdded += (_, word) =>
+            {
+                if (CustomDictionaryRepository.GetByWord(word) == null)
+                {
+                    CustomDictionaryRepository.Create(new CustomDictionaryModel { Word = word });
+                }
+            };
+            ReloadCustomDictionary();
+            ReloadAutoCorrectSettings();
+            wordRichEditControl.Options.FormattingMarkVisibility.ParagraphMark = userMetadata?.ShowParagraphMark == true
+                ? RichEditFormattingMarkVisibility.Visible : RichEditFormattingMarkVisibility.Hidden;
+
             SetWordDocumentTheme(userMetadata?.WordDocumentTheme ?? WordDocumentTheme.Default);
             SetZoomSettings();
             SetDocumentsContainerOrientation(userMetadata?.DocumentsContainerOrientation ?? DocumentsContainerOrientation.Vertical);
             ResetTabs();
             heartbeatTimer.Start();
             autoSaveTimer.Start();
+            footPedalTimer.Start();
         }
 
         private void HostComponent<TComponent>(BlazorWebView blazorWebView) where TComponent : IComponent
@@ -307,13 +349,221 @@ namespace EvvoTia
             new AutoCorrectForm(_notificationService, replace).Show();
         }
 
+        // The built-in auto corrects, overridden by the typist's own entries.
         public void ReloadAutoCorrectSettings()
         {
+            var autoCorrects = new Dictionary<string, string>();
+            foreach (var autoCorrect in Utility.GetDefaultAutoCorrects().Concat(AutoCorrectRepository.GetAll()))
+            {
+                if (!string.IsNullOrEmpty(autoCorrect.What))
+                {
+                    autoCorrects[autoCorrect.What] = autoCorrect.With ?? "";
+                }
+            }
+            _autoCorrects = autoCorrects;
         }
 
         public void ReloadCustomDictionary()
         {
+            _spellChecker.ClearCustomWords();
+            foreach (var customWord in CustomDictionaryRepository.GetAll())
+            {
+                _spellChecker.AddWord(customWord.Word);
+            }
         }
+
+        // As a word ends, an auto correct entry replaces it, and the audio position is noted for it.
+        private async void OnWordEnded()
+        {
+            var document = wordRichEditControl.Document;
+            int caretPosition = document.CaretPosition.ToInt();
+            int start = Math.Max(0, caretPosition - 64);
+            string text = document.GetText(document.CreateRange(start, caretPosition - start));
+            int wordStart = text.Length;
+            while (wordStart > 0 && (char.IsLetterOrDigit(text[wordStart - 1]) || text[wordStart - 1] == '\''))
+            {
+                wordStart--;
+            }
+            string word = text.Substring(wordStart);
+            if (word.Length == 0)
+            {
+                return;
+            }
+            if (_autoCorrects.TryGetValue(word, out var replacement))
+            {
+                document.Replace(document.CreateRange(start + wordStart, word.Length), replacement);
+                document.CaretPosition = document.CreatePosition(start + wordStart + replacement.Length);
+                word = replacement;
+            }
+
+            if (DocumentLoaded && Job != null && _notificationService.GetAudioPositionInSecs != null)
+            {
+                int audioPositionInSecs = await _notificationService.GetAudioPositionInSecs();
+                lock (LockObject)
+                {
+                    DocumentPositionToAudioPositionInSecsMap[start + wordStart] = audioPositionInSecs;
+                    WordToAudioPositionInSecsMap[word] = audioPositionInSecs;
+                }
+            }
+        }
+
+        private void wordRichEditControl_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (!char.IsLetterOrDigit(e.KeyChar) && e.KeyChar != '\'' && !char.IsControl(e.KeyChar))
+            {
+                OnWordEnded();
+            }
+            if (!char.IsControl(e.KeyChar))
+            {
+                PauseAudioWhileTyping();
+            }
+        }
+
+        private void wordRichEditControl_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyData == Keys.Enter || e.KeyData == Keys.Tab)
+            {
+                OnWordEnded();
+            }
+        }
+
+        // Auto pause: the audio pauses at the first key and plays again once the typing stops.
+        private async void PauseAudioWhileTyping()
+        {
+            if (!AutoPauseWhileTyping || _notificationService.IsAudioPaused == null)
+            {
+                return;
+            }
+            if (!_pausedByTyping)
+            {
+                if (await _notificationService.IsAudioPaused())
+                {
+                    return;
+                }
+                _notificationService.PauseAudio();
+                _pausedByTyping = true;
+            }
+            typingPauseTimer.Stop();
+            typingPauseTimer.Start();
+        }
+
+        private void typingPauseTimer_Tick(object sender, EventArgs e)
+        {
+            typingPauseTimer.Stop();
+            if (_pausedByTyping)
+            {
+                _pausedByTyping = false;
+                _notificationService.PlayOrPauseAudio(0);
+            }
+        }
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            bool altFPressed = _altFPressed;
+            _altFPressed = keyData == (Keys.Alt | Keys.F);
+            switch (keyData)
+            {
+                case Keys.Control | Keys.F:
+                case Keys.Control | Keys.H:
+                    DocumentLastCaretPosition = wordRichEditControl.Document.CaretPosition.ToInt();
+                    new FindAndReplaceForm(_notificationService, keyData == (Keys.Control | Keys.H)).Show(this);
+                    return true;
+                case Keys.F7:
+                    SetSelectedTabToWordPage();
+                    _spellChecker.Check(wordRichEditControl);
+                    return true;
+                case Keys.Alt | Keys.F:
+                    return true;
+                case Keys.T when altFPressed:
+                case Keys.Alt | Keys.T when altFPressed:
+                    ShowAutoCorrectForm(wordRichEditControl.Document.GetText(wordRichEditControl.Document.Selection).Trim());
+                    return true;
+                case Keys.Control | Keys.D6:
+                    _notificationService.RewindAudio(FootPedalMetadataModel.PedalBackSeconds);
+                    return true;
+                case Keys.Control | Keys.D7:
+                    _notificationService.PlayOrPauseAudio(FootPedalMetadataModel.SnapBackSeconds);
+                    return true;
+                case Keys.Control | Keys.D8:
+                    _notificationService.FastForwardAudio(FootPedalMetadataModel.PedalForwardSeconds);
+                    return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        // The foot pedal: found when attached, then polled; a press runs the action assigned to
+        // its button, and releasing a held play pedal pauses again.
+        private void footPedalTimer_Tick(object sender, EventArgs e)
+        {
+            if (_footPedalJoystick == null)
+            {
+                if (_footPedalDetectTicks++ % 40 != 0)
+                {
+                    return;
+                }
+                var device = _directInput.GetDevices(DeviceType.Supplemental, DeviceEnumerationFlags.AttachedOnly).FirstOrDefault();
+                if (device == null)
+                {
+                    return;
+                }
+                _footPedalJoystick = new Joystick(_directInput, device.InstanceGuid);
+                _footPedalJoystick.Acquire();
+                FootPedal = new FootPedalModel { FootPedalGuid = device.InstanceGuid, FootPedalName = device.ProductName };
+                _notificationService.FootPedalNameUpdated(FootPedal.FootPedalName);
+                return;
+            }
+
+            JoystickOffset? pressedButton;
+            try
+            {
+                _footPedalJoystick.Poll();
+                var buttons = _footPedalJoystick.GetCurrentState().Buttons;
+                pressedButton = buttons[0] ? JoystickOffset.Buttons0 : buttons[1] ? JoystickOffset.Buttons1 : buttons[2] ? JoystickOffset.Buttons2 : null;
+            }
+            catch (Exception)
+            {
+                _footPedalJoystick.Dispose();
+                _footPedalJoystick = null;
+                FootPedal = null;
+                _notificationService.FootPedalNameUpdated(null);
+                return;
+            }
+            if (pressedButton == _pressedPedalButton)
+            {
+                return;
+            }
+
+            var releasedButton = _pressedPedalButton;
+            _pressedPedalButton = pressedButton;
+            _notificationService.FootPedalButtonUpdated(pressedButton);
+            if (releasedButton != null && PedalTypeOf(releasedButton.Value) == PedalType.PlayOrPause && !FootPedalMetadataModel.OneTapPlayOneTapStop)
+            {
+                _notificationService.PauseAudio();
+            }
+            if (pressedButton == null)
+            {
+                return;
+            }
+            switch (PedalTypeOf(pressedButton.Value))
+            {
+                case PedalType.Rewind:
+                    _notificationService.RewindAudio(FootPedalMetadataModel.PedalBackSeconds);
+                    break;
+                case PedalType.Forward:
+                    _notificationService.FastForwardAudio(FootPedalMetadataModel.PedalForwardSeconds);
+                    break;
+                case PedalType.PlayOrPause:
+                    _notificationService.PlayOrPauseAudio(FootPedalMetadataModel.SnapBackSeconds);
+                    break;
+            }
+        }
+
+        private PedalType PedalTypeOf(JoystickOffset button) => button switch
+        {
+            JoystickOffset.Buttons0 => FootPedalMetadataModel.Button0PedalType,
+            JoystickOffset.Buttons1 => FootPedalMetadataModel.Button1PedalType,
+            _ => FootPedalMetadataModel.Button2PedalType
+        };
 
         public void AutoSaveDocument()
         {
@@ -419,6 +669,7 @@ namespace EvvoTia
             _closing = true;
             heartbeatTimer.Stop();
             autoSaveTimer.Stop();
+            footPedalTimer.Stop();
             AutoSaveDocument();
             try
             {
