@@ -42,8 +42,14 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 					_profileDirectory = Directory.CreateTempSubdirectory("evvotia-browser-").FullName;
 					AppDomain.CurrentDomain.ProcessExit += (_, _) => Stop();
 				}
-				var start = new ProcessStartInfo(words[0]) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
-				foreach (var argument in words.Skip(1).Concat(Flags))
+				// A small shell runs the browser and ends it when the program is gone, however it ended.
+				var start = new ProcessStartInfo("/bin/sh") { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
+				start.ArgumentList.Add("-c");
+				start.ArgumentList.Add("program=$1; shift; \"$@\" & browser=$!; "
+					+ "while kill -0 $program 2>/dev/null && kill -0 $browser 2>/dev/null; do sleep 1; done; kill $browser 2>/dev/null");
+				start.ArgumentList.Add("sh");
+				start.ArgumentList.Add(Environment.ProcessId.ToString());
+				foreach (var argument in words.Concat(Flags))
 				{
 					start.ArgumentList.Add(argument);
 				}
