@@ -29,6 +29,19 @@ wait_for() {
 	exit 1
 }
 
+# create_container NAME: the blob containers the program uploads to, made in azurite with its
+# well-known development account key (Shared Key signing).
+create_container() {
+	local account=devstoreaccount1 version=2020-10-02 date
+	local key="Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw=="
+	date="$(LC_ALL=C TZ=GMT date '+%a, %d %b %Y %H:%M:%S GMT')"
+	local sign="PUT\n\n\n\n\n\n\n\n\n\n\n\nx-ms-date:$date\nx-ms-version:$version\n/$account/$account/$1\nrestype:container"
+	local signature
+	signature="$(printf "$sign" | openssl dgst -sha256 -mac HMAC -macopt "hexkey:$(printf %s "$key" | base64 -d | xxd -p -c 256)" -binary | base64 -w0)"
+	curl -s -o /dev/null -X PUT -H "x-ms-date: $date" -H "x-ms-version: $version" -H "Content-Length: 0" \
+		-H "Authorization: SharedKey $account:$signature" "http://127.0.0.1:10000/$account/$1?restype=container"
+}
+
 case "${1:-}" in
 start)
 	stop
@@ -43,6 +56,9 @@ start)
 	echo "$azurite" >> "$pids"
 	wait_for "$server" "$port" "stand-in server" "$state/server.log"
 	wait_for "$azurite" 10000 "azurite" "$state/azurite.log"
+	for container in customerjobdocument typistratings audiomaps aitranscripts typisttrainingjobs; do
+		create_container "$container"
+	done
 	echo "services started: stand-in server on 127.0.0.1:$port, azurite blob on 127.0.0.1:10000 (pids in $pids)"
 	;;
 stop)
