@@ -1,8 +1,5 @@
 using System.Runtime.CompilerServices;
 
-// The tests share one stand-in server and one display: they run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace EvvoTia.Tests
 {
     // Every run keeps its local store (LocalApplicationData) in a new temporary home, never a user's.
