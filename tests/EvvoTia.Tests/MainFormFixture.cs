@@ -1,0 +1,283 @@
+using System.Net.Http;
+using System.Net.Http.Json;
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.Json;
+using Microsoft.AspNetCore.Components.WebView.WindowsForms;
+using EvvoTia.Services;
+
+// The sessions share one browser and one server; their tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace EvvoTia.Tests
+{
+	// A real MainForm on a UI thread of its own (no STA on Linux), logged in through its Login page in headless
+	// Chromium (the browser LoginTests sets up), with the pages of its views driven through the
+	// DevTools protocol: `using var session = new MainFormSession("typist@evvotia.test", "Typist#1");`.
+	public sealed class MainFormSession : IDisposable
+	{
+		static readonly HashSet<string> UsedLoginPages = new();
+		static readonly HttpClient Http = new();
+		readonly Thread _thread;
+		readonly TaskCompletionSource _ended = new();
+
+		public MainForm Form { get; }
+		public NotificationService NotificationService { get; }
+
+		/// <summary>Ends when the window has closed and its UI thread's loop has ended.</summary>
+		public Task Closed => _ended.Task;
+
+		public MainFormSession(string username, string password)
+		{
+			// LoginTests chooses the browser's debugging port; its setting must be in place before the browser starts.
+			RuntimeHelpers.RunClassConstructor(typeof(LoginTests).TypeHandle);
+			var created = new TaskCompletionSource<MainForm>();
+			_thread = new Thread(() =>
+			{
+				try
+				{
+					var form = new MainForm();
+					created.SetResult(form);
+					Application.Run(form);
+					_ended.SetResult();
+				}
+				catch (Exception ex)
+				{
+					created.TrySetException(ex);
+					_ended.TrySetException(ex);
+				}
+			}) { IsBackground = true };
+			_thread.Start();
+
+			using (var login = LoginPage().Result)
+			{
+				login.Evaluate($$"""
+					(async () => {
+					const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
+					set(document.querySelector('input[type=email]'), {{JsonSerializer.Serialize(username)}});
+					set(document.querySelector('input[type=password]'), {{JsonSerializer.Serialize(password)}});
+					await new Promise(r => setTimeout(r, 200));
+					document.querySelector('button.btn-primary').click();
+					})()
+					""").Wait();
+			}
+			if (!created.Task.Wait(60000))
+			{
+				throw new TimeoutException("the main window was not created after the login");
+			}
+			Form = created.Task.Result;
+			SpinWait.SpinUntil(() => Form.IsHandleCreated, 10000);
+			NotificationService = (NotificationService)ViewOf(typeof(EvvoTia.Pages.Status)).RootComponents[0].Parameters[nameof(NotificationService)];
+		}
+
+		public static int DebuggingPort => int.Parse(System.Text.RegularExpressions.Regex.Match(
+			Environment.GetEnvironmentVariable("EVVOTIA_BROWSER"), @"--remote-debugging-port=(\d+)").Groups[1].Value);
+
+		static async Task<JsonElement> Targets() =>
+			JsonDocument.Parse(await Http.GetStringAsync($"http://127.0.0.1:{DebuggingPort}/json")).RootElement;
+
+		static async Task<CdpPage> LoginPage()
+		{
+			for (var deadline = DateTime.UtcNow.AddSeconds(60); DateTime.UtcNow < deadline; await Task.Delay(200))
+			{
+				try
+				{
+					foreach (var target in (await Targets()).EnumerateArray())
+					{
+						var id = target.GetProperty("id").GetString();
+						if (target.GetProperty("type").GetString() != "page" || UsedLoginPages.Contains(id))
+						{
+							continue;
+						}
+						var page = await CdpPage.Connect(target.GetProperty("webSocketDebuggerUrl").GetString());
+						if (await page.Evaluate("document.querySelector('input[type=password]') !== null && document.querySelector('button.btn-primary:not([disabled])') !== null") == "True")
+						{
+							UsedLoginPages.Add(id);
+							return page;
+						}
+						page.Dispose();
+					}
+				}
+				catch (HttpRequestException)
+				{
+				}
+			}
+			throw new TimeoutException("the login page did not open");
+		}
+
+		public T Invoke<T>(Func<T> function) => (T)Form.Invoke(function);
+
+		public void Invoke(Action action) => Form.Invoke(action);
+
+		BlazorWebView ViewOf(Type component) => typeof(MainForm).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+			.Where(f => f.FieldType == typeof(BlazorWebView))
+			.Select(f => (BlazorWebView)f.GetValue(Form))
+			.First(v => v.RootComponents.Any(c => c.ComponentType == component));
+
+		/// <summary>The page of the view that hosts TComponent, once the view has started and rendered (its tab shown first).</summary>
+		public async Task<CdpPage> PageOf<TComponent>()
+		{
+			var view = ViewOf(typeof(TComponent));
+			for (var deadline = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < deadline; await Task.Delay(200))
+			{
+				var url = Invoke(() => view.Url)?.ToString();
+				if (url == null)
+				{
+					continue;
+				}
+				foreach (var target in (await Targets()).EnumerateArray())
+				{
+					if (target.GetProperty("type").GetString() == "page" && target.GetProperty("url").GetString().StartsWith(url))
+					{
+						var page = await CdpPage.Connect(target.GetProperty("webSocketDebuggerUrl").GetString());
+						if (await page.WaitFor("document.querySelector('#app') !== null && document.querySelector('#app').children.length > 0"))
+						{
+							return page;
+						}
+						page.Dispose();
+					}
+				}
+			}
+			throw new TimeoutException($"the page of {typeof(TComponent).Name} did not show");
+		}
+
+		/// <summary>Waits for an open form of type T on the session's thread (e.g. a form a page opened).</summary>
+		public async Task<T> OpenForm<T>(Func<T, bool> where = null) where T : Form
+		{
+			for (var deadline = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < deadline; await Task.Delay(100))
+			{
+				var form = Invoke(() => Application.OpenForms.OfType<T>().FirstOrDefault(f => where == null || where(f)));
+				if (form != null)
+				{
+					return form;
+				}
+			}
+			throw new TimeoutException($"no {typeof(T).Name} opened");
+		}
+
+		/// <summary>Waits for a message box, closes it and answers its caption and text.</summary>
+		public async Task<string> CloseMessageBox()
+		{
+			var box = await OpenForm<Form>(f => f.GetType().Name == "MessageBoxForm");
+			return Invoke(() =>
+			{
+				var text = box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box);
+				box.Close();
+				return box.Text + ": " + text;
+			});
+		}
+
+		/// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
+		public async Task<bool> WaitUntil(Func<bool> condition, int seconds = 20)
+		{
+			for (var deadline = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < deadline; await Task.Delay(100))
+			{
+				if (Invoke(condition))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public void Dispose()
+		{
+			try
+			{
+				Form.BeginInvoke(new Action(Form.Close));
+				_ended.Task.Wait(20000);
+			}
+			catch (Exception)
+			{
+			}
+		}
+	}
+
+	// The stand-in server's state as a signed-in user sees it through the typist API.
+	public static class StandInServer
+	{
+		static readonly HttpClient Http = new();
+		static string Url(string path) => Environment.GetEnvironmentVariable("EVVOTIA_TYPIST_API_URL") + path;
+
+		public static async Task<JsonElement> Get(string username, string password, string path)
+		{
+			var token = await (await Http.PostAsync(Url("/identity/typist/token"), JsonContent.Create(new { email = username, password }))).Content.ReadAsStringAsync();
+			using var request = new HttpRequestMessage(HttpMethod.Get, Url(path));
+			request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+			using var response = await Http.SendAsync(request);
+			response.EnsureSuccessStatusCode();
+			return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.Clone();
+		}
+	}
+
+	// A page of the browser, driven through the DevTools protocol.
+	public sealed class CdpPage : IDisposable
+	{
+		readonly ClientWebSocket _socket = new();
+		int _id;
+
+		public static async Task<CdpPage> Connect(string url)
+		{
+			var page = new CdpPage();
+			await page._socket.ConnectAsync(new Uri(url), CancellationToken.None);
+			return page;
+		}
+
+		public async Task<string> Evaluate(string expression)
+		{
+			var id = ++_id;
+			var request = JsonSerializer.Serialize(new { id, method = "Runtime.evaluate", @params = new { expression, awaitPromise = true, returnByValue = true } });
+			await _socket.SendAsync(Encoding.UTF8.GetBytes(request), WebSocketMessageType.Text, true, CancellationToken.None);
+			var buffer = new byte[1 << 16];
+			while (true)
+			{
+				var message = new MemoryStream();
+				WebSocketReceiveResult result;
+				do
+				{
+					result = await _socket.ReceiveAsync(buffer, CancellationToken.None);
+					message.Write(buffer, 0, result.Count);
+				}
+				while (!result.EndOfMessage);
+				var answer = JsonDocument.Parse(message.ToArray()).RootElement;
+				if (answer.TryGetProperty("id", out var answerId) && answerId.GetInt32() == id)
+				{
+					var value = answer.GetProperty("result").GetProperty("result");
+					return value.TryGetProperty("value", out var v) ? v.ToString() : null;
+				}
+			}
+		}
+
+		public async Task<bool> WaitFor(string condition, int seconds = 20)
+		{
+			for (var deadline = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < deadline; await Task.Delay(100))
+			{
+				if (await Evaluate(condition) == "True")
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>Clicks the first element matching the selector whose text is the given text (trimmed), once it shows.</summary>
+		public async Task Click(string text, string selector = "button")
+		{
+			var find = $"[...document.querySelectorAll({JsonSerializer.Serialize(selector)})].find(e => e.textContent.trim() === {JsonSerializer.Serialize(text)} && !e.disabled)";
+			Assert.True(await WaitFor(find + " !== undefined"), $"no {selector} '{text}' on the page");
+			await Evaluate(find + ".click()");
+		}
+
+		/// <summary>Sets an input's value and raises its change event (what @bind listens to).</summary>
+		public Task Set(string selector, string value) => Evaluate($$"""
+			(() => { const e = document.querySelector({{JsonSerializer.Serialize(selector)}}); e.value = {{JsonSerializer.Serialize(value)}};
+			e.dispatchEvent(new Event('input', { bubbles: true })); e.dispatchEvent(new Event('change', { bubbles: true })); })()
+			""");
+
+		public Task<string> Text() => Evaluate("document.body.innerText");
+
+		public void Dispose() => _socket.Dispose();
+	}
+}
