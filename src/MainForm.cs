@@ -644,6 +644,14 @@ namespace EvvoTia
                 if (response != null)
                 {
                     LastHeartbeatResponse = response;
+                    // A requeued job is no longer the typist's: its draft is kept and its tabs go.
+                    if (response.CurrentJobHasBeenRequeued && Job != null)
+                    {
+                        AutoSaveDocument();
+                        Job = null;
+                        DocumentLoaded = false;
+                        ResetTabs();
+                    }
                     _notificationService.HeartBeatUpdated();
                 }
 
