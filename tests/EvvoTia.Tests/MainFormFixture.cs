@@ -13,43 +13,70 @@ using EvvoTia.Services;
 
 namespace EvvoTia.Tests
 {
-	// A real MainForm on a UI thread of its own (no STA on Linux), logged in through its Login page in headless
+	// A real MainForm on the tests' UI thread, logged in through its Login page in headless
 	// Chromium (the browser LoginTests sets up), with the pages of its views driven through the
 	// DevTools protocol: `using var session = new MainFormSession("typist@evvotia.test", "Typist#1");`.
 	public sealed class MainFormSession : IDisposable
 	{
 		static readonly HashSet<string> UsedLoginPages = new();
 		static readonly HttpClient Http = new();
-		readonly Thread _thread;
+		static readonly System.Collections.Concurrent.BlockingCollection<string> MessageBoxes = new();
+		static readonly Lazy<Control> UiThread = new(StartUiThread);
 		readonly TaskCompletionSource _ended = new();
 
 		public MainForm Form { get; }
 		public NotificationService NotificationService { get; }
 
-		/// <summary>Ends when the window has closed and its UI thread's loop has ended.</summary>
+		/// <summary>Ends when the window has closed.</summary>
 		public Task Closed => _ended.Task;
+
+		// One UI thread for every session, as the program has: a window that closes leaves its loop running.
+		static Control StartUiThread()
+		{
+			var started = new TaskCompletionSource<Control>();
+			new Thread(() =>
+			{
+				var anchor = new Control();
+				anchor.CreateControl();
+				// Message boxes would wait for a click: each is closed as it shows, its caption and text kept.
+				var messageBoxes = new System.Windows.Forms.Timer { Interval = 200 };
+				messageBoxes.Tick += (_, _) =>
+				{
+					foreach (var box in Application.OpenForms.OfType<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+					{
+						MessageBoxes.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box));
+						box.Close();
+					}
+				};
+				messageBoxes.Start();
+				started.SetResult(anchor);
+				Application.Run();
+			}) { IsBackground = true }.Start();
+			return started.Task.Result;
+		}
 
 		public MainFormSession(string username, string password)
 		{
 			// LoginTests chooses the browser's debugging port; its setting must be in place before the browser starts.
 			RuntimeHelpers.RunClassConstructor(typeof(LoginTests).TypeHandle);
+			while (MessageBoxes.TryTake(out _))
+			{
+			}
 			var created = new TaskCompletionSource<MainForm>();
-			_thread = new Thread(() =>
+			UiThread.Value.BeginInvoke(new Action(() =>
 			{
 				try
 				{
 					var form = new MainForm();
+					form.FormClosed += (_, _) => _ended.TrySetResult();
 					created.SetResult(form);
-					Application.Run(form);
-					_ended.SetResult();
+					form.Show();
 				}
 				catch (Exception ex)
 				{
 					created.TrySetException(ex);
-					_ended.TrySetException(ex);
 				}
-			}) { IsBackground = true };
-			_thread.Start();
+			}));
 
 			using (var login = LoginPage().Result)
 			{
@@ -100,29 +127,46 @@ namespace EvvoTia.Tests
 						page.Dispose();
 					}
 				}
-				catch (HttpRequestException)
+				catch (Exception ex) when (ex is HttpRequestException or WebSocketException)
 				{
+					// A page of a window that closed meanwhile
 				}
 			}
 			throw new TimeoutException("the login page did not open");
 		}
 
-		public T Invoke<T>(Func<T> function) => (T)Form.Invoke(function);
+		public T Invoke<T>(Func<T> function) => (T)UiThread.Value.Invoke(function);
 
-		public void Invoke(Action action) => Form.Invoke(action);
+		public void Invoke(Action action) => UiThread.Value.Invoke(action);
+
+		/// <summary>A control of the window by its field name (e.g. "wordPdfViewer").</summary>
+		public T Field<T>(string name) => (T)typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Form);
+
+		/// <summary>The name of the selected tab page (e.g. "wordTabPage").</summary>
+		public string SelectedTab => Invoke(() => Field<TabControl>("mainTabControl").SelectedTab?.Name);
 
 		BlazorWebView ViewOf(Type component) => typeof(MainForm).GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
 			.Where(f => f.FieldType == typeof(BlazorWebView))
 			.Select(f => (BlazorWebView)f.GetValue(Form))
 			.First(v => v.RootComponents.Any(c => c.ComponentType == component));
 
-		/// <summary>The page of the view that hosts TComponent, once the view has started and rendered (its tab shown first).</summary>
+		/// <summary>
+		/// The page of the view that hosts TComponent, once the view has started and rendered. A view
+		/// starts when it is first shown: if it has not, its tab is selected, as the typist would.
+		/// </summary>
 		public async Task<CdpPage> PageOf<TComponent>()
 		{
 			var view = ViewOf(typeof(TComponent));
 			for (var deadline = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < deadline; await Task.Delay(200))
 			{
-				var url = Invoke(() => view.Url)?.ToString();
+				var url = Invoke(() =>
+				{
+					if (view.Url == null && view.Parent is TabPage { Parent: TabControl tabs } tab)
+					{
+						tabs.SelectedTab = tab;
+					}
+					return view.Url;
+				})?.ToString();
 				if (url == null)
 				{
 					continue;
@@ -157,16 +201,10 @@ namespace EvvoTia.Tests
 			throw new TimeoutException($"no {typeof(T).Name} opened");
 		}
 
-		/// <summary>Waits for a message box, closes it and answers its caption and text.</summary>
+		/// <summary>The next message box shown since the session began (each is closed as it shows): its caption and text.</summary>
 		public async Task<string> CloseMessageBox()
 		{
-			var box = await OpenForm<Form>(f => f.GetType().Name == "MessageBoxForm");
-			return Invoke(() =>
-			{
-				var text = box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box);
-				box.Close();
-				return box.Text + ": " + text;
-			});
+			return await Task.Run(() => MessageBoxes.TryTake(out var box, 20000) ? box : throw new TimeoutException("no message box showed"));
 		}
 
 		/// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
@@ -184,14 +222,18 @@ namespace EvvoTia.Tests
 
 		public void Dispose()
 		{
-			try
+			foreach (var box in MessageBoxes)
 			{
-				Form.BeginInvoke(new Action(Form.Close));
-				_ended.Task.Wait(20000);
+				Console.WriteLine($"{Form.Typist?.User.EmailAddress}: unread message box {box}");
 			}
-			catch (Exception)
+			UiThread.Value.BeginInvoke(new Action(() =>
 			{
-			}
+				if (!Form.IsDisposed)
+				{
+					Form.Close();
+				}
+			}));
+			_ended.Task.Wait(20000);
 		}
 	}
 
