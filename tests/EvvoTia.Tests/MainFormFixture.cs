@@ -312,6 +312,14 @@ namespace EvvoTia.Tests
 			await Evaluate(find + ".click()");
 		}
 
+		/// <summary>Double-clicks the first element matching the selector whose text holds the given text, once it shows.</summary>
+		public async Task DoubleClick(string text, string selector = "td")
+		{
+			var find = $"[...document.querySelectorAll({JsonSerializer.Serialize(selector)})].find(e => e.textContent.includes({JsonSerializer.Serialize(text)}))";
+			Assert.True(await WaitFor(find + " !== undefined"), $"no {selector} with '{text}' on the page");
+			await Evaluate(find + ".dispatchEvent(new MouseEvent('dblclick', { bubbles: true }))");
+		}
+
 		/// <summary>Sets an input's value and raises its change event (what @bind listens to).</summary>
 		public Task Set(string selector, string value) => Evaluate($$"""
 			(() => { const e = document.querySelector({{JsonSerializer.Serialize(selector)}}); e.value = {{JsonSerializer.Serialize(value)}};

@@ -1,0 +1,121 @@
+using EvvoTia.Pages;
+
+namespace EvvoTia.Tests
+{
+	// Jobs 10, 11 and 16–21: the admin assigns an active job to himself from the Admin page, and the
+	// job's panels (information, side panels, address book, word lists, templates) work on it.
+	public class AdminJobTests
+	{
+		const string Admin = "admin@evvotia.test", Password = "Admin#1";
+
+		static async Task<MainFormSession> AssignedBri2001()
+		{
+			var session = new MainFormSession(Admin, Password);
+			using var admin = await session.PageOf<EvvoTia.Pages.Admin>();
+			Assert.True(await admin.WaitFor("document.body.innerText.includes('BRI-2001')"));
+			await admin.Evaluate("[...document.querySelectorAll('tr')].find(r => r.textContent.includes('BRI-2001')).querySelector('button').click()");
+			Assert.True(await session.WaitUntil(() => session.Form.DocumentLoaded && session.Form.Job != null));
+			return session;
+		}
+
+		// The job goes back to the queue and its local draft (saved as the window closes) is dropped.
+		static async Task Return(MainFormSession session)
+		{
+			await session.NotificationService.ApiService.ReturnCurrentlyAssignedJob();
+			session.Dispose();
+			if (session.Form.DocumentMetadataRepository.GetByJobId(103) is { } draft)
+			{
+				session.Form.DocumentMetadataRepository.Delete(draft.Id);
+			}
+		}
+
+		[Fact]
+		public async Task An_assigned_job_loads_its_document_and_information_and_the_word_options_switch_the_side_panels()
+		{
+			var session = await AssignedBri2001();
+			try
+			{
+				Assert.Equal("BRI-2001", session.Form.Job.JobIdentifier);
+				Assert.Equal("wordTabPage", session.SelectedTab);
+				using var http = new HttpClient();
+				var served = WorkTests.TextOf(await http.GetByteArrayAsync(Environment.GetEnvironmentVariable("EVVOTIA_TYPIST_API_URL") + "/files/bri-2001-partial.docx"));
+				Assert.Equal(served.Trim(), WorkTests.EditorText(session).Trim());
+
+				// The job's history holds a typist's comment: the instructions show; the grammar check replaces the side panel.
+				using var options = await session.PageOf<WordOptions>();
+				Assert.True(session.Invoke(() => session.Field<Control>("instructionsBlazorWebView").Visible));
+				await options.Evaluate("[...document.querySelectorAll('label')].find(l => l.textContent.includes('Grammar Check')).querySelector('input').click()");
+				Assert.True(await session.WaitUntil(() => session.Field<Control>("grammarCheckerBlazorWebView").Visible));
+				Assert.True(session.Form.Job.GrammarWasChecked);
+				await options.Evaluate("[...document.querySelectorAll('label')].find(l => l.textContent.includes('Show Word List')).querySelector('input').click()");
+				Assert.True(await session.WaitUntil(() => !session.Field<Control>("wordListsPanel").Visible));
+
+				using var information = await session.PageOf<JobInformation>();
+				const string shown = "document.body.innerText + [...document.querySelectorAll('textarea')].map(t => t.value).join()";
+				Assert.True(await information.WaitFor($"({shown}).includes('Drug names as spoken')"), await information.Evaluate(shown));
+				Assert.Contains("Typed to 0:04", await information.Evaluate(shown));
+				Assert.Contains("BRI-2001", await information.Text());
+			}
+			finally
+			{
+				await Return(session);
+			}
+		}
+
+		[Fact]
+		public async Task Double_clicking_a_contact_or_a_word_list_entry_inserts_it_into_the_document()
+		{
+			var session = await AssignedBri2001();
+			try
+			{
+				using (var words = await session.PageOf<WordList>())
+				{
+					await words.DoubleClick("metoprolol");
+					Assert.True(await session.WaitUntil(() => WorkTests.EditorText(session).Contains("metoprolol")));
+				}
+				using (var evlaLinWords = await session.PageOf<EvlaLinWordList>())
+				{
+					await evlaLinWords.DoubleClick("crosstalk");
+					Assert.True(await session.WaitUntil(() => WorkTests.EditorText(session).Contains("crosstalk")));
+				}
+				using var addressBook = await session.PageOf<AddressBook>();
+				Assert.Equal("addressBookTabPage", session.SelectedTab);
+				await addressBook.DoubleClick("Okafor");
+				Assert.True(await session.WaitUntil(() => WorkTests.EditorText(session).Contains("Ada Okafor")));
+				Assert.Contains("Brightside Clinic", WorkTests.EditorText(session));
+				Assert.Equal("wordTabPage", session.SelectedTab);
+			}
+			finally
+			{
+				await Return(session);
+			}
+		}
+
+		[Fact]
+		public async Task Opening_a_template_merges_it_at_the_end_and_records_its_use()
+		{
+			var session = await AssignedBri2001();
+			try
+			{
+				var before = WorkTests.EditorText(session).TrimEnd();
+				using var templates = await session.PageOf<Templates>();
+				Assert.True(await templates.WaitFor("document.body.innerText.includes('Clinic visit note')"));
+				await templates.Evaluate("[...document.querySelectorAll('tr')].find(r => r.textContent.includes('Clinic visit note')).querySelector('button').click()");
+				var viewer = await session.OpenForm<ViewTemplateForm>();
+				session.Invoke(() => viewer.DialogResult = DialogResult.OK);
+
+				using var http = new HttpClient();
+				var template = WorkTests.TextOf(await http.GetByteArrayAsync(Environment.GetEnvironmentVariable("EVVOTIA_TYPIST_API_URL") + "/files/clinic-visit.docx")).Trim();
+				Assert.True(await session.WaitUntil(() => WorkTests.EditorText(session).TrimEnd().EndsWith(template)));
+				Assert.StartsWith(before, WorkTests.EditorText(session));
+				Assert.True(await session.WaitUntil(() => session.SelectedTab == "wordTabPage"));
+				var used = await StandInServer.Get(Admin, Password, "/typist/2/jobusedtemplates");
+				Assert.Contains(used.EnumerateArray(), a => a.GetProperty("templateId").GetInt32() == 3);
+			}
+			finally
+			{
+				await Return(session);
+			}
+		}
+	}
+}
