@@ -1,0 +1,166 @@
+using System.Diagnostics;
+using DevExpress.XtraRichEdit;
+using Microsoft.AspNetCore.Components.WebView.WindowsForms;
+using EvvoTia.Models;
+using EvvoTia.Pages;
+
+namespace EvvoTia.Tests
+{
+	// Issue 7 in the running program: the typist's keys in the word editor of an accepted job. The keys
+	// are X key events on the window (xdotool), so they take a keyboard's way through WinForms:
+	// MainForm.ProcessCmdKey, then the editor's KeyDown and KeyPress.
+	public class EditorJobTests
+	{
+		// At Work, accepting the offer (unless a job of the typist's loads at once): the job's
+		// document, replaced by the given text, is in the editor, which has the focus.
+		static async Task<MainFormSession> EditorOfAcceptedJob(string text)
+		{
+			var session = new MainFormSession("typist@evvotia.test", "Typist#1");
+			using var status = await session.PageOf<Status>();
+			await status.Click("At Work");
+			for (var deadline = DateTime.UtcNow.AddSeconds(30); !session.Invoke(() => session.Form.DocumentLoaded && session.Form.Job != null); await Task.Delay(200))
+			{
+				Assert.True(DateTime.UtcNow < deadline, "no job was loaded");
+				await status.Evaluate("[...document.querySelectorAll('button')].find(b => b.textContent.trim() === 'Accept')?.click()");
+			}
+			if (session.Form.Job.JobLengthInPages > 0)
+			{
+				Assert.Equal("Alert: There is a PDF on this job.", await session.CloseMessageBox());
+			}
+			session.Invoke(() =>
+			{
+				var document = session.NotificationService.WordRichEditControl.Document;
+				document.Replace(document.Range, text);
+				document.CaretPosition = document.CreatePosition(0);
+			});
+			XdoTool($"windowfocus --sync {session.Invoke(() => session.Form.Handle)}");
+			session.Invoke(() => session.NotificationService.WordRichEditControl.Focus());
+			return session;
+		}
+
+		static void XdoTool(string arguments)
+		{
+			using var process = Process.Start(new ProcessStartInfo("xdotool", arguments) { RedirectStandardError = true });
+			var error = process.StandardError.ReadToEnd();
+			process.WaitForExit();
+			Assert.True(process.ExitCode == 0, error);
+		}
+
+		static RichEditControl Editor(MainFormSession session) => session.NotificationService.WordRichEditControl;
+
+		// Read on the session's thread (inside Invoke or WaitUntil).
+		static string Text(MainFormSession session) => Editor(session).Document.GetText(Editor(session).Document.Range);
+
+		static string Selected(MainFormSession session) => Editor(session).Document.GetText(Editor(session).Document.Selection);
+
+		static void Select(MainFormSession session, int start, int length) =>
+			session.Invoke(() => Editor(session).Document.Selection = Editor(session).Document.CreateRange(start, length));
+
+		[Fact]
+		public async Task An_auto_correct_entry_replaces_its_word_as_the_typist_ends_it()
+		{
+			var session = await EditorOfAcceptedJob("Start ");
+			try
+			{
+				session.Form.AutoCorrectRepository.Create(new AutoCorrectModel { What = "evq", With = "EvvoTia quality" });
+				session.Invoke(() => session.Form.ReloadAutoCorrectSettings());
+				Select(session, 6, 0);
+
+				XdoTool("type --delay 20 \"evq work\"");
+				Assert.True(await session.WaitUntil(() => Text(session) == "Start EvvoTia quality work"), session.Invoke(() => Text(session)));
+			}
+			finally
+			{
+				await AudioJobTests.Return(session);
+			}
+		}
+
+		[Fact]
+		public async Task F7_passes_over_a_custom_dictionary_word_and_selects_the_misspelling()
+		{
+			var session = await EditorOfAcceptedJob("Quorvexic wrnog");
+			try
+			{
+				XdoTool("key F7");
+				Assert.True(await session.WaitUntil(() => Selected(session) == "Quorvexic"), session.Invoke(() => Selected(session)));
+				XdoTool("key Escape");
+
+				var word = new CustomDictionaryModel { Word = "Quorvexic" };
+				session.Form.CustomDictionaryRepository.Create(word);
+				session.Invoke(() => session.Form.ReloadCustomDictionary());
+				Select(session, 0, 0);
+				XdoTool("key F7");
+				Assert.True(await session.WaitUntil(() => Selected(session) == "wrnog"), session.Invoke(() => Selected(session)));
+				XdoTool("key Escape");
+				session.Form.CustomDictionaryRepository.Delete(word.Id);
+			}
+			finally
+			{
+				await AudioJobTests.Return(session);
+			}
+		}
+
+		[Fact]
+		public async Task Find_selects_whole_words_and_regex_matches_and_Replace_All_reports_its_count()
+		{
+			var session = await EditorOfAcceptedJob("cat concat cat catalog cat.");
+			try
+			{
+				XdoTool("key ctrl+f");
+				var form = await session.OpenForm<FindAndReplaceForm>();
+				using var page = await AudioJobTests.ShownPageOf(session, session.Invoke(() => form.Controls.OfType<BlazorWebView>().Single()));
+				async Task Check(string option) =>
+					await page.Evaluate($"[...document.querySelectorAll('label')].find(l => l.textContent.trim() === '{option}').querySelector('input').click()");
+				async Task FindNext(int start, int length)
+				{
+					await page.Click("Find Next");
+					Assert.True(await session.WaitUntil(() => Editor(session).Document.Selection is var s && s.Start.ToInt() == start && s.Length == length),
+						$"selected '{session.Invoke(() => Selected(session))}'");
+				}
+
+				await page.Set("input[type=text]", "cat");
+				await Check("Find whole words only");
+				await FindNext(0, 3);
+				await FindNext(11, 3);
+
+				await Check("Find whole words only");
+				await Check("Regular expression");
+				await page.Set("input[type=text]", @"cat\w+");
+				await FindNext(15, 7);
+
+				await Check("Regular expression");
+				await Check("Find whole words only");
+				await Check("Show Replace Options");
+				await page.Set("input[type=text]", "cat");
+				Assert.True(await page.WaitFor("document.querySelectorAll('input[type=text]').length === 2"));
+				await page.Evaluate("""
+					(() => { const e = document.querySelectorAll('input[type=text]')[1]; e.value = 'dog'; e.dispatchEvent(new Event('input', { bubbles: true })); })()
+					""");
+				await page.Click("Replace All");
+				Assert.Equal(": Replace all is complete. 3 items were replaced.", await session.CloseMessageBox());
+				Assert.Equal("dog concat dog catalog dog.", session.Invoke(() => Text(session)));
+			}
+			finally
+			{
+				await AudioJobTests.Return(session);
+			}
+		}
+
+		[Fact]
+		public async Task Ctrl_C_puts_the_selection_in_the_clipboard_history()
+		{
+			var session = await EditorOfAcceptedJob("Copy this phrase please");
+			try
+			{
+				Select(session, 5, 11);
+				XdoTool("key ctrl+c");
+				Assert.True(await session.WaitUntil(() => session.Form.ClipboardHistory.Contains("this phrase")),
+					session.Invoke(() => string.Join("|", session.Form.ClipboardHistory)));
+			}
+			finally
+			{
+				await AudioJobTests.Return(session);
+			}
+		}
+	}
+}
