@@ -10,7 +10,7 @@ export MONO_WINFORMS_XIM_STYLE=disabled
 if [ -f stubs/services.sh ]; then
 	source stubs/services.env
 	bash stubs/services.sh start
-	trap "bash $PWD/stubs/services.sh stop" EXIT
+	trap "bash $PWD/stubs/services.sh stop; pkill -f -- '--user-data-dir=.*evvotia-browser-' || true" EXIT
 fi
 dotnet build tests/EvvoTia.Tests
 xvfb-run -a -s "-screen 0 1600x1000x24" dotnet test tests/EvvoTia.Tests --no-build "$@"
