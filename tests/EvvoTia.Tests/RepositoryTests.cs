@@ -11,7 +11,10 @@ namespace EvvoTia.Tests
         public void UserMetadata_is_inserted_once_then_updated()
         {
             var repository = new UserMetadataRepository();
-            repository.InsertOrUpdate(new UserMetadata { Username = "ann@example.com", ZoomFactor = 1.5 });
+            // A login of another test may have saved the one row already.
+            var metadata = repository.Get() ?? new UserMetadata();
+            (metadata.Username, metadata.ZoomFactor) = ("ann@example.com", 1.5);
+            repository.InsertOrUpdate(metadata);
             var saved = repository.Get();
             saved.ZoomFactor = 2;
             repository.InsertOrUpdate(saved);

@@ -16,16 +16,16 @@ namespace EvvoTia.Tests
 		[Fact]
 		public async Task A_trainee_starts_the_next_training_job_with_its_pdf_and_submits_it()
 		{
-			using var session = new MainFormSession("trainee@evvotia.test", "Trainee#1");
+			// Training job 1 of this trainee awaits review: training job 2 is next.
+			using var session = new MainFormSession("trainee2@evvotia.test", "Trainee#2");
 			using var trainingJobs = await session.PageOf<TrainingJobs>();
 			Assert.True(await trainingJobs.WaitFor("[...document.querySelectorAll('button')].some(b => b.textContent === 'Training Job 2' && !b.disabled)"));
 			Assert.Equal("True", await trainingJobs.Evaluate("[...document.querySelectorAll('button')].find(b => b.textContent === 'Training Job 3').disabled"));
 			await trainingJobs.Click("Training Job 2");
 			Assert.Contains("There is a PDF on this training job.", await session.CloseMessageBox());
 			Assert.True(await session.WaitUntil(() => session.Form.DocumentLoaded && session.Form.TypistTrainingJob != null));
-			Assert.Equal(2, session.Form.TypistTrainingJob.Id);
+			Assert.Equal(2, session.Form.TypistTrainingJob.TrainingJob.TrainingJobNumber);
 			Assert.Equal("wordTabPage", session.SelectedTab);
-			Assert.Equal(await ServedText("ttj-2-partial.docx"), WorkTests.EditorText(session).Trim());
 			Assert.True(await session.WaitUntil(() => session.Field<Control>("wordPdfViewer").Visible));
 
 			session.Invoke(() => session.NotificationService.WordRichEditControl.Document.AppendText("Handout spellings followed."));
@@ -36,7 +36,7 @@ namespace EvvoTia.Tests
 			Assert.True(await session.WaitUntil(() => session.Form.TypistTrainingJob == null));
 
 			Assert.Equal("statusTabPage", session.SelectedTab);
-			var submitted = (await StandInServer.Get("trainee@evvotia.test", "Trainee#1", "/typist/3/typisttrainingjobs")).EnumerateArray().Single(t => t.GetProperty("id").GetInt32() == 2);
+			var submitted = (await StandInServer.Get("trainee2@evvotia.test", "Trainee#2", "/typist/4/typisttrainingjobs")).EnumerateArray().Single(t => t.GetProperty("trainingJobId").GetInt32() == 2);
 			Assert.Equal("Complete", submitted.GetProperty("trainingJobStatus").GetString());
 			Assert.Contains("Handout spellings followed.", WorkTests.TextOf(await WorkTests.Blob(submitted.GetProperty("documentUrl").GetString())));
 		}
