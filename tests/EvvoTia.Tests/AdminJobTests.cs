@@ -8,12 +8,12 @@ namespace EvvoTia.Tests
 	{
 		const string Admin = "admin@evvotia.test", Password = "Admin#1";
 
-		static async Task<MainFormSession> AssignedBri2001()
+		static async Task<MainFormSession> AssignedBri2001(string job = "BRI-2001")
 		{
 			var session = new MainFormSession(Admin, Password);
 			using var admin = await session.PageOf<EvvoTia.Pages.Admin>();
-			Assert.True(await admin.WaitFor("document.body.innerText.includes('BRI-2001')"));
-			await admin.Evaluate("[...document.querySelectorAll('tr')].find(r => r.textContent.includes('BRI-2001')).querySelector('button').click()");
+			Assert.True(await admin.WaitFor($"document.body.innerText.includes('{job}')"));
+			await admin.Evaluate($"[...document.querySelectorAll('tr')].find(r => r.textContent.includes('{job}')).querySelector('button').click()");
 			Assert.True(await session.WaitUntil(() => session.Form.DocumentLoaded && session.Form.Job != null));
 			return session;
 		}
@@ -21,9 +21,10 @@ namespace EvvoTia.Tests
 		// The job goes back to the queue and its local draft (saved as the window closes) is dropped.
 		static async Task Return(MainFormSession session)
 		{
+			var job = session.Form.Job?.Id ?? 103;
 			await session.NotificationService.ApiService.ReturnCurrentlyAssignedJob();
 			session.Dispose();
-			if (session.Form.DocumentMetadataRepository.GetByJobId(103) is { } draft)
+			if (session.Form.DocumentMetadataRepository.GetByJobId(job) is { } draft)
 			{
 				session.Form.DocumentMetadataRepository.Delete(draft.Id);
 			}
@@ -111,6 +112,26 @@ namespace EvvoTia.Tests
 				Assert.True(await session.WaitUntil(() => session.SelectedTab == "wordTabPage"));
 				var used = await StandInServer.Get(Admin, Password, "/typist/2/jobusedtemplates");
 				Assert.Contains(used.EnumerateArray(), a => a.GetProperty("templateId").GetInt32() == 3);
+			}
+			finally
+			{
+				await Return(session);
+			}
+		}
+
+		[Fact]
+		public async Task A_job_that_needs_proofing_opens_with_the_default_rating_form_beside_the_typed_document()
+		{
+			var session = await AssignedBri2001("ACM-1003");
+			try
+			{
+				Assert.Equal(EvvoTia.DataAccess.SqLite.JobStatus.AssignedToProofreader, session.Form.Job.JobStatus);
+				using var http = new HttpClient();
+				var typed = WorkTests.TextOf(await http.GetByteArrayAsync(Environment.GetEnvironmentVariable("EVVOTIA_TYPIST_API_URL") + "/files/acm-1003-typed.docx"));
+				Assert.Equal(typed.Trim(), WorkTests.EditorText(session).Trim());
+				var ratings = session.NotificationService.RatingsRichEditControl;
+				Assert.Equal(WorkTests.TextOf(EvvoTia.Properties.Resources.ProofreadingForm).Trim(), session.Invoke(() => ratings.Document.GetText(ratings.Document.Range)).Trim());
+				Assert.True(await session.WaitUntil(() => ratings.Visible));
 			}
 			finally
 			{
