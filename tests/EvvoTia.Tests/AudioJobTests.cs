@@ -125,6 +125,8 @@ namespace EvvoTia.Tests
 			try
 			{
 				using var options = await session.PageOf<WordOptions>();
+				// The audio page hands the job's streams to the main form once it has loaded them.
+				Assert.True(await session.WaitUntil(() => session.Form.JobStreams.Count > 0));
 				await options.Click("Load Speakers");
 				Assert.Equal("Success: Speaker labels loaded", await session.CloseMessageBox());
 
