@@ -10,7 +10,7 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 {
 	internal static class Browser
 	{
-		private static readonly string[] Flags = { "--no-sandbox", "--no-first-run", "--disable-background-networking", "--disable-component-update", "--disable-sync", "--test-type" };
+		private static readonly string[] Flags = { "--no-sandbox", "--no-first-run", "--disable-background-networking", "--disable-component-update", "--disable-sync", "--test-type", "--autoplay-policy=no-user-gesture-required" };
 		private static readonly object Gate = new();
 		private static Process? _process;
 		private static string? _profileDirectory;
