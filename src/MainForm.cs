@@ -224,6 +224,7 @@ namespace EvvoTia
         public void SetupJob()
         {
             ShowTabs(wordTabPage, jobInformationTabPage, jobSubmissionTabPage, templatesTabPage, addressBookTabPage);
+            mainTabControl.SelectedTab = statusTabPage; // Mono's TabControl keeps its selected index when a page is inserted before it
             mainTabControl.TabPages.Remove(wordTabPage);
             mainTabControl.TabPages.Insert(1, wordTabPage);
             SetRatingFormVisibility(Job != null && Utility.ShowRatingTab(_notificationService));
@@ -234,6 +235,7 @@ namespace EvvoTia
         public void SetupTrainingJob()
         {
             ShowTabs(wordTabPage, jobSubmissionTabPage, templatesTabPage);
+            mainTabControl.SelectedTab = statusTabPage; // Mono's TabControl keeps its selected index when a page is inserted before it
             mainTabControl.TabPages.Remove(wordTabPage);
             mainTabControl.TabPages.Insert(1, wordTabPage);
             mainTabControl.SelectedTab = wordTabPage;
@@ -252,8 +254,9 @@ namespace EvvoTia
 
         public void ShowTrainingJobsTab()
         {
-            mainTabControl.TabPages.Remove(trainingJobReviewTabPage);
+            // Mono's TabControl may paint a stale selected index when the selected page is removed.
             mainTabControl.SelectedTab = Typist.IsAdmin ? typistTrainingJobsTabPage : trainingJobsTabPage;
+            mainTabControl.TabPages.Remove(trainingJobReviewTabPage);
         }
 
         public async Task SetSelectedTrainingJob(TypistFullViewModel trainee, TypistTrainingJobFullViewModel trainingJob)

@@ -179,7 +179,7 @@ namespace EvvoTia.Pages
             builder.AddMarkupContent(56, "\r\n            ");
 
             builder.OpenComponent<Paginator>(57);
-            builder.AddComponentParameter(58, "Value", _autoCorrectPagination);
+            builder.AddComponentParameter(58, "State", _autoCorrectPagination);
             builder.CloseComponent();
             builder.AddMarkupContent(59, "\r\n            ");
 

@@ -107,10 +107,10 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 			var tries = 0;
 			_findWindow.Tick += (_, _) =>
 			{
-				_window = X11Embedding.FindTopLevel(_title);
-				if (_window != IntPtr.Zero)
+				_window = X11Embedding.FindWindow(_title);
+				if (_window != IntPtr.Zero && !X11Embedding.Embed(_window, _webView.Handle, _webView.ClientSize.Width, _webView.ClientSize.Height))
 				{
-					X11Embedding.Embed(_window, _webView.Handle, _webView.ClientSize.Width, _webView.ClientSize.Height);
+					_window = IntPtr.Zero;
 				}
 				if (_window != IntPtr.Zero || ++tries > 300)
 				{

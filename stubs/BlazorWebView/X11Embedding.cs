@@ -19,6 +19,8 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 		[DllImport(Lib)] private static extern int XFree(IntPtr data);
 		[DllImport(Lib)] private static extern int XReparentWindow(IntPtr display, IntPtr window, IntPtr parent, int x, int y);
 		[DllImport(Lib)] private static extern int XMoveResizeWindow(IntPtr display, IntPtr window, int x, int y, uint width, uint height);
+		[DllImport(Lib)] private static extern int XWithdrawWindow(IntPtr display, IntPtr window, int screen);
+		[DllImport(Lib)] private static extern int XDefaultScreen(IntPtr display);
 		[DllImport(Lib)] private static extern int XMapWindow(IntPtr display, IntPtr window);
 		[DllImport(Lib)] private static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
 		[DllImport(Lib)] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, long[] xevent);
@@ -33,42 +35,71 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 			return _display != IntPtr.Zero;
 		}
 
-		// The top-level window whose title is the given one, or zero.
-		public static IntPtr FindTopLevel(string title)
+		// The browser's window whose title is the given one, or zero: a top-level window, or the client
+		// window that a window manager has put in a frame of its own (listed in _NET_CLIENT_LIST).
+		public static IntPtr FindWindow(string title)
 		{
 			if (!Open())
 			{
 				return IntPtr.Zero;
 			}
-			var found = IntPtr.Zero;
-			var netWmName = XInternAtom(_display, "_NET_WM_NAME", false);
-			if (XQueryTree(_display, XDefaultRootWindow(_display), out _, out _, out var children, out var count) != 0)
+			var root = XDefaultRootWindow(_display);
+			var windows = new List<IntPtr>();
+			if (XQueryTree(_display, root, out _, out _, out var children, out var count) != 0 && children != IntPtr.Zero)
 			{
-				for (var i = 0; i < count && found == IntPtr.Zero; i++)
+				for (var i = 0; i < count; i++)
 				{
-					var window = Marshal.ReadIntPtr(children, i * IntPtr.Size);
-					if (XGetWindowProperty(_display, window, netWmName, 0, 1024, false, IntPtr.Zero, out _, out _, out var length, out _, out var name) == 0 && name != IntPtr.Zero)
+					windows.Add(Marshal.ReadIntPtr(children, i * IntPtr.Size));
+				}
+				XFree(children);
+			}
+			if (XGetWindowProperty(_display, root, XInternAtom(_display, "_NET_CLIENT_LIST", false), 0, 4096, false, IntPtr.Zero, out _, out _, out var clients, out _, out var list) == 0 && list != IntPtr.Zero)
+			{
+				for (var i = 0; i < (int)clients; i++)
+				{
+					windows.Add(Marshal.ReadIntPtr(list, i * IntPtr.Size));
+				}
+				XFree(list);
+			}
+			var netWmName = XInternAtom(_display, "_NET_WM_NAME", false);
+			foreach (var window in windows)
+			{
+				if (XGetWindowProperty(_display, window, netWmName, 0, 1024, false, IntPtr.Zero, out _, out _, out var length, out _, out var name) == 0 && name != IntPtr.Zero)
+				{
+					var found = Marshal.PtrToStringUTF8(name, (int)length) == title;
+					XFree(name);
+					if (found)
 					{
-						if (Marshal.PtrToStringUTF8(name, (int)length) == title)
-						{
-							found = window;
-						}
-						XFree(name);
+						return window;
 					}
 				}
-				if (children != IntPtr.Zero)
-				{
-					XFree(children);
-				}
 			}
-			return found;
+			return IntPtr.Zero;
 		}
 
-		public static void Embed(IntPtr window, IntPtr parent, int width, int height)
+		// Puts the window inside the parent; false while a window manager still frames it: the window is
+		// withdrawn first (the manager then gives it back to the root and drops its frame).
+		public static bool Embed(IntPtr window, IntPtr parent, int width, int height)
 		{
+			var root = XDefaultRootWindow(_display);
+			if (XQueryTree(_display, window, out _, out var frame, out var children, out _) == 0)
+			{
+				return false;
+			}
+			if (children != IntPtr.Zero)
+			{
+				XFree(children);
+			}
+			if (frame != root)
+			{
+				XWithdrawWindow(_display, window, XDefaultScreen(_display));
+				XSync(_display, false);
+				return false;
+			}
 			XReparentWindow(_display, window, parent, 0, 0);
 			XMapWindow(_display, window);
 			Resize(window, width, height);
+			return true;
 		}
 
 		public static void Resize(IntPtr window, int width, int height)

@@ -57,17 +57,63 @@ namespace EvvoTia.Tests
 			session.Invoke(() => Editor(session).Document.Selection = Editor(session).Document.CreateRange(start, length));
 
 		[Fact]
-		public async Task An_auto_correct_entry_replaces_its_word_as_the_typist_ends_it()
+		public async Task An_auto_correct_entry_added_in_its_window_replaces_its_word_as_the_typist_ends_it()
 		{
 			var session = await EditorOfAcceptedJob("Start ");
 			try
 			{
-				session.Form.AutoCorrectRepository.Create(new AutoCorrectModel { What = "evq", With = "EvvoTia quality" });
-				session.Invoke(() => session.Form.ReloadAutoCorrectSettings());
+				Select(session, 6, 0);
+				XdoTool("key alt+f t");
+				var form = await session.OpenForm<AutoCorrectForm>();
+				using (var page = await AudioJobTests.ShownPageOf(session, session.Invoke(() => form.Controls.OfType<BlazorWebView>().Single())))
+				{
+					await page.Evaluate("""
+						(() => { const [replace, by] = document.querySelectorAll('input[type=text]'); replace.value = 'evq'; replace.dispatchEvent(new Event('input', { bubbles: true }));
+						by.value = 'EvvoTia quality'; by.dispatchEvent(new Event('change', { bubbles: true })); })()
+						""");
+					await page.Click("Add");
+					Assert.True(await page.WaitFor("[...document.querySelectorAll('td')].some(d => d.textContent.trim() === 'EvvoTia quality')"));
+					await page.Click("Close");
+				}
+				Assert.True(await session.WaitUntil(() => form.IsDisposed));
+				var entry = session.Form.AutoCorrectRepository.GetAll().Single(a => a.What == "evq");
+				XdoTool($"windowfocus --sync {session.Invoke(() => session.Form.Handle)}");
+				session.Invoke(() => Editor(session).Focus());
 				Select(session, 6, 0);
 
 				XdoTool("type --delay 20 \"evq work\"");
 				Assert.True(await session.WaitUntil(() => Text(session) == "Start EvvoTia quality work"), session.Invoke(() => Text(session)));
+				session.Form.AutoCorrectRepository.Delete(entry.Id);
+			}
+			finally
+			{
+				await AudioJobTests.Return(session);
+			}
+		}
+
+		[Fact]
+		public async Task Page_Number_Format_OK_sets_the_numbering_of_the_section_in_the_saved_docx()
+		{
+			var session = await EditorOfAcceptedJob("Numbered pages");
+			try
+			{
+				using (var options = await session.PageOf<WordOptions>())
+				{
+					await options.Click("Page Number Format");
+				}
+				var form = await session.OpenForm<PageNumberFormatForm>();
+				using (var page = await AudioJobTests.ShownPageOf(session, session.Invoke(() => form.Controls.OfType<BlazorWebView>().Single())))
+				{
+					await page.Set("select", "LowerRoman");
+					await page.Evaluate("document.querySelector('input[type=checkbox]').click()");
+					Assert.True(await page.WaitFor("!document.querySelector('input[type=number]').disabled"));
+					await page.Set("input[type=number]", "5");
+					await page.Click("OK");
+				}
+				Assert.True(await session.WaitUntil(() => form.IsDisposed));
+				var docx = session.Invoke(() => Editor(session).SaveDocument(DocumentFormat.OpenXml));
+				using var document = new StreamReader(new System.IO.Compression.ZipArchive(new MemoryStream(docx)).GetEntry("word/document.xml").Open());
+				Assert.Matches("<w:pgNumType w:fmt=\"lowerRoman\" w:start=\"5\" ?/>", await document.ReadToEndAsync());
 			}
 			finally
 			{

@@ -82,7 +82,11 @@ namespace EvvoTia.Tests
 			Assert.Equal(await ServedText("ttj-3-typed.docx"), session.Invoke(() => editor.Document.GetText(editor.Document.Range)).Trim());
 
 			using var sideNav = await session.PageOf<TrainingJobSideNav>();
-			session.Invoke(() => editor.Document.Selection = editor.Document.CreateRange(0, 4));
+			session.Invoke(() =>
+			{
+				editor.Focus();
+				editor.Document.Selection = editor.Document.CreateRange(0, 4);
+			});
 			Assert.True(await sideNav.WaitFor("document.querySelector('select').options.length > 1"));
 			var comment = await sideNav.Evaluate("document.querySelector('select').options[1].value");
 			await sideNav.Set("select", comment);
@@ -96,6 +100,10 @@ namespace EvvoTia.Tests
 
 			await sideNav.Evaluate("document.querySelector('#uploadModal .btn-primary').click()");
 			Assert.True(await session.WaitUntil(() => session.SelectedTab == "typistTrainingJobsTabPage"));
+			// A paint that throws hides the control behind Mono's red cross.
+			var tabs = session.Field<TabControl>("mainTabControl");
+			session.Invoke(tabs.Refresh);
+			Assert.True(session.Invoke(() => tabs.Visible), "the main window shows a red cross");
 			var corrected = (await StandInServer.Get("admin@evvotia.test", "Admin#1", "/typist/4/trainingjob/3")).GetProperty("correctedDocumentUrl").GetString();
 			using var docx = new ZipArchive(new MemoryStream(await WorkTests.Blob(corrected)));
 			using var comments = new StreamReader(docx.GetEntry("word/comments.xml").Open());
