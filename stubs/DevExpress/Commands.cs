@@ -140,7 +140,7 @@ namespace DevExpress.XtraRichEdit.Commands
 	{
 		None, CopySelection, CutSelection, PasteSelection, SelectAll, Undo, Redo, TabKey, InsertTab, ToggleFontBold, ToggleFontItalic,
 		ToggleFontUnderline, StartOfDocument, EndOfDocument, SetNormalSectionPageMargins, ToggleShowWhitespace, BackSpaceKey, DeleteKey,
-		EnterKey, InsertLineBreak, DeleteWordBack, DeleteWord, IncrementIndent, DecrementIndent,
+		EnterKey, InsertLineBreak, DeleteWordBack, DeleteWord,
 	}
 
 	public abstract class RichEditCommand

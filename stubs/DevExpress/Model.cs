@@ -428,12 +428,7 @@ namespace DevExpress.XtraRichEdit.API.Native
 			return CreateRange(at, items.Count);
 		}
 
-		public byte[] SaveDocument(DocumentFormat format) => format switch
-		{
-			DocumentFormat.Rtf => Encoding.ASCII.GetBytes(GetRtfText(Range)),
-			DocumentFormat.PlainText => Encoding.UTF8.GetBytes(GetText(Range)),
-			_ => Docx.Save(this),
-		};
+		public byte[] SaveDocument(DocumentFormat format) => Docx.Save(this); // the program saves DOCX only
 
 		internal void Load(byte[] bytes, DocumentFormat format)
 		{

@@ -62,7 +62,7 @@ namespace DevExpress.XtraRichEdit
 		readonly RichTextBox view;
 		readonly Dictionary<Type, object> services = new();
 		readonly Dictionary<(CharFormat, float), Font> fonts = new();
-		bool updating, dirty, modified;
+		bool updating, dirty;
 		int typedTo = -1;
 
 		public RichEditControl()
@@ -80,11 +80,7 @@ namespace DevExpress.XtraRichEdit
 				if (!Document.UndoEnabled) Document.UndoStack.Clear();
 			};
 			Options.FormattingMarkVisibility.Changed = Render;
-			ActiveView.Changed = () =>
-			{
-				Render();
-				ZoomChanged?.Invoke(this, EventArgs.Empty);
-			};
+			ActiveView.Changed = Render;
 			Document.Changed += OnDocumentChanged;
 			Document.Updated += () => { if (dirty) Render(); };
 			Document.Reloaded += Render;
@@ -107,37 +103,18 @@ namespace DevExpress.XtraRichEdit
 		// A read-only control still selects, copies and scrolls; the keys and menu items that edit
 		// do nothing.
 		public bool ReadOnly { get; set; }
-		public event EventHandler ContentChanged, SelectionChanged, DocumentLoaded, EmptyDocumentCreated, ZoomChanged, ModifiedChanged;
-
-		public bool Modified
-		{
-			get => modified;
-			set
-			{
-				if (modified == value) return;
-				modified = value;
-				ModifiedChanged?.Invoke(this, EventArgs.Empty);
-			}
-		}
 
 		public T GetService<T>() where T : class => services.TryGetValue(typeof(T), out var s) ? (T)s : null;
 		public void ReplaceService<T>(T service) where T : class => services[typeof(T)] = service;
 		public RichEditCommand CreateCommand(RichEditCommandId id) => GetService<IRichEditCommandFactoryService>().CreateCommand(id);
 
 		public void LoadDocument(byte[] bytes) => LoadDocument(bytes, DocumentFormat.Undefined);
-		public void LoadDocument(byte[] bytes, DocumentFormat format)
-		{
-			Document.Load(bytes, format);
-			Modified = false;
-			DocumentLoaded?.Invoke(this, EventArgs.Empty);
-		}
+		public void LoadDocument(byte[] bytes, DocumentFormat format) => Document.Load(bytes, format);
 		public byte[] SaveDocument(DocumentFormat format) => Document.SaveDocument(format);
 		public bool CreateNewDocument(bool raiseInvalidOperation)
 		{
 			Document.Clear();
 			Render();
-			Modified = false;
-			EmptyDocumentCreated?.Invoke(this, EventArgs.Empty);
 			return true;
 		}
 		public void ScrollToCaret() => view.ScrollToCaret();
@@ -207,8 +184,6 @@ namespace DevExpress.XtraRichEdit
 
 		void OnDocumentChanged(int s, List<Item> removed, int inserted)
 		{
-			Modified = true;
-			ContentChanged?.Invoke(this, EventArgs.Empty);
 			static bool Structural(Item i) => i.IsMark && (i.Obj != null || i.Indent != 0);
 			if (Document.InUpdate) dirty = true;
 			else if (s + inserted >= Document.Items.Count || removed.Any(Structural) || Document.Items.Skip(s).Take(inserted).Any(Structural)) Render();
@@ -237,14 +212,12 @@ namespace DevExpress.XtraRichEdit
 			updating = true;
 			view.Select(V(sel.Start.Pos), V(sel.End.Pos) - V(sel.Start.Pos));
 			updating = false;
-			SelectionChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		void ViewSelectionChanged(object sender, EventArgs e)
 		{
 			if (updating) return;
 			Document.SetSelectionFromView(M(view.SelectionStart), M(view.SelectionStart + view.SelectionLength));
-			SelectionChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		static readonly Dictionary<Keys, RichEditCommandId> KeyCommands = new()
@@ -259,12 +232,6 @@ namespace DevExpress.XtraRichEdit
 			[Keys.Back] = RichEditCommandId.BackSpaceKey, [Keys.Delete] = RichEditCommandId.DeleteKey, [Keys.Enter] = RichEditCommandId.EnterKey,
 			[Keys.Shift | Keys.Enter] = RichEditCommandId.InsertLineBreak, [Keys.Control | Keys.Back] = RichEditCommandId.DeleteWordBack,
 			[Keys.Control | Keys.Delete] = RichEditCommandId.DeleteWord, [Keys.Control | Keys.Shift | Keys.D8] = RichEditCommandId.ToggleShowWhitespace,
-			[Keys.Control | Keys.M] = RichEditCommandId.IncrementIndent, [Keys.Control | Keys.Shift | Keys.M] = RichEditCommandId.DecrementIndent,
-		};
-		static readonly Dictionary<Keys, string> KeySymbols = new()
-		{
-			[Keys.Control | Keys.Alt | Keys.T] = "\u2122", [Keys.Control | Keys.Alt | Keys.R] = "\u00AE", [Keys.Control | Keys.Alt | Keys.C] = "\u00A9",
-			[Keys.Control | Keys.Subtract] = "\u2013", [Keys.Control | Keys.Alt | Keys.Subtract] = "\u2014", [Keys.Control | Keys.Shift | Keys.OemMinus] = "\u2011",
 		};
 		static readonly RichEditCommandId[] ReadOnlyCommands = { RichEditCommandId.CopySelection, RichEditCommandId.SelectAll, RichEditCommandId.StartOfDocument, RichEditCommandId.EndOfDocument, RichEditCommandId.ToggleShowWhitespace };
 		static readonly Keys[] Navigation = { Keys.Left, Keys.Right, Keys.Up, Keys.Down, Keys.PageUp, Keys.PageDown, Keys.Home, Keys.End, Keys.ControlKey, Keys.ShiftKey, Keys.Menu };
@@ -276,11 +243,6 @@ namespace DevExpress.XtraRichEdit
 			{
 				e.Handled = true;
 				if (!ReadOnly || ReadOnlyCommands.Contains(id)) CreateCommand(id).Execute();
-			}
-			else if (!e.Handled && KeySymbols.TryGetValue(e.KeyData, out var symbol))
-			{
-				e.Handled = true;
-				if (!ReadOnly) Document.Type(symbol);
 			}
 			else if (e.Control && !e.Alt && !Navigation.Contains(e.KeyCode)) e.Handled = true;
 			if (e.Handled) e.SuppressKeyPress = true;
@@ -337,8 +299,6 @@ namespace DevExpress.XtraRichEdit
 				case RichEditCommandId.DeleteWord: d.Delete(d.CreateRange(s, WordEnd(s) - s)); break;
 				case RichEditCommandId.EnterKey: d.Type("\n"); break;
 				case RichEditCommandId.InsertLineBreak: d.Type("\v"); break;
-				case RichEditCommandId.IncrementIndent: d.Indent(720); break;
-				case RichEditCommandId.DecrementIndent: d.Indent(-720); break;
 				case RichEditCommandId.ToggleShowWhitespace:
 					Options.FormattingMarkVisibility.ParagraphMark = ShowMarks ? RichEditFormattingMarkVisibility.Hidden : RichEditFormattingMarkVisibility.Visible;
 					break;

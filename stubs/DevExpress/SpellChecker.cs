@@ -18,7 +18,6 @@ namespace DevExpress.XtraSpellChecker
 		public event EventHandler<string> WordAdded;
 
 		public void AddDictionary(byte[] dic, byte[] aff) => dictionaries.Add(WordList.CreateFromStreams(new MemoryStream(dic), new MemoryStream(aff)));
-		public void ClearDictionaries() => dictionaries.Clear();
 		public void AddWord(string word) => custom.Add(word);
 		public void ClearCustomWords() => custom.Clear();
 

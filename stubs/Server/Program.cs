@@ -217,7 +217,6 @@ app.MapPost("/typist/job/submit/v2", (JobSubmit b, HttpContext c) =>
 		return Fail(400, "Only a proofreader may reject a job to typing, and with a reason");
 
 	var now = DateTime.UtcNow;
-	s.Submissions.Add(b);
 	s.JobRecords.Add(new JobRecord
 	{
 		JobId = job.Id, TypistId = me.Id, TypistName = me.User.Name, JobSubmitType = b.JobSubmitType, CreatedDateTime = now,
@@ -289,7 +288,6 @@ typist.MapGet("/broadcasts", (int id, bool? sinceLastHeartbeat) =>
 typist.MapGet("/jobs", (int id) => s.Jobs.Where(j => j.AssignedTypistId == id || s.JobRecords.Any(r => r.JobId == j.Id && r.TypistId == id))
 	.OrderByDescending(j => j.CreatedDateTime).Take(20));
 typist.MapGet("/activejobs", (HttpContext c) => Me(c).IsAdmin ? Results.Ok(s.Jobs.Where(j => j.CompletedDateTime == null)) : Fail(403, "Only an admin may list active jobs"));
-typist.MapGet("/typistratings", (int id) => s.Ratings.Where(r => r.TypistId == id));
 typist.MapGet("/rating/job/{jobId:int}", (int jobId) => s.Ratings.FindLast(r => r.JobId == jobId) is { } r ? Results.Ok(r) : Fail(404, "The job has no rating"));
 
 // ---- training jobs
@@ -323,7 +321,6 @@ typist.MapPost("/trainingjob/v2", (int id, TrainingSubmit b) =>
 	if (b.JobSubmitType is not (JobSubmitType.Complete or JobSubmitType.Partial)) return Fail(400, "A training job is submitted complete or partial");
 	if (string.IsNullOrEmpty(b.FileUploadMetadata?.FileUrl)) return Fail(400, "The document is missing");
 	var now = DateTime.UtcNow;
-	s.TrainingSubmissions.Add(b);
 	ttj.DocumentUrl = b.FileUploadMetadata.FileUrl;
 	ttj.TrainingJobStatus = b.JobSubmitType == JobSubmitType.Complete ? TrainingJobStatus.Complete : TrainingJobStatus.Partial;
 	ttj.OncePartial |= b.JobSubmitType == JobSubmitType.Partial;
@@ -434,7 +431,6 @@ app.MapPost("/ticket/typist/{id:int}", (int id, TicketCreate b) =>
 
 app.MapGet("/ticket/typist/{id:int}/open", (int id) => s.Tickets.Where(x => x.TypistId == id && x.TicketStatus == TicketStatus.Open).OrderByDescending(x => x.UpdatedDateTime));
 app.MapGet("/ticket/typist/{id:int}/closed", (int id) => s.Tickets.Where(x => x.TypistId == id && x.TicketStatus == TicketStatus.Closed).OrderByDescending(x => x.UpdatedDateTime));
-app.MapGet("/ticket/{ticketId:int}/typist/{id:int}", (int ticketId, int id) => OwnTicket(ticketId, id) is { } t ? Results.Ok(t) : Fail(404, "No such ticket"));
 app.MapGet("/ticket/{ticketId:int}/comments/typist/{id:int}", (int ticketId, int id) =>
 	OwnTicket(ticketId, id) is { } t ? Results.Ok(s.TicketComments.Where(x => x.TicketId == t.Id).OrderBy(x => x.CreatedDateTime)) : Fail(404, "No such ticket"));
 app.MapGet("/ticket/{ticketId:int}/shiftclaimchanges", (int ticketId, HttpContext c) =>
@@ -541,8 +537,8 @@ record TicketCreate(int TicketCategoryId, int? JobId, string? Summary, string? D
 record ActivityCreate(int? TrainingJobTemplateId, int? TemplateId);
 record TranscriptRequest(string? audio_url, bool speaker_labels);
 
-/// <summary>LanguageTool's checks, a few of them: a repeated word, a sentence starting in lower case,
-/// "a" before a vowel, and a list of common misspellings.</summary>
+/// <summary>LanguageTool's checks, a few of them: a repeated word, "a" before a vowel, and a list of
+/// common misspellings.</summary>
 static class LanguageCheck
 {
 	public const int MaxLength = 20000;
@@ -569,8 +565,6 @@ static class LanguageCheck
 		}
 		foreach (Match m in Regex.Matches(text, @"\b(\w+)\s+\1\b", RegexOptions.IgnoreCase))
 			Add(m.Index, m.Length, "Possible typo: you repeated a word.", m.Groups[1].Value);
-		foreach (Match m in Regex.Matches(text, @"(?:^|[.!?]\s+)([a-z]\w*)"))
-			Add(m.Groups[1].Index, m.Groups[1].Length, "This sentence does not start with an uppercase letter.", char.ToUpper(m.Groups[1].Value[0]) + m.Groups[1].Value[1..]);
 		foreach (Match m in Regex.Matches(text, @"\b([Aa])\s+(?!(?:uni|use|one|eu))[aeiouAEIOU]\w*"))
 			Add(m.Index, 1, "Use \"an\" instead of \"a\" if the following word starts with a vowel sound.", m.Value[0] == 'A' ? "An" : "an");
 		foreach (Match m in Regex.Matches(text, @"\b[A-Za-z]+\b"))

@@ -431,7 +431,7 @@ public class State
 
 	[JsonIgnore] public Dictionary<string, Typist> Tokens = new();
 	[JsonIgnore] public Dictionary<string, byte[]> FileBytes = new();
-	[JsonIgnore] public List<object> Submissions = new(), TrainingSubmissions = new(), Mails = new();
+	[JsonIgnore] public List<object> Mails = new();
 	[JsonIgnore] public Dictionary<string, Transcript> Transcripts = new();
 
 	public static State Load(string path)

@@ -1,20 +1,17 @@
 // Stands in for SharpDX.DirectInput: the members a form polling a USB foot pedal calls.
 // With no setting there is no device. EVVOTIA_SIMULATED_PEDAL=<product name>;<file> gives one simulated
-// pedal (a Supplemental device, also listed under Joystick and Gamepad); each poll reads its pressed
+// pedal (a Supplemental device); each poll reads its pressed
 // buttons from the file: button numbers separated by commas ("0,2" = buttons 0 and 2), empty = none.
 namespace SharpDX.DirectInput
 {
-	public enum DeviceType { Joystick, Gamepad, Supplemental }
-	public enum DeviceEnumerationFlags { AllDevices, AttachedOnly }
+	public enum DeviceType { Supplemental }
+	public enum DeviceEnumerationFlags { AttachedOnly }
 	public enum JoystickOffset { Buttons0, Buttons1, Buttons2 }
 
 	public class DeviceInstance
 	{
 		public Guid InstanceGuid { get; init; }
-		public Guid ProductGuid { get; init; }
-		public string InstanceName { get; init; }
 		public string ProductName { get; init; }
-		public DeviceType Type { get; init; }
 	}
 
 	public class DirectInput : IDisposable
@@ -28,16 +25,9 @@ namespace SharpDX.DirectInput
 		}
 
 		public IList<DeviceInstance> GetDevices(DeviceType type, DeviceEnumerationFlags flags) =>
-			Setting() is var (name, _) ? new List<DeviceInstance> { new() { InstanceGuid = PedalGuid, ProductGuid = PedalGuid, InstanceName = name, ProductName = name, Type = DeviceType.Supplemental } } : new List<DeviceInstance>();
+			Setting() is var (name, _) ? new List<DeviceInstance> { new() { InstanceGuid = PedalGuid, ProductName = name } } : new List<DeviceInstance>();
 
-		public bool IsDeviceAttached(Guid instanceGuid) => instanceGuid == PedalGuid && Setting() != null;
 		public void Dispose() { }
-	}
-
-	public class DeviceInformation
-	{
-		public string ProductName { get; init; }
-		public Guid InstanceGuid { get; init; }
 	}
 
 	public class JoystickState
@@ -53,14 +43,11 @@ namespace SharpDX.DirectInput
 
 		public Joystick(DirectInput directInput, Guid deviceGuid)
 		{
-			if (deviceGuid != DirectInput.PedalGuid || DirectInput.Setting() is not var (name, path)) throw new InvalidOperationException("No such input device.");
+			if (deviceGuid != DirectInput.PedalGuid || DirectInput.Setting() is not var (_, path)) throw new InvalidOperationException("No such input device.");
 			file = path;
-			Information = new DeviceInformation { ProductName = name, InstanceGuid = deviceGuid };
 		}
 
-		public DeviceInformation Information { get; }
 		public void Acquire() => acquired = true;
-		public void Unacquire() => acquired = false;
 
 		public void Poll()
 		{

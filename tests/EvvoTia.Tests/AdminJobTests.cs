@@ -44,7 +44,10 @@ namespace EvvoTia.Tests
 
 				// The job's history holds a typist's comment: the instructions show; the grammar check replaces the side panel.
 				using var options = await session.PageOf<WordOptions>();
+				Assert.True(await options.WaitFor("[...document.querySelectorAll('label')].some(l => l.textContent.includes('Show Instructions') && l.querySelector('input').checked)"));
 				Assert.True(session.Invoke(() => session.Field<Control>("instructionsBlazorWebView").Visible));
+				await options.Evaluate("[...document.querySelectorAll('label')].find(l => l.textContent.includes('Show Instructions')).querySelector('input').click()");
+				Assert.True(await session.WaitUntil(() => !session.Field<Control>("instructionsBlazorWebView").Visible));
 				await options.Evaluate("[...document.querySelectorAll('label')].find(l => l.textContent.includes('Grammar Check')).querySelector('input').click()");
 				Assert.True(await session.WaitUntil(() => session.Field<Control>("grammarCheckerBlazorWebView").Visible));
 				Assert.True(session.Form.Job.GrammarWasChecked);
@@ -103,7 +106,7 @@ namespace EvvoTia.Tests
 				Assert.True(await templates.WaitFor("document.body.innerText.includes('Clinic visit note')"));
 				await templates.Evaluate("[...document.querySelectorAll('tr')].find(r => r.textContent.includes('Clinic visit note')).querySelector('button').click()");
 				var viewer = await session.OpenForm<ViewTemplateForm>();
-				session.Invoke(() => viewer.DialogResult = DialogResult.OK);
+				session.Invoke(() => ((Button)viewer.Controls.Find("insertAtEndButton", true).Single()).PerformClick());
 
 				using var http = new HttpClient();
 				var template = WorkTests.TextOf(await http.GetByteArrayAsync(Environment.GetEnvironmentVariable("EVVOTIA_TYPIST_API_URL") + "/files/clinic-visit.docx")).Trim();

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using DevExpress.XtraRichEdit;
 using Microsoft.AspNetCore.Components.WebView.WindowsForms;
-using EvvoTia.Models;
 using EvvoTia.Pages;
 
 namespace EvvoTia.Tests
@@ -131,9 +130,13 @@ namespace EvvoTia.Tests
 				Assert.True(await session.WaitUntil(() => Selected(session) == "Quorvexic"), session.Invoke(() => Selected(session)));
 				XdoTool("key Escape");
 
-				var word = new CustomDictionaryModel { Word = "Quorvexic" };
-				session.Form.CustomDictionaryRepository.Create(word);
-				session.Invoke(() => session.Form.ReloadCustomDictionary());
+				using (var settings = await session.PageOf<Settings>())
+				{
+					await settings.Set("#dictionaryModal input[type=text]", "Quorvexic");
+					await settings.Click("Add Word");
+					Assert.True(await settings.WaitFor("[...document.querySelectorAll('#dictionaryModal td')].some(d => d.textContent.trim() === 'Quorvexic')"));
+				}
+				var word = session.Form.CustomDictionaryRepository.GetByWord("Quorvexic");
 				Select(session, 0, 0);
 				XdoTool("key F7");
 				Assert.True(await session.WaitUntil(() => Selected(session) == "wrnog"), session.Invoke(() => Selected(session)));

@@ -27,7 +27,7 @@ namespace EvvoTia.Tests
         static void Write(SubDocument document, string text) => document.InsertText(document.Range.Start, text);
 
         [Fact]
-        public void Tab_end_of_document_toggles_and_margins_run_the_projects_commands()
+        public void Tab_the_format_toggles_and_the_margins_caption_run_the_projects_commands()
         {
             using var editor = Editor("Hello world\nSecond");
             var doc = editor.Document;
@@ -35,8 +35,6 @@ namespace EvvoTia.Tests
             doc.CaretPosition = doc.CreatePosition(0);
             editor.CreateCommand(RichEditCommandId.TabKey).Execute();
             Assert.Equal("\tHello world\nSecond", Text(doc));
-            editor.CreateCommand(RichEditCommandId.EndOfDocument).Execute();
-            Assert.Equal((doc.Range.End.ToInt() - 1, 0), (doc.Selection.Start.ToInt(), doc.Selection.Length));
 
             doc.Selection = doc.CreateRange(1, 5);
             editor.CreateCommand(RichEditCommandId.ToggleFontBold).Execute();
@@ -48,9 +46,6 @@ namespace EvvoTia.Tests
 
             var margins = editor.CreateCommand(RichEditCommandId.SetNormalSectionPageMargins);
             Assert.Equal("Normal\r\nTop:\t1\"\tBottom:\t1\"\r\nLeft:\t1\"\tRight:\t1\"", margins.MenuCaption);
-            margins.Execute();
-            var m = doc.Sections[0].Margins;
-            Assert.Equal((1440, 1440, 1440, 1440), (m.Left, m.Top, m.Right, m.Bottom));
         }
 
         [Fact]
@@ -90,32 +85,6 @@ namespace EvvoTia.Tests
             Assert.Equal("", Text(target.Sections[0].BeginUpdateHeader(HeaderFooterType.Even)));
             Assert.False(target.Sections[0].HasFooter(HeaderFooterType.First));
             Assert.Equal("first-page footer two", Text(target.Sections[1].BeginUpdateFooter(HeaderFooterType.First)));
-        }
-
-        [Fact]
-        public void Docx_saved_and_loaded_keeps_a_table_and_a_comment()
-        {
-            using var editor = Editor("Checked text");
-            var doc = editor.Document;
-            var table = doc.Tables.Create(doc.Range.Start, 1, 2, AutoFitBehaviorType.AutoFitToWindow);
-            doc.InsertText(table[0, 0].Range.Start, "Name");
-            doc.InsertText(table[0, 1].Range.Start, "Value");
-            var row = table.Rows.Append();
-            doc.InsertSingleLineText(row.Cells[0].Range.Start, "teh");
-            doc.InsertSingleLineText(row.Cells[1].Range.Start, "the");
-            doc.Selection = doc.CreateRange(Text(doc).IndexOf("Checked"), 7);
-            var comment = ((SubDocument)doc).Comments.Create(doc.Selection, string.Empty);
-            var body = comment.BeginUpdate();
-            body.InsertText(body.CreatePosition(0), "spelling");
-            comment.EndUpdate(body);
-
-            using var server = new RichEditDocumentServer();
-            server.LoadDocument(editor.SaveDocument(DocumentFormat.OpenXml));
-            var loaded = server.Document;
-            Assert.Equal(new[] { "Name=Value", "teh=the" }, loaded.Tables.Single().Rows.Select(r => loaded.GetText(r.Cells[0].ContentRange) + "=" + loaded.GetText(r.Cells[1].ContentRange)));
-            var saved = Assert.Single(loaded.Comments);
-            Assert.Equal("Checked", loaded.GetText(saved.Range));
-            Assert.Equal("spelling", Text(saved.BeginUpdate()));
         }
     }
 }

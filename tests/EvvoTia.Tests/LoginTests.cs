@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using System.Net.WebSockets;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
@@ -50,7 +49,7 @@ namespace EvvoTia.Tests
             return (created.Task.Result, closed.Task);
         }
 
-        static async Task<Page> OpenedPage(HashSet<string> before)
+        static async Task<CdpPage> OpenedPage(HashSet<string> before)
         {
             using var http = new HttpClient();
             for (var deadline = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < deadline; await Task.Delay(200))
@@ -62,7 +61,7 @@ namespace EvvoTia.Tests
                     {
                         if (target.GetProperty("type").GetString() == "page" && !before.Contains(target.GetProperty("id").GetString()))
                         {
-                            var page = await Page.Connect(target.GetProperty("webSocketDebuggerUrl").GetString());
+                            var page = await CdpPage.Connect(target.GetProperty("webSocketDebuggerUrl").GetString());
                             if (await page.Evaluate("document.querySelector('button.btn-primary') !== null") == "True")
                             {
                                 return page;
@@ -93,11 +92,23 @@ namespace EvvoTia.Tests
         }
 
         [Fact]
-        public async Task A_good_login_closes_the_dialog_with_the_typist_and_the_chosen_environment()
+        public async Task A_wrong_password_is_refused_and_a_good_login_closes_the_dialog_with_the_typist_and_the_chosen_environment()
         {
             var before = await OpenPages();
             var (form, closed) = ShowLoginForm();
             using var page = await OpenedPage(before);
+
+            await page.Evaluate("""
+                (async () => {
+                const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
+                set(document.querySelector('input[type=email]'), 'typist@evvotia.test');
+                set(document.querySelector('input[type=password]'), 'wrong');
+                await new Promise(r => setTimeout(r, 200));
+                document.querySelector('button.btn-primary').click();
+                })()
+                """);
+            Assert.Equal("Invalid username or password", await CloseMessageBox(form));
+            Assert.False(closed.IsCompleted);
 
             // Ten clicks on the version offer the environments; Dev is chosen.
             await page.Evaluate("(async () => { for (let i = 0; i < 10; i++) { document.querySelector('span').click(); await new Promise(r => setTimeout(r, 50)); } })()");
@@ -121,76 +132,57 @@ namespace EvvoTia.Tests
         }
 
         [Fact]
-        public async Task The_update_check_lets_the_login_page_show_when_the_versions_match()
+        public async Task A_newer_version_on_the_server_is_offered_before_the_login_page_shows()
         {
-            using var http = new HttpClient();
-            var serverVersion = await http.GetStringAsync(Environment.GetEnvironmentVariable("EVVOTIA_DOWNLOADS_URL") + "/CurrentBelvoViaVersion.txt");
-            Assert.Equal(Application.ProductVersion, serverVersion);
-
-            var before = await OpenPages();
-            var (form, closed) = ShowLoginForm();
-            // No update prompt held the page back: it shows the version and waits for the typist.
-            using var page = await OpenedPage(before);
-            Assert.Equal("V" + serverVersion, await page.Evaluate("document.querySelector('span').textContent"));
-            Assert.False(closed.IsCompleted);
-
-            form.Invoke(new Action(form.Close));
-            Assert.Same(closed, await Task.WhenAny(closed, Task.Delay(10000)));
-            Assert.Equal(DialogResult.Cancel, closed.Result);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using var downloads = new HttpListener();
+            downloads.Prefixes.Add($"http://127.0.0.1:{port}/");
+            downloads.Start();
+            _ = Task.Run(async () =>
+            {
+                var context = await downloads.GetContextAsync();
+                context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("9.9.9"));
+                context.Response.Close();
+            });
+            var address = Environment.GetEnvironmentVariable("EVVOTIA_DOWNLOADS_URL");
+            Environment.SetEnvironmentVariable("EVVOTIA_DOWNLOADS_URL", $"http://127.0.0.1:{port}");
+            try
+            {
+                var before = await OpenPages();
+                var (form, closed) = ShowLoginForm();
+                Assert.StartsWith("There is a new version available(V9.9.9).", await CloseMessageBox(form));
+                // Declined: the login page shows and waits for the typist.
+                using var page = await OpenedPage(before);
+                Assert.False(closed.IsCompleted);
+                form.Invoke(new Action(form.Close));
+                Assert.Same(closed, await Task.WhenAny(closed, Task.Delay(10000)));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("EVVOTIA_DOWNLOADS_URL", address);
+            }
         }
 
-        // A page of the browser, driven through the DevTools protocol.
-        sealed class Page : IDisposable
+        // Closes the next message box the dialog's thread shows and gives its text.
+        static async Task<string> CloseMessageBox(Form form)
         {
-            readonly ClientWebSocket _socket = new();
-            int _id;
-
-            public static async Task<Page> Connect(string url)
+            for (var deadline = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < deadline; await Task.Delay(100))
             {
-                var page = new Page();
-                await page._socket.ConnectAsync(new Uri(url), CancellationToken.None);
-                return page;
-            }
-
-            public async Task<string> Evaluate(string expression)
-            {
-                var id = ++_id;
-                var request = JsonSerializer.Serialize(new { id, method = "Runtime.evaluate", @params = new { expression, awaitPromise = true, returnByValue = true } });
-                await _socket.SendAsync(Encoding.UTF8.GetBytes(request), WebSocketMessageType.Text, true, CancellationToken.None);
-                var buffer = new byte[1 << 16];
-                while (true)
+                var text = !form.IsHandleCreated ? null : (string)form.Invoke(new Func<string>(() =>
                 {
-                    var message = new MemoryStream();
-                    WebSocketReceiveResult result;
-                    do
-                    {
-                        result = await _socket.ReceiveAsync(buffer, CancellationToken.None);
-                        message.Write(buffer, 0, result.Count);
-                    }
-                    while (!result.EndOfMessage);
-                    var answer = JsonDocument.Parse(message.ToArray()).RootElement;
-                    if (answer.TryGetProperty("id", out var answerId) && answerId.GetInt32() == id)
-                    {
-                        var value = answer.GetProperty("result").GetProperty("result");
-                        return value.TryGetProperty("value", out var v) ? v.ToString() : null;
-                    }
+                    var box = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                    box?.Close();
+                    return (string)box?.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                }));
+                if (text != null)
+                {
+                    return text;
                 }
             }
-
-            public async Task<bool> WaitFor(string condition)
-            {
-                for (var i = 0; i < 50; i++)
-                {
-                    if (await Evaluate(condition) == "True")
-                    {
-                        return true;
-                    }
-                    await Task.Delay(100);
-                }
-                return false;
-            }
-
-            public void Dispose() => _socket.Dispose();
+            throw new TimeoutException("no message box showed");
         }
     }
 }

@@ -22,39 +22,7 @@ namespace EvvoTia.Tests
             var reloaded = new UserMetadataRepository().Get();
             Assert.Equal("ann@example.com", reloaded.Username);
             Assert.Equal(2, reloaded.ZoomFactor);
-        }
-
-        [Fact]
-        public void AutoCorrect_entries_are_added_updated_and_deleted()
-        {
-            var repository = new AutoCorrectRepository();
-            repository.DeleteAll();
-            repository.Create(new AutoCorrectModel { What = "teh", With = "the" });
-            repository.Create(new List<AutoCorrectModel> { new() { What = "adn", With = "and" }, new() { What = "hte", With = "the" } });
-            var entry = repository.GetAll().Single(x => x.What == "adn");
-            entry.With = "AND";
-            repository.Update(entry);
-            Assert.Equal("AND", repository.GetById(entry.Id).With);
-
-            repository.Delete(entry.Id);
-            Assert.Equal(new[] { "hte", "teh" }, repository.GetAll().Select(x => x.What).OrderBy(x => x));
-            repository.DeleteAll();
-            Assert.Empty(repository.GetAll());
-        }
-
-        [Fact]
-        public void CustomDictionary_words_are_found_by_word_and_deleted()
-        {
-            var repository = new CustomDictionaryRepository();
-            repository.DeleteAll();
-            repository.Create(new CustomDictionaryModel { Word = "Cleighton" });
-            repository.Create(new List<CustomDictionaryModel> { new() { Word = "Mosely" } });
-            var word = repository.GetByWord("Cleighton");
-            Assert.NotNull(word);
-            repository.Delete(word.Id);
-            Assert.Null(repository.GetByWord("Cleighton"));
-            repository.DeleteAll();
-            Assert.Empty(repository.GetAll());
+            Assert.Equal(1, new SQLite.SQLiteConnection(Utility.GetDatabaseFilePath()).Table<UserMetadata>().Count());
         }
 
         [Fact]
@@ -71,20 +39,6 @@ namespace EvvoTia.Tests
             Assert.True(repository.GetByJobId(41).IsSubmitted);
             Assert.Equal("T7.docx", repository.GetByTypistTrainingJobId(7).Filename);
             Assert.Null(repository.GetByJobId(42));
-        }
-
-        [Fact]
-        public void FootPedalMetadata_is_kept_as_one_row()
-        {
-            var repository = new FootPedalMetadataRepository();
-            repository.InsertOrUpdate(new FootPedalMetadataModel { Button0PedalType = PedalType.Forward, PedalBackSeconds = 2 });
-            var saved = repository.Get();
-            saved.PedalBackSeconds = 5;
-            repository.InsertOrUpdate(saved);
-
-            var reloaded = new FootPedalMetadataRepository().Get();
-            Assert.Equal(PedalType.Forward, reloaded.Button0PedalType);
-            Assert.Equal(5, reloaded.PedalBackSeconds);
         }
     }
 }

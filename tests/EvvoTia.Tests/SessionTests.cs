@@ -11,6 +11,8 @@ namespace EvvoTia.Tests
 			using var status = await session.PageOf<EvvoTia.Pages.Status>();
 			Assert.Contains("Not At Work", await status.Text());
 
+			await status.Click("On Break");
+			Assert.True(await status.WaitFor("document.body.innerText.includes('You are On Break')"));
 			await status.Click("Logout");
 			Assert.Same(session.Closed, await Task.WhenAny(session.Closed, Task.Delay(20000)));
 			var typist = await StandInServer.Get("typist@evvotia.test", "Typist#1", "/typist/email/typist@evvotia.test");

@@ -8,7 +8,13 @@ namespace EvvoTia.Tests
 	{
 		const string Typist = "typist@evvotia.test", Password = "Typist#1";
 
-		static async Task<JsonElement> ServerTicket(int id) => await StandInServer.Get(Typist, Password, $"/ticket/{id}/typist/1");
+		// The typist's ticket as the server lists it among the open or the closed ones.
+		static async Task<JsonElement> ServerTicket(int id)
+		{
+			var open = await StandInServer.Get(Typist, Password, "/ticket/typist/1/open");
+			var closed = await StandInServer.Get(Typist, Password, "/ticket/typist/1/closed");
+			return open.EnumerateArray().Concat(closed.EnumerateArray()).Single(t => t.GetProperty("id").GetInt32() == id);
+		}
 
 		[Fact]
 		public async Task A_ticket_needs_a_subject_and_a_message_and_is_then_created()

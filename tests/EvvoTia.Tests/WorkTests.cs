@@ -94,6 +94,7 @@ namespace EvvoTia.Tests
 			}
 			var job = session.Form.Job;
 			session.Invoke(() => session.NotificationService.WordRichEditControl.Document.AppendText("Submitted by the test."));
+			session.Invoke(session.Form.AutoSaveDocument);
 
 			using var submission = await session.PageOf<JobSubmission>();
 			await submission.Click("Submit");
@@ -106,7 +107,7 @@ namespace EvvoTia.Tests
 			Assert.True(await session.WaitUntil(() => session.Form.Job == null));
 
 			Assert.Equal("statusTabPage", session.SelectedTab);
-			Assert.True(session.Form.DocumentMetadataRepository.GetByJobId(job.Id)?.IsSubmitted ?? true);
+			Assert.True(session.Form.DocumentMetadataRepository.GetByJobId(job.Id).IsSubmitted);
 			var submitted = (await StandInServer.Get(Typist, Password, "/typist/1/jobs")).EnumerateArray().Single(j => j.GetProperty("id").GetInt32() == job.Id);
 			var documentUrl = submitted.GetProperty("jobDocumentUrl").GetString();
 			Assert.StartsWith("http://127.0.0.1:10000/devstoreaccount1/customerjobdocument/", documentUrl);
