@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
-using System.Text.Json;
 using EvvoTia.Services;
 
 namespace EvvoTia.Tests
@@ -12,9 +11,8 @@ namespace EvvoTia.Tests
     // stand-in server that build/test.sh starts.
     public class LoginTests
     {
-        static readonly int DebuggingPort = UseHeadlessBrowser();
-
-        static int UseHeadlessBrowser()
+        // Before the first dialog opens: the browser is headless, with a debugging port.
+        static LoginTests()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -23,15 +21,14 @@ namespace EvvoTia.Tests
             Environment.SetEnvironmentVariable("EVVOTIA_BROWSER", $"chromium --headless=new --remote-debugging-port={port}");
             // The update check compares the program's version (its entry assembly's) with the server's.
             Assembly.SetEntryAssembly(typeof(LoginForm).Assembly);
-            return port;
         }
 
-        // Shows a LoginForm on a UI thread of its own; the task ends with the dialog's result.
+        // Shows a LoginForm on the sessions' UI thread; the task ends with the dialog's result.
         static (LoginForm, Task<DialogResult>) ShowLoginForm()
         {
             var created = new TaskCompletionSource<LoginForm>();
             var closed = new TaskCompletionSource<DialogResult>();
-            var thread = new Thread(() =>
+            MainFormSession.StartOnUiThread(() =>
             {
                 try
                 {
@@ -44,59 +41,18 @@ namespace EvvoTia.Tests
                     created.TrySetException(ex);
                     closed.TrySetException(ex);
                 }
-            }) { IsBackground = true };
-            thread.Start();
+            });
             return (created.Task.Result, closed.Task);
         }
 
-        static async Task<CdpPage> OpenedPage(HashSet<string> before)
-        {
-            using var http = new HttpClient();
-            for (var deadline = DateTime.UtcNow.AddSeconds(30); DateTime.UtcNow < deadline; await Task.Delay(200))
-            {
-                try
-                {
-                    var targets = JsonDocument.Parse(await http.GetStringAsync($"http://127.0.0.1:{DebuggingPort}/json")).RootElement;
-                    foreach (var target in targets.EnumerateArray())
-                    {
-                        if (target.GetProperty("type").GetString() == "page" && !before.Contains(target.GetProperty("id").GetString()))
-                        {
-                            var page = await CdpPage.Connect(target.GetProperty("webSocketDebuggerUrl").GetString());
-                            if (await page.Evaluate("document.querySelector('button.btn-primary') !== null") == "True")
-                            {
-                                return page;
-                            }
-                            page.Dispose();
-                        }
-                    }
-                }
-                catch (HttpRequestException)
-                {
-                }
-            }
-            throw new TimeoutException("the login page did not open");
-        }
-
-        static async Task<HashSet<string>> OpenPages()
-        {
-            try
-            {
-                using var http = new HttpClient();
-                var targets = JsonDocument.Parse(await http.GetStringAsync($"http://127.0.0.1:{DebuggingPort}/json")).RootElement;
-                return targets.EnumerateArray().Select(t => t.GetProperty("id").GetString()).ToHashSet();
-            }
-            catch (HttpRequestException)
-            {
-                return new HashSet<string>();
-            }
-        }
+        // The login page of the dialog, once it waits for the typist.
+        static Task<CdpPage> OpenedPage(LoginForm form) => MainFormSession.PageOf(form, "document.querySelector('button.btn-primary') !== null");
 
         [Fact]
         public async Task A_wrong_password_is_refused_and_a_good_login_closes_the_dialog_with_the_typist_and_the_chosen_environment()
         {
-            var before = await OpenPages();
             var (form, closed) = ShowLoginForm();
-            using var page = await OpenedPage(before);
+            using var page = await OpenedPage(form);
 
             await page.Evaluate("""
                 (async () => {
@@ -107,7 +63,7 @@ namespace EvvoTia.Tests
                 document.querySelector('button.btn-primary').click();
                 })()
                 """);
-            Assert.Equal("Invalid username or password", await CloseMessageBox(form));
+            Assert.Equal(": Invalid username or password", await MainFormSession.NextMessageBox());
             Assert.False(closed.IsCompleted);
 
             // Ten clicks on the version offer the environments; Dev is chosen.
@@ -151,11 +107,10 @@ namespace EvvoTia.Tests
             Environment.SetEnvironmentVariable("EVVOTIA_DOWNLOADS_URL", $"http://127.0.0.1:{port}");
             try
             {
-                var before = await OpenPages();
                 var (form, closed) = ShowLoginForm();
-                Assert.StartsWith("There is a new version available(V9.9.9).", await CloseMessageBox(form));
+                Assert.StartsWith("Update: There is a new version available(V9.9.9).", await MainFormSession.NextMessageBox());
                 // Declined: the login page shows and waits for the typist.
-                using var page = await OpenedPage(before);
+                using var page = await OpenedPage(form);
                 Assert.False(closed.IsCompleted);
                 form.Invoke(new Action(form.Close));
                 Assert.Same(closed, await Task.WhenAny(closed, Task.Delay(10000)));
@@ -164,25 +119,6 @@ namespace EvvoTia.Tests
             {
                 Environment.SetEnvironmentVariable("EVVOTIA_DOWNLOADS_URL", address);
             }
-        }
-
-        // Closes the next message box the dialog's thread shows and gives its text.
-        static async Task<string> CloseMessageBox(Form form)
-        {
-            for (var deadline = DateTime.UtcNow.AddSeconds(20); DateTime.UtcNow < deadline; await Task.Delay(100))
-            {
-                var text = !form.IsHandleCreated ? null : (string)form.Invoke(new Func<string>(() =>
-                {
-                    var box = Application.OpenForms.OfType<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
-                    box?.Close();
-                    return (string)box?.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
-                }));
-                if (text != null)
-                {
-                    return text;
-                }
-            }
-            throw new TimeoutException("no message box showed");
         }
     }
 }

@@ -18,7 +18,6 @@ namespace EvvoTia.Tests
 	// DevTools protocol: `using var session = new MainFormSession("typist@evvotia.test", "Typist#1");`.
 	public sealed class MainFormSession : IDisposable
 	{
-		static readonly HashSet<string> UsedLoginPages = new();
 		static readonly HttpClient Http = new();
 		static readonly System.Collections.Concurrent.BlockingCollection<string> MessageBoxes = new();
 		static readonly Lazy<Control> UiThread = new(StartUiThread);
@@ -59,11 +58,8 @@ namespace EvvoTia.Tests
 		{
 			// LoginTests chooses the browser's debugging port; its setting must be in place before the browser starts.
 			RuntimeHelpers.RunClassConstructor(typeof(LoginTests).TypeHandle);
-			while (MessageBoxes.TryTake(out _))
-			{
-			}
 			var created = new TaskCompletionSource<MainForm>();
-			UiThread.Value.BeginInvoke(new Action(() =>
+			StartOnUiThread(() =>
 			{
 				try
 				{
@@ -76,9 +72,15 @@ namespace EvvoTia.Tests
 				{
 					created.TrySetException(ex);
 				}
-			}));
+			});
 
-			using (var login = LoginPage().Result)
+			LoginForm loginForm = null;
+			for (var deadline = DateTime.UtcNow.AddSeconds(60); loginForm == null && DateTime.UtcNow < deadline; Thread.Sleep(100))
+			{
+				loginForm = Invoke(() => Application.OpenForms.OfType<LoginForm>().FirstOrDefault());
+			}
+			using (var login = PageOf(loginForm ?? throw new TimeoutException("the login dialog did not open"),
+				"document.querySelector('input[type=password]') !== null && document.querySelector('button.btn-primary:not([disabled])') !== null").Result)
 			{
 				login.Evaluate($$"""
 					(async () => {
@@ -105,23 +107,27 @@ namespace EvvoTia.Tests
 		static async Task<JsonElement> Targets() =>
 			JsonDocument.Parse(await Http.GetStringAsync($"http://127.0.0.1:{DebuggingPort}/json")).RootElement;
 
-		static async Task<CdpPage> LoginPage()
+		/// <summary>The page of the view of a form (of any thread), once the condition holds in it.</summary>
+		public static async Task<CdpPage> PageOf(Form form, string condition)
 		{
 			for (var deadline = DateTime.UtcNow.AddSeconds(60); DateTime.UtcNow < deadline; await Task.Delay(200))
 			{
+				var url = !form.IsHandleCreated ? null : ((Uri)form.Invoke(new Func<Uri>(() => form.Controls.OfType<BlazorWebView>().First().Url)))?.ToString();
+				if (url == null)
+				{
+					continue;
+				}
 				try
 				{
 					foreach (var target in (await Targets()).EnumerateArray())
 					{
-						var id = target.GetProperty("id").GetString();
-						if (target.GetProperty("type").GetString() != "page" || UsedLoginPages.Contains(id))
+						if (target.GetProperty("type").GetString() != "page" || !target.GetProperty("url").GetString().StartsWith(url))
 						{
 							continue;
 						}
 						var page = await CdpPage.Connect(target.GetProperty("webSocketDebuggerUrl").GetString());
-						if (await page.Evaluate("document.querySelector('input[type=password]') !== null && document.querySelector('button.btn-primary:not([disabled])') !== null") == "True")
+						if (await page.Evaluate(condition) == "True")
 						{
-							UsedLoginPages.Add(id);
 							return page;
 						}
 						page.Dispose();
@@ -129,10 +135,10 @@ namespace EvvoTia.Tests
 				}
 				catch (Exception ex) when (ex is HttpRequestException or WebSocketException)
 				{
-					// A page of a window that closed meanwhile
+					// The browser is starting, or a page closed meanwhile
 				}
 			}
-			throw new TimeoutException("the login page did not open");
+			throw new TimeoutException($"the page of {form.Text} did not show");
 		}
 
 		public T Invoke<T>(Func<T> function) => (T)UiThread.Value.Invoke(function);
@@ -202,9 +208,20 @@ namespace EvvoTia.Tests
 		}
 
 		/// <summary>The next message box shown since the session began (each is closed as it shows): its caption and text.</summary>
-		public async Task<string> CloseMessageBox()
+		public Task<string> CloseMessageBox() => NextMessageBox();
+
+		public static async Task<string> NextMessageBox()
 		{
 			return await Task.Run(() => MessageBoxes.TryTake(out var box, 20000) ? box : throw new TimeoutException("no message box showed"));
+		}
+
+		/// <summary>Runs the action on the sessions' UI thread (where a dialog may run), its message boxes read from the start.</summary>
+		public static void StartOnUiThread(Action action)
+		{
+			while (MessageBoxes.TryTake(out _))
+			{
+			}
+			UiThread.Value.BeginInvoke(action);
 		}
 
 		/// <summary>Waits until the condition, checked on the UI thread, holds.</summary>
