@@ -57,7 +57,12 @@ namespace EvvoTia.Tests
             doc.Selections.Add(doc.CreateRange(0, 5));
             editor.CreateCommand(RichEditCommandId.CopySelection).Execute();
             Assert.Equal(new[] { "alphagamma" }, clipboardHistory);
-            var rtf = (string)Clipboard.GetDataObject().GetData(OfficeDataFormats.Rtf);
+            // Mono reads the clipboard back through the X selection, which may not answer at once.
+            string rtf = null;
+            for (var tries = 0; rtf == null && tries < 50; tries++, Thread.Sleep(100))
+            {
+                rtf = (string)Clipboard.GetDataObject()?.GetData(OfficeDataFormats.Rtf);
+            }
             Assert.Equal("alphagamma", new RichTextBox { Rtf = rtf }.Text);
         }
 

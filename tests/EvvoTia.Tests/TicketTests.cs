@@ -22,6 +22,8 @@ namespace EvvoTia.Tests
 			using var session = new MainFormSession(Typist, Password);
 			using var tickets = await session.PageOf<Tickets>();
 			await tickets.Click("Create Ticket");
+			// The new ticket is set up once the recent jobs have loaded: General is chosen.
+			Assert.True(await tickets.WaitFor("document.querySelector('#createTicketModal select').value === '1'"));
 			await tickets.Evaluate("document.querySelector('#createTicketModal .btn-primary').click()");
 			Assert.Contains("Please enter a valid subject line", await session.CloseMessageBox());
 			await tickets.Set("#createTicketModal input[maxlength='100']", "Audio skips at the end");
