@@ -243,14 +243,18 @@ namespace EvvoTia.Tests
 			{
 				Console.WriteLine($"{Form.Typist?.User.EmailAddress}: unread message box {box}");
 			}
-			UiThread.Value.BeginInvoke(new Action(() =>
+			// Mono drops a close that comes while a message box (a broadcast) is up: it is asked again.
+			for (var tries = 0; tries < 3 && !_ended.Task.IsCompleted; tries++)
 			{
-				if (!Form.IsDisposed)
+				UiThread.Value.BeginInvoke(new Action(() =>
 				{
-					Form.Close();
-				}
-			}));
-			_ended.Task.Wait(20000);
+					if (!Form.IsDisposed)
+					{
+						Form.Close();
+					}
+				}));
+				_ended.Task.Wait(10000);
+			}
 		}
 	}
 

@@ -13,8 +13,13 @@ namespace EvvoTia.Tests
 
 			await status.Click("On Break");
 			Assert.True(await status.WaitFor("document.body.innerText.includes('You are On Break')"));
-			await status.Click("Logout");
-			Assert.Same(session.Closed, await Task.WhenAny(session.Closed, Task.Delay(20000)));
+			// A click while a broadcast's message box is up is dropped (Mono ignores the close behind it): the typist clicks again.
+			for (var tries = 0; tries < 3 && !session.Closed.IsCompleted; tries++)
+			{
+				await status.Click("Logout");
+				await Task.WhenAny(session.Closed, Task.Delay(10000));
+			}
+			Assert.True(session.Closed.IsCompleted);
 			var typist = await StandInServer.Get("typist@evvotia.test", "Typist#1", "/typist/email/typist@evvotia.test");
 			Assert.Equal("NotAtWork", typist.GetProperty("status").GetString());
 		}
