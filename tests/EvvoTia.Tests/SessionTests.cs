@@ -16,7 +16,14 @@ namespace EvvoTia.Tests
 			// A click while a broadcast's message box is up is dropped (Mono ignores the close behind it): the typist clicks again.
 			for (var tries = 0; tries < 3 && !session.Closed.IsCompleted; tries++)
 			{
-				await status.Click("Logout");
+				try
+				{
+					await status.Click("Logout");
+				}
+				catch (System.Net.WebSockets.WebSocketException)
+				{
+					// The window closed (and its page with it) meanwhile
+				}
 				await Task.WhenAny(session.Closed, Task.Delay(10000));
 			}
 			Assert.True(session.Closed.IsCompleted);
