@@ -77,20 +77,31 @@ namespace EvvoTia.Tests
 			LoginForm loginForm = null;
 			for (var deadline = DateTime.UtcNow.AddSeconds(60); loginForm == null && DateTime.UtcNow < deadline; Thread.Sleep(100))
 			{
-				loginForm = Invoke(() => Application.OpenForms.OfType<LoginForm>().FirstOrDefault());
+				loginForm = Invoke(() => Application.OpenForms.OfType<LoginForm>().LastOrDefault());
 			}
 			using (var login = PageOf(loginForm ?? throw new TimeoutException("the login dialog did not open"),
 				"document.querySelector('input[type=password]') !== null && document.querySelector('button.btn-primary:not([disabled])') !== null").Result)
 			{
-				login.Evaluate($$"""
-					(async () => {
-					const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
-					set(document.querySelector('input[type=email]'), {{JsonSerializer.Serialize(username)}});
-					set(document.querySelector('input[type=password]'), {{JsonSerializer.Serialize(password)}});
-					await new Promise(r => setTimeout(r, 200));
-					document.querySelector('button.btn-primary').click();
-					})()
-					""").Wait();
+				// A login that has not opened the window after a while is tried again, as the typist would.
+				for (var tries = 0; tries < 3 && !created.Task.Wait(tries == 0 ? 0 : 20000); tries++)
+				{
+					try
+					{
+						login.Evaluate($$"""
+							(async () => {
+							const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
+							set(document.querySelector('input[type=email]'), {{JsonSerializer.Serialize(username)}});
+							set(document.querySelector('input[type=password]'), {{JsonSerializer.Serialize(password)}});
+							await new Promise(r => setTimeout(r, 200));
+							document.querySelector('button.btn-primary').click();
+							})()
+							""").Wait();
+					}
+					catch (AggregateException ex) when (ex.InnerException is WebSocketException)
+					{
+						// The dialog closed (and its page with it) meanwhile
+					}
+				}
 			}
 			if (!created.Task.Wait(60000))
 			{
