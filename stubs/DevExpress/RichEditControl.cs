@@ -89,6 +89,7 @@ namespace DevExpress.XtraRichEdit
 			view.KeyPress += ViewKeyPress;
 			view.KeyUp += (s, e) => OnKeyUp(e);
 			view.SelectionChanged += ViewSelectionChanged;
+			view.MouseUp += ViewSelectionChanged; // Mono's view raises no SelectionChanged for a word selected by double-click
 			view.VisibleChanged += (s, e) => { if (view.Visible) Render(); }; // Mono's view loses its formatting when first shown
 			view.MouseWheel += (s, e) =>
 			{

@@ -196,14 +196,20 @@ namespace EvvoTia.Tests
 		}
 
 		[Fact]
-		public async Task Ctrl_C_puts_the_selection_in_the_clipboard_history()
+		public async Task Ctrl_C_puts_the_word_selected_by_double_click_in_the_clipboard_history()
 		{
 			var session = await EditorOfAcceptedJob("Copy this phrase please");
 			try
 			{
-				Select(session, 5, 11);
+				// The typist's double-click on "phrase", in the editor's view.
+				var point = session.Invoke(() =>
+				{
+					var view = (RichTextBox)Editor(session).Controls[0];
+					return view.PointToScreen(view.GetPositionFromCharIndex(12) + new Size(2, 5));
+				});
+				XdoTool($"mousemove --sync {point.X} {point.Y} click --repeat 2 --delay 80 1");
 				XdoTool("key ctrl+c");
-				Assert.True(await session.WaitUntil(() => session.Form.ClipboardHistory.Contains("this phrase")),
+				Assert.True(await session.WaitUntil(() => session.Form.ClipboardHistory.Any(h => h.Trim() == "phrase")),
 					session.Invoke(() => string.Join("|", session.Form.ClipboardHistory)));
 			}
 			finally
