@@ -98,6 +98,17 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 			}
 			XReparentWindow(_display, window, parent, 0, 0);
 			XMapWindow(_display, window);
+			// Inside the program's window the browser has only the pointer's focus, which the pointer grab
+			// of an opening <select> list takes away, closing the list at once: it is told that its window
+			// has the input focus (a FocusIn event, mode NotifyNormal, detail NotifyNonlinear). The keys
+			// still go where the X server sends them.
+			var focusIn = new long[24];
+			focusIn[0] = 9;
+			focusIn[2] = 1;
+			focusIn[3] = (long)_display;
+			focusIn[4] = (long)window;
+			focusIn[5] = 3L << 32;
+			XSendEvent(_display, window, false, (IntPtr)(1 << 21), focusIn);
 			Resize(window, width, height);
 			return true;
 		}
