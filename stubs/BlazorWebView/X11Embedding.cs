@@ -102,13 +102,7 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 			// of an opening <select> list takes away, closing the list at once: it is told that its window
 			// has the input focus (a FocusIn event, mode NotifyNormal, detail NotifyNonlinear). The keys
 			// still go where the X server sends them.
-			var focusIn = new long[24];
-			focusIn[0] = 9;
-			focusIn[2] = 1;
-			focusIn[3] = (long)_display;
-			focusIn[4] = (long)window;
-			focusIn[5] = 3L << 32;
-			XSendEvent(_display, window, false, (IntPtr)(1 << 21), focusIn);
+			SendEvent(window, 9, 1 << 21, 3L << 32);
 			Resize(window, width, height);
 			return true;
 		}
@@ -126,17 +120,22 @@ namespace Microsoft.AspNetCore.Components.WebView.WindowsForms
 			XReparentWindow(_display, window, XDefaultRootWindow(_display), 0, 0);
 			var protocols = XInternAtom(_display, "WM_PROTOCOLS", false);
 			var deleteWindow = XInternAtom(_display, "WM_DELETE_WINDOW", false);
-			// XClientMessageEvent on LP64: type, serial, send_event, display, window, message_type, format, data.l[5].
+			// XClientMessageEvent: message_type, format, data.l[0].
+			SendEvent(window, 33, 0, (long)protocols, 32, (long)deleteWindow);
+			XSync(_display, false);
+		}
+
+		// Sends the window an XEvent (on LP64: type, serial, send_event, display, window, then the
+		// event's own fields, packed into longs).
+		private static void SendEvent(IntPtr window, long type, long mask, params long[] fields)
+		{
 			var xevent = new long[24];
-			xevent[0] = 33;
+			xevent[0] = type;
 			xevent[2] = 1;
 			xevent[3] = (long)_display;
 			xevent[4] = (long)window;
-			xevent[5] = (long)protocols;
-			xevent[6] = 32;
-			xevent[7] = (long)deleteWindow;
-			XSendEvent(_display, window, false, IntPtr.Zero, xevent);
-			XSync(_display, false);
+			fields.CopyTo(xevent, 5);
+			XSendEvent(_display, window, false, (IntPtr)mask, xevent);
 		}
 	}
 }
