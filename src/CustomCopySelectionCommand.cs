@@ -82,7 +82,7 @@ namespace EvvoTia
 
 					string textCopy = richEditControl.Document.GetText(ranges.First());
 					_clipBoardItems.Add(textCopy);
-					_clipBoardItems = _clipBoardItems.Take(20).ToList();
+					_clipBoardItems.RemoveRange(0, Math.Max(0, _clipBoardItems.Count - 20));
 				}
 				tmp.EndUpdateDocument(subDocument);
 			}
@@ -138,7 +138,7 @@ namespace EvvoTia
 
 					string textCopy = newDocumentServerDoc.GetText(newDocumentServerDoc.Range);
 					_clipBoardItems.Add(textCopy);
-					_clipBoardItems = _clipBoardItems.Take(20).ToList();
+					_clipBoardItems.RemoveRange(0, Math.Max(0, _clipBoardItems.Count - 20));
 				}
 			}
 		}
@@ -171,7 +171,7 @@ namespace EvvoTia
 				Clipboard.Clear();
 				Clipboard.SetDataObject(data, false);
 				_clipBoardItems.Add(textCopy);
-				_clipBoardItems = _clipBoardItems.Take(20).ToList();
+				_clipBoardItems.RemoveRange(0, Math.Max(0, _clipBoardItems.Count - 20));
 			}
 		}
 	}

@@ -108,24 +108,24 @@ namespace EvvoTia.Pages
                 return;
             }
 
-            var userMetaData = _userMetadataRepository.Get();
+            var userMetaData = _userMetadataRepository?.Get();
             if (userMetaData == null)
             {
                 userMetaData = new UserMetadata()
                 {
                     Username = _username,
-                    Password = _password,
+                    Password = _rememberMe ? _password : null,
                     RememberMe = _rememberMe
                 };
             }
             else
             {
                 userMetaData.Username = _username;
-                userMetaData.Password = _password;
+                userMetaData.Password = _rememberMe ? _password : null;
                 userMetaData.RememberMe = _rememberMe;
             }
 
-            _userMetadataRepository.InsertOrUpdate(userMetaData);
+            _userMetadataRepository?.InsertOrUpdate(userMetaData);
 
             this.LoginForm.UpdateLoginModel(_typist, _environment);
             this.LoginForm.DialogResult = DialogResult.OK;

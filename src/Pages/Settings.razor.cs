@@ -71,7 +71,9 @@ namespace EvvoTia.Pages
 
             ReloadCustomDictionary(true);
 
+            NotificationService.OnFootPedalButtonUpdated -= FootPedalButtonUpdated;
             NotificationService.OnFootPedalButtonUpdated += FootPedalButtonUpdated;
+            NotificationService.OnFootPedalNameUpdated -= FootPedalNameUpdated;
             NotificationService.OnFootPedalNameUpdated += FootPedalNameUpdated;
 
             _footPedalName = NotificationService.MainForm.FootPedal?.FootPedalName;
@@ -178,7 +180,7 @@ namespace EvvoTia.Pages
                 return;
             }
 
-            var existingWord = NotificationService.MainForm.CustomDictionaryRepository.GetAll().FirstOrDefault(x => x.Word == _wordToAdd);
+            var existingWord = NotificationService.MainForm.CustomDictionaryRepository.GetAll().FirstOrDefault(x => x.Word == _wordToAdd.Replace("'", ""));
             if (existingWord != null)
             {
                 MessageBox.Show("The word to be replaced already exists.");
@@ -195,7 +197,7 @@ namespace EvvoTia.Pages
         async Task LoadCustomDictionaryFile(InputFileChangeEventArgs e)
         {
             var encoding = System.Text.Encoding.GetEncoding(1252);
-            var reader = new StreamReader(e.File.OpenReadStream(5 * 1024 * 1024), encoding);
+            using var reader = new StreamReader(e.File.OpenReadStream(5 * 1024 * 1024), encoding);
             var fileContent = await reader.ReadToEndAsync();
 
             var lines = fileContent.Split(new[] { "\r", "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
@@ -417,7 +419,7 @@ namespace EvvoTia.Pages
         string GetClipboardRtfText()
         {
             string rtfText = Clipboard.GetText(TextDataFormat.Rtf);
-            var rtbTemp = new RichTextBox();
+            using var rtbTemp = new RichTextBox();
             rtbTemp.Rtf = rtfText;
             return rtbTemp.Text;
         }
@@ -433,7 +435,8 @@ namespace EvvoTia.Pages
                 sb.AppendLine(model.Word);
             }
 
-            var base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(sb.ToString()));
+            // The byte order mark tells the import, which otherwise reads code page 1252, that the file is UTF-8.
+            var base64 = Convert.ToBase64String(Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes(sb.ToString())).ToArray());
             await JSRuntime.InvokeAsync<string>(
               "SaveAsFile",
               $"CustomDictionary_{DateTime.Now.ToString("yyyyMMdd")}.txt",

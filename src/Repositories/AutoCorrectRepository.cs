@@ -42,6 +42,7 @@ namespace EvvoTia.Repositories
             }
             catch (Exception ex)
             {
+                _sQLiteConnection?.Rollback();
                 ApplicationInsightsService.TrackException(string.Empty, ex);
             }
 

@@ -14,12 +14,9 @@ namespace EvvoTia.Services
 
         public async Task<DateTime> GetLocalDateTime(DateTime dateTime)
         {
-            if (_timezoneOffSetInMins == null)
-            {
-                var timezoneOffsetInMins = await _jSRuntime.InvokeAsync<int>(identifier: "getTimezoneOffset");
-                _timezoneOffSetInMins = timezoneOffsetInMins;
-            }
-            //AddMinutes automatically does correct hour shifts
+            //The offset in force at that date, so a date in the other daylight-saving period gets its own
+            var timezoneOffsetInMins = await _jSRuntime.InvokeAsync<int>("getTimezoneOffset", DateTime.SpecifyKind(dateTime, DateTimeKind.Utc));
+            _timezoneOffSetInMins = timezoneOffsetInMins;
             return dateTime.AddMinutes(-1 * _timezoneOffSetInMins.Value);
         }
     }

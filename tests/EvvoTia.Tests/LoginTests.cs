@@ -2,6 +2,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Text.Json;
+using EvvoTia.Repositories;
 using EvvoTia.Services;
 
 namespace EvvoTia.Tests
@@ -48,43 +50,63 @@ namespace EvvoTia.Tests
         // The login page of the dialog, once it waits for the typist.
         static Task<CdpPage> OpenedPage(LoginForm form) => MainFormSession.PageOf(form, "document.querySelector('button.btn-primary') !== null");
 
+        // Types the login into the page and clicks Login, as the typist does.
+        static Task LogIn(CdpPage page, string username, string password) => page.Evaluate($$"""
+            (async () => {
+            const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
+            set(document.querySelector('input[type=email]'), {{JsonSerializer.Serialize(username)}});
+            set(document.querySelector('input[type=password]'), {{JsonSerializer.Serialize(password)}});
+            await new Promise(r => setTimeout(r, 200));
+            document.querySelector('button.btn-primary').click();
+            })()
+            """);
+
         [Fact]
         public async Task A_wrong_password_is_refused_and_a_good_login_closes_the_dialog_with_the_typist_and_the_chosen_environment()
         {
             var (form, closed) = ShowLoginForm();
             using var page = await OpenedPage(form);
 
-            await page.Evaluate("""
-                (async () => {
-                const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
-                set(document.querySelector('input[type=email]'), 'typist@evvotia.test');
-                set(document.querySelector('input[type=password]'), 'wrong');
-                await new Promise(r => setTimeout(r, 200));
-                document.querySelector('button.btn-primary').click();
-                })()
-                """);
+            await LogIn(page, "typist@evvotia.test", "wrong");
             Assert.Equal(": Invalid username or password", await MainFormSession.NextMessageBox());
             Assert.False(closed.IsCompleted);
 
             // Ten clicks on the version offer the environments; Dev is chosen.
             await page.Evaluate("(async () => { for (let i = 0; i < 10; i++) { document.querySelector('span').click(); await new Promise(r => setTimeout(r, 50)); } })()");
             Assert.True(await page.WaitFor("document.querySelector('select') !== null"));
-            await page.Evaluate("""
-                (async () => {
-                const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
-                set(document.querySelector('select'), 'Dev');
-                set(document.querySelector('input[type=email]'), 'typist@evvotia.test');
-                set(document.querySelector('input[type=password]'), 'Typist#1');
-                await new Promise(r => setTimeout(r, 200));
-                document.querySelector('button.btn-primary').click();
-                })()
-                """);
+            await page.Set("select", "Dev");
+            await LogIn(page, "typist@evvotia.test", "Typist#1");
 
             Assert.Same(closed, await Task.WhenAny(closed, Task.Delay(30000)));
             Assert.Equal(DialogResult.OK, closed.Result);
             Assert.Equal("typist@evvotia.test", form.LoginModel.Typist.User.EmailAddress);
             Assert.Equal(1, form.LoginModel.Typist.Id);
             Assert.Equal(EvlaLinEnvironment.Dev, form.LoginModel.Environment);
+            // Remember me was not ticked: the password is not kept in the local store.
+            Assert.Null(new UserMetadataRepository().Get().Password);
+        }
+
+        [Fact]
+        public async Task Without_a_local_store_the_typist_is_told_and_still_logs_in()
+        {
+            // The store's folder cannot be made under a file.
+            var dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            var file = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", file);
+            try
+            {
+                var (form, closed) = ShowLoginForm();
+                Assert.StartsWith("Alert: Unable to create database.", await MainFormSession.NextMessageBox());
+                using var page = await OpenedPage(form);
+                await LogIn(page, "typist@evvotia.test", "Typist#1");
+                Assert.Same(closed, await Task.WhenAny(closed, Task.Delay(30000)));
+                Assert.Equal(DialogResult.OK, closed.Result);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+                File.Delete(file);
+            }
         }
 
         [Fact]

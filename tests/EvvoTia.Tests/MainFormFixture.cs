@@ -301,8 +301,15 @@ namespace EvvoTia.Tests
 
 		public async Task<string> Evaluate(string expression)
 		{
+			var value = (await Send("Runtime.evaluate", new { expression, awaitPromise = true, returnByValue = true })).GetProperty("result");
+			return value.TryGetProperty("value", out var v) ? v.ToString() : null;
+		}
+
+		/// <summary>Sends a DevTools command to the page (e.g. "Emulation.setTimezoneOverride"); its result.</summary>
+		public async Task<JsonElement> Send(string method, object parameters)
+		{
 			var id = ++_id;
-			var request = JsonSerializer.Serialize(new { id, method = "Runtime.evaluate", @params = new { expression, awaitPromise = true, returnByValue = true } });
+			var request = JsonSerializer.Serialize(new { id, method, @params = parameters });
 			await _socket.SendAsync(Encoding.UTF8.GetBytes(request), WebSocketMessageType.Text, true, CancellationToken.None);
 			var buffer = new byte[1 << 16];
 			while (true)
@@ -318,8 +325,7 @@ namespace EvvoTia.Tests
 				var answer = JsonDocument.Parse(message.ToArray()).RootElement;
 				if (answer.TryGetProperty("id", out var answerId) && answerId.GetInt32() == id)
 				{
-					var value = answer.GetProperty("result").GetProperty("result");
-					return value.TryGetProperty("value", out var v) ? v.ToString() : null;
+					return answer.GetProperty("result").Clone();
 				}
 			}
 		}

@@ -26,6 +26,28 @@ namespace EvvoTia.Tests
         }
 
         [Fact]
+        public void A_bulk_insert_that_fails_is_rolled_back_and_the_next_one_succeeds()
+        {
+            var autoCorrects = new AutoCorrectRepository();
+            var dictionary = new CustomDictionaryRepository();
+            var autoCorrect = new AutoCorrectModel { What = "wrok", With = "work" };
+            var word = new CustomDictionaryModel { Word = "Qwelt" };
+            // Another connection (another copy of the program) holds the database for a while.
+            using (var other = new SQLite.SQLiteConnection(Utility.GetDatabaseFilePath()))
+            {
+                other.Execute("begin exclusive");
+                Assert.Equal(0, autoCorrects.Create(new List<AutoCorrectModel> { autoCorrect }));
+                Assert.Equal(0, dictionary.Create(new List<CustomDictionaryModel> { word }));
+                other.Execute("rollback");
+            }
+
+            Assert.Equal(1, autoCorrects.Create(new List<AutoCorrectModel> { autoCorrect }));
+            Assert.Equal(1, dictionary.Create(new List<CustomDictionaryModel> { word }));
+            autoCorrects.Delete(autoCorrect.Id);
+            dictionary.Delete(word.Id);
+        }
+
+        [Fact]
         public void DocumentMetadata_is_found_by_job_and_by_training_job()
         {
             var repository = new DocumentMetadataRepository();

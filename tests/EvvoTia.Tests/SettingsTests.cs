@@ -37,6 +37,32 @@ namespace EvvoTia.Tests
 		}
 
 		[Fact]
+		public async Task An_exported_custom_dictionary_imports_again_with_its_accented_words_unchanged()
+		{
+			using var session = new MainFormSession(Typist, Password);
+			var dictionary = session.Form.CustomDictionaryRepository;
+			dictionary.Create(new CustomDictionaryModel { Word = "Müller" });
+			try
+			{
+				using var settings = await session.PageOf<Settings>();
+				// The file the browser would download is kept, then chosen for the import.
+				await settings.Evaluate("window.SaveAsFile = (name, base64) => { window.exported = base64; }");
+				await settings.Click("Export");
+				Assert.True(await settings.WaitFor("window.exported !== undefined"));
+				await settings.Evaluate("""
+					(() => { const files = new DataTransfer(); files.items.add(new File([Uint8Array.from(atob(window.exported), c => c.charCodeAt(0))], 'CustomDictionary.txt'));
+					const input = document.querySelector('#dictionaryModal input[type=file]'); input.files = files.files; input.dispatchEvent(new Event('change', { bubbles: true })); })()
+					""");
+				Assert.Contains("Import successful!", await session.CloseMessageBox());
+				Assert.Equal(new[] { "Müller" }, dictionary.GetAll().Select(x => x.Word).Where(x => x.StartsWith('M')));
+			}
+			finally
+			{
+				dictionary.GetAll().Where(x => x.Word.StartsWith('M')).ToList().ForEach(x => dictionary.Delete(x.Id));
+			}
+		}
+
+		[Fact]
 		public async Task Send_logs_mails_the_word_count_of_each_local_document()
 		{
 			using var session = new MainFormSession(Typist, Password);

@@ -90,9 +90,9 @@ function SaveAsFile(fileName, base64) {
     document.body.removeChild(link);
 }
 
-// Minutes from local time to UTC, as Date.getTimezoneOffset gives them.
-function getTimezoneOffset() {
-    return new Date().getTimezoneOffset();
+// Minutes from local time to UTC at the given UTC date, as Date.getTimezoneOffset gives them.
+function getTimezoneOffset(utcDateTime) {
+    return new Date(utcDateTime).getTimezoneOffset();
 }
 
 // A click on a marked passage of the grammar check shows its message and suggestions in
