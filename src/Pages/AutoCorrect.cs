@@ -314,7 +314,7 @@ namespace EvvoTia.Pages
             else
             {
                 var encoding = Encoding.GetEncoding(1252);
-                var reader = new StreamReader(e.File.OpenReadStream(5242880), encoding);
+                using var reader = new StreamReader(e.File.OpenReadStream(5242880), encoding);
                 var line = await reader.ReadToEndAsync();
                 var lines = line.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 if (e.File.Name.EndsWith("txt", StringComparison.OrdinalIgnoreCase))
@@ -398,6 +398,7 @@ namespace EvvoTia.Pages
                 catch (Exception)
                 {
                     table.EndUpdate();
+                    throw;
                 }
 
                 var base64 = Convert.ToBase64String(doc.OpenXmlBytes);
@@ -457,6 +458,7 @@ namespace EvvoTia.Pages
                         {
                             var autoCorrect = new AutoCorrectModel { What = replace, With = with };
                             autoCorrects.Add(autoCorrect);
+                            dictionary.Add(replace, true);
                         }
                     }
                 }
@@ -480,7 +482,7 @@ namespace EvvoTia.Pages
                     return;
                 }
 
-                while (index < txtLines.Length)
+                while (index + 1 < txtLines.Length)
                 {
                     var replace = txtLines[index];
                     if (string.IsNullOrEmpty(replace))
@@ -503,6 +505,7 @@ namespace EvvoTia.Pages
                     {
                         var autoCorrect = new AutoCorrectModel { What = replace, With = with };
                         autoCorrects.Add(autoCorrect);
+                        dictionary.Add(replace, true);
                     }
 
                     index = index + 3;
@@ -512,7 +515,16 @@ namespace EvvoTia.Pages
             if (docxBytes != null)
             {
                 using var server = new RichEditDocumentServer();
-                server.LoadDocument(docxBytes);
+                try
+                {
+                    server.LoadDocument(docxBytes);
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show("Invalid docx file, please contact support.");
+                    _showLoading = false;
+                    return;
+                }
                 var doc = server.Document;
                 var table = doc.Tables.FirstOrDefault();
                 if (table == null)
@@ -538,6 +550,7 @@ namespace EvvoTia.Pages
                             {
                                 var autoCorrect = new AutoCorrectModel { What = name, With = with };
                                 autoCorrects.Add(autoCorrect);
+                                dictionary.Add(name, true);
                             }
                         }
                     }
@@ -645,7 +658,7 @@ namespace EvvoTia.Pages
         private string GetClipboardRtfText()
         {
             var clipboardText = Clipboard.GetText(TextDataFormat.Rtf);
-            var richTextBox = new RichTextBox { Rtf = clipboardText };
+            using var richTextBox = new RichTextBox { Rtf = clipboardText };
             return richTextBox.Text;
         }
     }

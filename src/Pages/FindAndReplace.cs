@@ -423,7 +423,16 @@ public class FindAndReplace : ComponentBase
         if (_find == null)
             return;
 
-        var searchResult = CreateSearchResult(_find);
+        ISearchResult searchResult;
+        try
+        {
+            searchResult = CreateSearchResult(_find);
+        }
+        catch (RegexParseException)
+        {
+            MessageBox.Show("The regular expression is not valid.");
+            return;
+        }
 
         if (searchResult.FindNext())
         {
@@ -484,65 +493,87 @@ public class FindAndReplace : ComponentBase
             return;
         _working = true;
 
-        NotificationService.WordRichEditControl.Document.BeginUpdate();
-
-        // Start at the beginning of the document
-        var position = NotificationService.WordRichEditControl.Document.CreatePosition(0);
-        NotificationService.WordRichEditControl.Document.CaretPosition = position;
-
-        var searchResult = CreateSearchResult(_find, true);
-
         int replaceAllCount = 0;
-        _replacedWords.Clear();
 
-        while (searchResult.FindNext())
+        try
         {
-            ReplaceWord(searchResult, false);
+            NotificationService.WordRichEditControl.Document.BeginUpdate();
 
-            // Start the next search from just after the end of this one's
-            searchResult = CreateSearchResult(_find, true, searchResult.CurrentResult.End.ToInt());
+            // Replace all goes forward through the whole document whatever the search direction
+            var searchDirection = _searchDirection;
+            _searchDirection = SearchDirection.Forward;
 
-            replaceAllCount++;
-        }
-
-        // If the find terms includes a non-breaking space then try again by replacing the non-breaking space with a normal space
-        if (_find.Contains("\u00A0"))
-        {
-            var find = _find.Replace("\u00A0", " ");
-            searchResult = CreateSearchResult(find, true);
-
-            while (searchResult.FindNext())
+            try
             {
-                ReplaceWord(searchResult, false);
+                // Start at the beginning of the document
+                var position = NotificationService.WordRichEditControl.Document.CreatePosition(0);
+                NotificationService.WordRichEditControl.Document.CaretPosition = position;
 
-                // Start the next search from just after the end of this one's
-                searchResult = CreateSearchResult(find, true, searchResult.CurrentResult.End.ToInt());
+                var searchResult = CreateSearchResult(_find, true);
 
-                replaceAllCount++;
+                _replacedWords.Clear();
+
+                while (searchResult.FindNext())
+                {
+                    ReplaceWord(searchResult, false);
+
+                    // Start the next search from just after the end of this one's
+                    searchResult = CreateSearchResult(_find, true, searchResult.CurrentResult.End.ToInt());
+
+                    replaceAllCount++;
+                }
+
+                // If the find terms includes a non-breaking space then try again by replacing the non-breaking space with a normal space
+                if (_find.Contains("\u00A0"))
+                {
+                    var find = _find.Replace("\u00A0", " ");
+                    NotificationService.WordRichEditControl.Document.CaretPosition = position;
+                    searchResult = CreateSearchResult(find, true);
+
+                    while (searchResult.FindNext())
+                    {
+                        ReplaceWord(searchResult, false);
+
+                        // Start the next search from just after the end of this one's
+                        searchResult = CreateSearchResult(find, true, searchResult.CurrentResult.End.ToInt());
+
+                        replaceAllCount++;
+                    }
+                }
+
+                if (_find.Contains(" "))
+                {
+                    var find = _find.Replace(" ", "\u00A0");
+                    NotificationService.WordRichEditControl.Document.CaretPosition = position;
+                    searchResult = CreateSearchResult(find, true);
+
+                    while (searchResult.FindNext())
+                    {
+                        ReplaceWord(searchResult, false);
+
+                        // Start the next search from just after the end of this one's
+                        searchResult = CreateSearchResult(find, true, searchResult.CurrentResult.End.ToInt());
+
+                        replaceAllCount++;
+                    }
+                }
             }
-        }
-
-        if (_find.Contains(" "))
-        {
-            var find = _find.Replace(" ", "\u00A0");
-            searchResult = CreateSearchResult(find, true);
-
-            while (searchResult.FindNext())
+            finally
             {
-                ReplaceWord(searchResult, false);
-
-                // Start the next search from just after the end of this one's
-                searchResult = CreateSearchResult(find, true, searchResult.CurrentResult.End.ToInt());
-
-                replaceAllCount++;
+                _searchDirection = searchDirection;
+                NotificationService.WordRichEditControl.Document.EndUpdate();
             }
+
+            MessageBox.Show($"Replace all is complete. {replaceAllCount} items were replaced.");
         }
-
-        NotificationService.WordRichEditControl.Document.EndUpdate();
-
-        MessageBox.Show($"Replace all is complete. {replaceAllCount} items were replaced.");
-
-        _working = false;
+        catch (RegexParseException)
+        {
+            MessageBox.Show("The regular expression is not valid.");
+        }
+        finally
+        {
+            _working = false;
+        }
     }
 
     private void ReplaceButtonClicked()
@@ -559,6 +590,7 @@ public class FindAndReplace : ComponentBase
         if (_lastFindResult != null)
         {
             ReplaceWord(_lastFindResult, true);
+            _lastFindResult = null;
         }
         else
         {
@@ -575,7 +607,7 @@ public class FindAndReplace : ComponentBase
         int offset = 5;
         int start = Math.Max(documentRange.Start.ToInt() - offset, 0);
 
-        var range = NotificationService.WordRichEditControl.Document.CreateRange(start, documentRange.Length + (2 * offset));
+        var range = NotificationService.WordRichEditControl.Document.CreateRange(start, Math.Min(documentRange.Length + (2 * offset), NotificationService.WordRichEditControl.Document.Range.End.ToInt() - start));
         var text = NotificationService.WordRichEditControl.Document.GetText(range);
         _replacedWords.Add(text);
 
@@ -643,7 +675,7 @@ public class FindAndReplace : ComponentBase
 
         if (_regularExpression)
         {
-            var regex = new Regex(textToFind!);
+            var regex = new Regex(textToFind!, _matchCase || forceCaseSensitive ? RegexOptions.None : RegexOptions.IgnoreCase);
             return NotificationService.WordRichEditControl.Document.StartSearch(regex, range);
         }
         else
@@ -669,7 +701,7 @@ public class FindAndReplace : ComponentBase
     {
         var data = Clipboard.GetText(TextDataFormat.Rtf);
 
-        var rtBox = new RichTextBox { Rtf = data };
+        using var rtBox = new RichTextBox { Rtf = data };
 
         return rtBox.Text;
     }

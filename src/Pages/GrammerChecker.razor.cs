@@ -19,9 +19,10 @@ namespace EvvoTia.Pages {
     {
         [Parameter]
         public NotificationService NotificationService { get; set; }
-        private HttpClient _httpClient = new HttpClient();
+        private HttpClient _httpClient = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         [Inject] private IJSRuntime JSRuntime { get; set; }
         private string _body;
+        private DotNetObjectReference<GrammarChecker> _objectRef;
         private string _lastText;
         private bool _showLoading = false;
 
@@ -55,7 +56,7 @@ namespace EvvoTia.Pages {
         {
             _httpClient.DefaultRequestHeaders.Clear();
             _httpClient.DefaultRequestHeaders.Add("Accept", "application/json");
-            _httpClient.Timeout = TimeSpan.FromSeconds(30);
+            NotificationService.OnCheckGrammar -= OnCheckGrammar;
             NotificationService.OnCheckGrammar += OnCheckGrammar;
             await OnCheckGrammar();
         }
@@ -80,8 +81,8 @@ namespace EvvoTia.Pages {
             if (_body != null)
             {
                 StateHasChanged();
-                var objectRef = DotNetObjectReference.Create(this);
-                await JSRuntime.InvokeAsync<string>("showGrammerSuggestions", objectRef);
+                _objectRef ??= DotNetObjectReference.Create(this);
+                await JSRuntime.InvokeAsync<string>("showGrammerSuggestions", _objectRef);
             }
             else
             {
@@ -167,6 +168,7 @@ namespace EvvoTia.Pages {
             if (!result.success)
             {
                 MessageBox.Show("An error occurred when trying to run the grammar check, please try again");
+                _lastText = null;
                 return "";
             }
 
@@ -209,6 +211,9 @@ namespace EvvoTia.Pages {
 
 
             result.matches = filteredMatches;
+
+            if (!result.matches.Any())
+                return null;
 
             string html = "";
             int addedNewLines = 0;
@@ -347,7 +352,9 @@ namespace EvvoTia.Pages {
             }
 
             // Sort matches by offset for proper insertion order
-            matches = matches.OrderBy(x => x.offset).ToList();
+            var sortedMatches = matches.OrderBy(x => x.offset).ToList();
+            matches.Clear();
+            matches.AddRange(sortedMatches);
 
         }
 
@@ -461,13 +468,17 @@ namespace EvvoTia.Pages {
             }
 
             // Sort matches by offset for proper insertion order
-            matches = matches.OrderBy(x => x.StartIndex).ToList();
+            var sortedMatches = matches.OrderBy(x => x.StartIndex).ToList();
+            matches.Clear();
+            matches.AddRange(sortedMatches);
 
         }
 
         void IDisposable.Dispose()
         {
             NotificationService.OnCheckGrammar -= OnCheckGrammar;
+            _httpClient.Dispose();
+            _objectRef?.Dispose();
         }
     }
 }

@@ -72,9 +72,16 @@ namespace EvvoTia.Tests
 						""");
 					await page.Click("Add");
 					Assert.True(await page.WaitFor("[...document.querySelectorAll('td')].some(d => d.textContent.trim() === 'EvvoTia quality')"));
+					// A text export whose last name has no value line: the entries before it are imported.
+					await page.Evaluate("""
+						(() => { const files = new DataTransfer(); files.items.add(new File(['Name\r\nValue\r\nRTF\r\nqzb\r\nquiz bowl\r\nFalse\r\nqzc'], 'AutoCorrect.txt'));
+						const input = document.querySelector('input[type=file]'); input.files = files.files; input.dispatchEvent(new Event('change', { bubbles: true })); })()
+						""");
+					Assert.Contains("Import successful!", await session.CloseMessageBox());
 					await page.Click("Close");
 				}
 				Assert.True(await session.WaitUntil(() => form.IsDisposed));
+				session.Form.AutoCorrectRepository.Delete(session.Form.AutoCorrectRepository.GetAll().Single(a => a.What == "qzb" && a.With == "quiz bowl").Id);
 				var entry = session.Form.AutoCorrectRepository.GetAll().Single(a => a.What == "evq");
 				XdoTool($"windowfocus --sync {session.Invoke(() => session.Form.Handle)}");
 				session.Invoke(() => Editor(session).Focus());
@@ -182,12 +189,59 @@ namespace EvvoTia.Tests
 				await Check("Show Replace Options");
 				await page.Set("input[type=text]", "cat");
 				Assert.True(await page.WaitFor("document.querySelectorAll('input[type=text]').length === 2"));
-				await page.Evaluate("""
-					(() => { const e = document.querySelectorAll('input[type=text]')[1]; e.value = 'dog'; e.dispatchEvent(new Event('input', { bubbles: true })); })()
+				async Task ReplaceWith(string text) => await page.Evaluate($$"""
+					(() => { const e = document.querySelectorAll('input[type=text]')[1]; e.value = '{{text}}'; e.dispatchEvent(new Event('input', { bubbles: true })); })()
 					""");
+				// The page takes the next click once the message box has gone.
+				async Task Reported(string message)
+				{
+					Assert.Equal(message, await session.CloseMessageBox());
+					Assert.True(await session.WaitUntil(() => !Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == "MessageBoxForm")));
+				}
+				async Task ReplaceAll(string find, int count, string text)
+				{
+					await page.Set("input[type=text]", find);
+					await page.Click("Replace All");
+					await Reported($": Replace all is complete. {count} items were replaced.");
+					Assert.Equal(text, session.Invoke(() => Text(session)));
+				}
+				await ReplaceWith("dog");
+				await ReplaceAll("cat", 3, "dog concat dog catalog dog.");
+
+				// Searching backward, Replace All still goes through the whole document.
+				await page.Set("select", "Backward");
+				await ReplaceWith("cat");
+				await ReplaceAll("dog", 3, "cat concat cat catalog cat.");
+				await page.Set("select", "Forward");
+
+				// Replace after Find Next replaces that match, then goes on to the next one.
+				Select(session, 0, 0);
+				await ReplaceWith("dog");
+				await page.Set("input[type=text]", "cat");
+				await FindNext(0, 3);
+				for (var i = 0; i < 3; i++)
+				{
+					await page.Click("Replace");
+					await Task.Delay(300);
+				}
+				Assert.Equal("dog concat dog catalog cat.", session.Invoke(() => Text(session)));
+
+				// A space in the find text matches a non-breaking space too, anywhere in the document.
+				await Check("Find whole words only");
+				session.Invoke(() => Editor(session).Document.Replace(Editor(session).Document.Range, "a\u00A0b then a b"));
+				Select(session, 0, 0);
+				await ReplaceWith("c");
+				await ReplaceAll("a b", 2, "c then c");
+
+				// A pattern that is no regular expression is reported, and the buttons work on.
+				await Check("Regular expression");
+				await page.Set("input[type=text]", "(");
+				await page.Click("Find Next");
+				await Reported(": The regular expression is not valid.");
 				await page.Click("Replace All");
-				Assert.Equal(": Replace all is complete. 3 items were replaced.", await session.CloseMessageBox());
-				Assert.Equal("dog concat dog catalog dog.", session.Invoke(() => Text(session)));
+				await Reported(": The regular expression is not valid.");
+				await ReplaceWith("d");
+				await ReplaceAll("c", 2, "d then d");
 			}
 			finally
 			{
