@@ -183,15 +183,25 @@ namespace EvvoTia.Pages
 
         protected override async Task OnParametersSetAsync()
         {
+            NotificationService.OnJobUpdate -= OnJobUpdate;
             NotificationService.OnJobUpdate += OnJobUpdate;
+            NotificationService.GetAudioPositionInSecs -= GetAudioPositionInSecs;
             NotificationService.GetAudioPositionInSecs += GetAudioPositionInSecs;
+            NotificationService.GetJobStreamType -= GetJobStreamType;
             NotificationService.GetJobStreamType += GetJobStreamType;
+            NotificationService.OnHeartBeatUpdated -= OnHeartBeatUpdated;
             NotificationService.OnHeartBeatUpdated += OnHeartBeatUpdated;
+            NotificationService.OnSetAudioPosition -= OnSetAudioPosition;
             NotificationService.OnSetAudioPosition += OnSetAudioPosition;
+            NotificationService.OnFastForwardAudio -= OnFastForwardAudio;
             NotificationService.OnFastForwardAudio += OnFastForwardAudio;
+            NotificationService.OnRewindAudio -= OnRewindAudio;
             NotificationService.OnRewindAudio += OnRewindAudio;
+            NotificationService.OnPlayOrPauseAudio -= OnPlayOrPauseAudio;
             NotificationService.OnPlayOrPauseAudio += OnPlayOrPauseAudio;
+            NotificationService.OnPauseAudio -= OnPauseAudio;
             NotificationService.OnPauseAudio += OnPauseAudio;
+            NotificationService.IsAudioPaused -= IsAudioPaused;
             NotificationService.IsAudioPaused += IsAudioPaused;
             await OnJobUpdate();
         }
@@ -526,7 +536,7 @@ namespace EvvoTia.Pages
             }
 
             Graphics graphics = Graphics.FromImage(bitmap);
-            Font f = new(
+            using Font f = new(
                 "Arial",
                 72,
                 FontStyle.Bold);
@@ -535,14 +545,17 @@ namespace EvvoTia.Pages
             int x = (bitmap.Width / 2) - (width / 2);
             int y = (bitmap.Height / 2) - (72 / 2);
 
+            using SolidBrush textBrush = new SolidBrush(Color.Black);
             graphics.DrawString(text,
                 f,
-                new SolidBrush(Color.Black),
+                textBrush,
                 x,
                 y);
             
             Color orangeColor = Color.FromArgb(index, 0, 0);
-            graphics.DrawLine(new Pen(new SolidBrush(orangeColor)), 0, 0, 0, 1);
+            using SolidBrush lineBrush = new SolidBrush(orangeColor);
+            using Pen linePen = new Pen(lineBrush);
+            graphics.DrawLine(linePen, 0, 0, 0, 1);
 
             graphics.Flush();
 
@@ -552,7 +565,7 @@ namespace EvvoTia.Pages
             {
                 bitmap.Save(memoryStream, ImageFormat.Bmp);
 
-                System.Drawing.Image image = System.Drawing.Image.FromStream(memoryStream);
+                using System.Drawing.Image image = System.Drawing.Image.FromStream(memoryStream);
 
                 NotificationService.WordRichEditControl.Document.BeginUpdate();
                 NotificationService.WordRichEditControl.Document.Paragraphs.Append();
@@ -563,6 +576,8 @@ namespace EvvoTia.Pages
             finally
             {
                 memoryStream.Dispose();
+                graphics.Dispose();
+                bitmap.Dispose();
             }
         }
 

@@ -49,6 +49,7 @@ namespace EvvoTia.Pages {
 
         protected override async Task OnParametersSetAsync()
         {
+            NotificationService.OnJobUpdate -= OnJobUpdate;
             NotificationService.OnJobUpdate += OnJobUpdate;
             await OnJobUpdate();
         }

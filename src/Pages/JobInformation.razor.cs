@@ -185,6 +185,7 @@ namespace EvvoTia.Pages
 
         protected override async Task OnParametersSetAsync()
         {
+            NotificationService.OnJobUpdate -= OnUpdate;
             NotificationService.OnJobUpdate += OnUpdate;
 
             await OnUpdate();

@@ -457,7 +457,6 @@ namespace EvvoTia.Pages
 
             string groupConversationText = _isGroupConversation ? "Yes" : "No";
             string startTimeString = TimeSpan.FromSeconds(_typingPositionStartTimeInSecs).ToString("hh\\:mm\\:ss");
-            _endTimeString = TimeSpan.FromSeconds(_lastAudioPositionTypedInSecs).ToString("hh\\:mm\\:ss");
 
             if (_jobSubmitType == JobSubmitType.Partial)
             {
@@ -787,7 +786,7 @@ namespace EvvoTia.Pages
             viewModel.JobId = NotificationService.MainForm.Job.Id;
 
             viewModel.JobSubmitType = _jobSubmitType.Value;
-            if (_rejectToTyping)
+            if (_rejectToTyping && _jobSubmitType.Value == JobSubmitType.RejectToClient)
             {
                 if (string.IsNullOrEmpty(_rejectToTypistReason))
                 {
@@ -1041,6 +1040,7 @@ namespace EvvoTia.Pages
                     _lastAudioPositionTypedInSecs = NotificationService.MainForm.Job.JobLengthInSecs;
                 }
             }
+            _endTimeString = TimeSpan.FromSeconds(_lastAudioPositionTypedInSecs).ToString("hh\\:mm\\:ss");
 
             if (NotificationService.MainForm.Job != null)
             {
@@ -1134,8 +1134,11 @@ namespace EvvoTia.Pages
 
         protected override async Task OnParametersSetAsync()
         {
+            NotificationService.OnJobUpdate -= OnJobUpdate;
             NotificationService.OnJobUpdate += OnJobUpdate;
+            NotificationService.OnRefreshUsedTemplates -= RefreshUsedTemplates;
             NotificationService.OnRefreshUsedTemplates += RefreshUsedTemplates;
+            NotificationService.GetCommentsForProofreader -= GetCommentsForProofreader;
             NotificationService.GetCommentsForProofreader += GetCommentsForProofreader;
             await OnJobUpdate();
         }
@@ -1302,7 +1305,7 @@ namespace EvvoTia.Pages
         {
             string? rtfText = Clipboard.GetText(TextDataFormat.Rtf);
 
-            RichTextBox rtb = new RichTextBox();
+            using RichTextBox rtb = new RichTextBox();
             rtb.Rtf = rtfText;
 
             return rtb.Text;

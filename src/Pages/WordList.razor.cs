@@ -31,6 +31,7 @@ public partial class WordList : IDisposable
     private async Task OnJobUpdate()
     {
         _search = "";
+        _clientWords = [];
         if (NotificationService.MainForm.TypistTrainingJob != null)
         {
             _clientWords = await NotificationService.ApiService.GetTrainingJobWordList();

@@ -75,6 +75,7 @@ namespace EvvoTia.Pages
         private PageNumberFormatForm _pageNumberFormatForm;
         private ClipBoardForm _clipBoardForm;
         private ChatbotForm _chatbotForm;
+        private CancellationTokenSource _speakerLabelsCancellation;
         /// <summary>
         /// Read from user metadata in OnParametersSetAsync; when true, the chatbot button is not
         /// rendered.
@@ -226,6 +227,7 @@ namespace EvvoTia.Pages
         {
             var userMetadata = NotificationService.MainForm.UserMetadataRepository.Get();
             _hideChatbotOnDocumentTab = userMetadata.HideChatbotOnDocumentTab;
+            NotificationService.OnJobUpdate -= OnUpdate;
             NotificationService.OnJobUpdate += OnUpdate;
             await OnUpdate();
         }
@@ -238,6 +240,7 @@ namespace EvvoTia.Pages
         private async Task OnUpdate()
         {
             _showRatingForm = false;
+            _showRatingFormCheckbox = false;
             _showNotesButton = false;
             _showPdfCheckbox = false;
             _showPdf = false;
@@ -246,6 +249,7 @@ namespace EvvoTia.Pages
             _showWordList = true;
             _showGrammarCheck = false;
 
+            _showInstructionsCheckbox = false;
             _showInstructions = false;
 
             _showLoadSpeakerLabels = false;
@@ -463,6 +467,7 @@ namespace EvvoTia.Pages
         {
             try
             {
+                var notesForm = (NotesForm)sender;
                 if (NotificationService.MainForm.Job == null)
                 {
                     return;
@@ -473,7 +478,7 @@ namespace EvvoTia.Pages
                 var documentMetaData = NotificationService.MainForm.DocumentMetadataRepository.GetByJobId(NotificationService.MainForm.Job.Id);
                 if (documentMetaData != null)
                 {
-                    documentMetaData.Notes = NotificationService.MainForm.NotesForm.GetNotes();
+                    documentMetaData.Notes = notesForm.GetNotes();
                     documentMetaData.UpdatedDate = DateTime.UtcNow;
                     NotificationService.MainForm.DocumentMetadataRepository.Update(documentMetaData);
                 }
@@ -481,12 +486,12 @@ namespace EvvoTia.Pages
                 var userMetadata = NotificationService.MainForm.UserMetadataRepository.Get();
                 if (userMetadata != null)
                 {
-                    userMetadata.NotesWindowWidth = NotificationService.MainForm.NotesForm.Width;
-                    userMetadata.NotesWindowHeight = NotificationService.MainForm.NotesForm.Height;
+                    userMetadata.NotesWindowWidth = notesForm.Width;
+                    userMetadata.NotesWindowHeight = notesForm.Height;
                     NotificationService.MainForm.UserMetadataRepository.InsertOrUpdate(userMetadata);
                 }
 
-                NotificationService.MainForm.NotesForm.FormClosing -= NotesForm_FormClosing;
+                notesForm.FormClosing -= NotesForm_FormClosing;
             }
             catch (Exception)
             {
@@ -609,6 +614,12 @@ namespace EvvoTia.Pages
                     await PollForTranscript(transcriptModel.id);
                 });
             }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Unable get speaker labels. Error:" + ex.Message, "Error");
+                _showLoadSpeakerLabels = true;
+                _loadingSpeakerLabels = false;
+            }
             finally
             {
                 client.Dispose();
@@ -616,9 +627,9 @@ namespace EvvoTia.Pages
         }
 
         /// <summary>
-        /// Checks the transcript about once a second. It ends on an HTTP failure, on completed, or
-        /// on any status other than queued or processing. The failure exits restore the Load
-        /// button, and completion starts the display loop.
+        /// Checks the transcript about once a second. It ends on an HTTP failure or a request that
+        /// throws, on completed, or on any status other than queued or processing. The failure
+        /// exits restore the Load button, and completion starts the display loop.
         /// </summary>
         private async Task PollForTranscript(string transcriptId)
         {
@@ -686,6 +697,16 @@ namespace EvvoTia.Pages
                 _loadingSpeakerLabels = false;
                 await InvokeAsync(StateHasChanged);
             }
+            catch (Exception ex)
+            {
+                NotificationService.MainForm.BeginInvoke(new System.Windows.Forms.MethodInvoker(() =>
+                {
+                    MessageBox.Show("Unable get speaker labels. Error:" + ex.Message, "Error");
+                }));
+                _showLoadSpeakerLabels = true;
+                _loadingSpeakerLabels = false;
+                await InvokeAsync(StateHasChanged);
+            }
             finally
             {
                 client.Dispose();
@@ -693,12 +714,15 @@ namespace EvvoTia.Pages
         }
 
         /// <summary>
-        /// Runs until the main form's transcript becomes null. Every 200 ms it converts the audio
-        /// position to milliseconds and finds the utterance whose start and end enclose it.
+        /// Runs until the main form's transcript becomes null, a newer loop starts or the component
+        /// is disposed. Every 200 ms it converts the audio position to milliseconds and finds the
+        /// utterance whose start and end enclose it.
         /// </summary>
         private async Task UpdateSpeakerLabels()
         {
-            while (NotificationService.MainForm.TranscriptModel != null)
+            var cancellation = new CancellationTokenSource();
+            Interlocked.Exchange(ref _speakerLabelsCancellation, cancellation)?.Cancel();
+            while (NotificationService.MainForm.TranscriptModel != null && !cancellation.IsCancellationRequested)
             {
                 // For example, 12.5 s becomes 12500, which falls inside an utterance spanning
                 // 12000 to 13000. When ranges overlap, the first enclosing utterance wins.
@@ -785,6 +809,7 @@ namespace EvvoTia.Pages
         void IDisposable.Dispose()
         {
             NotificationService.OnJobUpdate -= OnUpdate;
+            _speakerLabelsCancellation?.Cancel();
         }
     }
 }

@@ -48,11 +48,45 @@ namespace EvvoTia.Tests
 				Assert.True(session.Invoke(() => session.Field<Control>("instructionsBlazorWebView").Visible));
 				await options.Evaluate("[...document.querySelectorAll('label')].find(l => l.textContent.includes('Show Instructions')).querySelector('input').click()");
 				Assert.True(await session.WaitUntil(() => !session.Field<Control>("instructionsBlazorWebView").Visible));
-				await options.Evaluate("[...document.querySelectorAll('label')].find(l => l.textContent.includes('Grammar Check')).querySelector('input').click()");
-				Assert.True(await session.WaitUntil(() => session.Field<Control>("grammarCheckerBlazorWebView").Visible));
+				// A grammar check that fails (its service out of reach) runs again when ticked again.
+				const string grammarCheck = "[...document.querySelectorAll('label')].find(l => l.textContent.includes('Grammar Check')).querySelector('input').click()";
+				var languageTool = Environment.GetEnvironmentVariable("EVVOTIA_LANGUAGETOOL_URL");
+				Environment.SetEnvironmentVariable("EVVOTIA_LANGUAGETOOL_URL", "http://127.0.0.1:1/v2/check");
+				try
+				{
+					await options.Evaluate(grammarCheck);
+					Assert.True(await session.WaitUntil(() => session.Field<Control>("grammarCheckerBlazorWebView").Visible));
+					Assert.EndsWith("An error occurred when trying to run the grammar check, please try again", await session.CloseMessageBox());
+				}
+				finally
+				{
+					Environment.SetEnvironmentVariable("EVVOTIA_LANGUAGETOOL_URL", languageTool);
+				}
+				Assert.True(await session.WaitUntil(() => !Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == "MessageBoxForm")));
+				await options.Evaluate(grammarCheck);
+				Assert.True(await session.WaitUntil(() => !session.Field<Control>("grammarCheckerBlazorWebView").Visible));
+				await options.Evaluate(grammarCheck);
+				Assert.EndsWith("No grammatical or spelling errors were found!", await session.CloseMessageBox());
 				Assert.True(session.Form.Job.GrammarWasChecked);
 				await options.Evaluate("[...document.querySelectorAll('label')].find(l => l.textContent.includes('Show Word List')).querySelector('input').click()");
 				Assert.True(await session.WaitUntil(() => !session.Field<Control>("wordListsPanel").Visible));
+
+				// Notes clicked twice: the window closed first keeps its own text (once no message box holds the closes back).
+				Assert.True(await session.WaitUntil(() => !Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == "MessageBoxForm")));
+				await options.Click("Notes");
+				var first = await session.OpenForm<NotesForm>();
+				await options.Click("Notes");
+				var second = await session.OpenForm<NotesForm>(f => f != first);
+				session.Invoke(() =>
+				{
+					first.Controls.Find("notesTextBox", true).Single().Text = "Check the drug names.";
+					second.Controls.Find("notesTextBox", true).Single().Text = "Second window.";
+					first.Close();
+				});
+				string notes() => session.Form.DocumentMetadataRepository.GetByJobId(session.Form.Job.Id).Notes;
+				Assert.True(await session.WaitUntil(() => notes() == "Check the drug names."), notes());
+				session.Invoke(second.Close);
+				Assert.True(await session.WaitUntil(() => notes() == "Second window."), notes());
 
 				using var information = await session.PageOf<JobInformation>();
 				const string shown = "document.body.innerText + [...document.querySelectorAll('textarea')].map(t => t.value).join()";
@@ -123,7 +157,7 @@ namespace EvvoTia.Tests
 		}
 
 		[Fact]
-		public async Task A_job_that_needs_proofing_opens_with_the_default_rating_form_beside_the_typed_document()
+		public async Task A_job_that_needs_proofing_opens_with_the_default_rating_form_and_is_submitted_with_the_status_chosen_last()
 		{
 			var session = await AssignedBri2001("ACM-1003");
 			try
@@ -135,6 +169,23 @@ namespace EvvoTia.Tests
 				var ratings = session.NotificationService.RatingsRichEditControl;
 				Assert.Equal(WorkTests.TextOf(EvvoTia.Properties.Resources.ProofreadingForm).Trim(), session.Invoke(() => ratings.Document.GetText(ratings.Document.Range)).Trim());
 				Assert.True(await session.WaitUntil(() => ratings.Visible));
+
+				// Send back to typing, ticked under Reject, does not follow the status to Complete.
+				using var submission = await session.PageOf<JobSubmission>();
+				await submission.Click("Submit");
+				const string option = "[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('{0}')).querySelector('input').click()";
+				await submission.Evaluate(string.Format(option, "Reject (ONLY"));
+				Assert.True(await submission.WaitFor("document.body.innerText.includes('send back to typing')"));
+				await submission.Evaluate(string.Format(option, "send back to typing"));
+				Assert.True(await submission.WaitFor("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('send back to typing')).querySelector('input').checked"));
+				await submission.Evaluate(string.Format(option, "Complete, Ready For Client"));
+				foreach (var warning in new[] { "haven't listened to all of the audio", "without performing a grammar check" })
+				{
+					await submission.Click("Submit This Job Now");
+					Assert.Contains(warning, await session.CloseMessageBox());
+				}
+				await submission.Click("Submit This Job Now");
+				Assert.True(await session.WaitUntil(() => session.Form.Job == null));
 			}
 			finally
 			{

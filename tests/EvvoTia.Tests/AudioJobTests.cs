@@ -139,5 +139,31 @@ namespace EvvoTia.Tests
 				await Return(session);
 			}
 		}
+
+		[Fact]
+		public async Task Load_Speakers_with_the_service_out_of_reach_tells_the_error_and_brings_the_button_back()
+		{
+			var address = Environment.GetEnvironmentVariable("EVVOTIA_ASSEMBLYAI_URL");
+			Environment.SetEnvironmentVariable("EVVOTIA_ASSEMBLYAI_URL", "http://127.0.0.1:1/v2/transcript");
+			MainFormSession session = null;
+			try
+			{
+				session = await AssignedJobWithSpeakers();
+				using var options = await session.PageOf<WordOptions>();
+				Environment.SetEnvironmentVariable("EVVOTIA_ASSEMBLYAI_URL", address);
+				Assert.True(await session.WaitUntil(() => session.Form.JobStreams.Count > 0));
+				await options.Click("Load Speakers");
+				Assert.StartsWith("Error: Unable get speaker labels. Error:", await session.CloseMessageBox());
+				Assert.True(await options.WaitFor("[...document.querySelectorAll('button')].some(b => b.textContent.trim() === 'Load Speakers')"));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("EVVOTIA_ASSEMBLYAI_URL", address);
+				if (session != null)
+				{
+					await Return(session);
+				}
+			}
+		}
 	}
 }

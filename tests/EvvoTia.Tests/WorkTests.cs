@@ -98,6 +98,13 @@ namespace EvvoTia.Tests
 
 			using var submission = await session.PageOf<JobSubmission>();
 			await submission.Click("Submit");
+			// A Partial's end position typed over stays as the dialog renders again.
+			await submission.Evaluate("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('Partial or Group')).querySelector('input').click()");
+			const string end = "[...document.querySelectorAll('.row')].find(r => r.textContent.includes('Typing Position End')).querySelector('input')";
+			Assert.True(await submission.WaitFor(end + " !== undefined"));
+			await submission.Evaluate($"(() => {{ const e = {end}; e.value = '00:00:07'; e.dispatchEvent(new Event('change', {{ bubbles: true }})); }})()");
+			await Task.Delay(500);
+			Assert.Equal("00:00:07", await submission.Evaluate(end + ".value"));
 			await submission.Evaluate("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('Complete, Ready For Client')).querySelector('input').click()");
 			await submission.Click("Submit This Job Now");
 			Assert.Contains("haven't listened to all of the audio", await session.CloseMessageBox());
