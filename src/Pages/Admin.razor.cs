@@ -88,6 +88,7 @@ namespace EvvoTia.Pages
 				grid.AddComponentParameter(47, "Title", "Created Date");
 				grid.AddComponentParameter(48, "Format", "G");
 				grid.AddComponentParameter(49, "InitialSortDirection", SortDirection.Ascending);
+				grid.AddComponentParameter(50, "IsDefaultSortColumn", true);
 				grid.CloseComponent();
 
 				grid.OpenComponent<PropertyColumn<JobFullViewModel, JobStatus>>(51);

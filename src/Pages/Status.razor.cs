@@ -169,7 +169,9 @@ namespace EvvoTia.Pages
 
         protected override async Task OnParametersSetAsync()
         {
+            NotificationService.OnJobUpdate -= OnJobUpdate;
             NotificationService.OnJobUpdate += OnJobUpdate;
+            NotificationService.OnHeartBeatUpdated -= OnHeartBeatUpdated;
             NotificationService.OnHeartBeatUpdated += OnHeartBeatUpdated;
 
             await OnJobUpdate();
@@ -392,8 +394,8 @@ namespace EvvoTia.Pages
 
             if (typistJobTypeIds.Any(x => x == (int)JobTypeEnum.Verbatim || x == (int)JobTypeEnum.NaturalVerbatim))
             {
-                if (!latestScheduleStatus.LockedOutJobTypeIds.Contains((int)JobTypeEnum.Verbatim) ||
-                    !latestScheduleStatus.LockedOutJobTypeIds.Contains((int)JobTypeEnum.NaturalVerbatim))
+                if (typistJobTypeIds.Any(x => (x == (int)JobTypeEnum.Verbatim || x == (int)JobTypeEnum.NaturalVerbatim) &&
+                                              !latestScheduleStatus.LockedOutJobTypeIds.Contains(x)))
                 {
                     return false;
                 }
@@ -656,6 +658,8 @@ namespace EvvoTia.Pages
             NotificationService.LoadJob -= LoadJob;
             NotificationService.OnJobUpdate -= OnJobUpdate;
             NotificationService.OnHeartBeatUpdated -= OnHeartBeatUpdated;
+            this._timer.Dispose();
+            _httpClient.Dispose();
         }
 
     }

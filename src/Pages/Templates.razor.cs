@@ -39,6 +39,7 @@ public partial class Templates: IDisposable
 
     protected override async Task OnParametersSetAsync()
     {
+        NotificationService.OnJobUpdate -= OnJobUpdate;
         NotificationService.OnJobUpdate += OnJobUpdate;
         await OnJobUpdate();
     }
@@ -293,6 +294,7 @@ public partial class Templates: IDisposable
             }
         }
 
+        templateForm.Dispose();
         NotificationService.MainForm.SetSelectedTabToWordPage();
 
         _showLoading = false;
@@ -313,7 +315,7 @@ public partial class Templates: IDisposable
         int countDocuments = bytes.Count;
         for (int i = 0; i < countDocuments; i++)
         {
-            RichEditDocumentServer docServerSection = new RichEditDocumentServer();
+            using RichEditDocumentServer docServerSection = new RichEditDocumentServer();
             docServerSection.LoadDocument(bytes[i], DocumentFormat.OpenXml);
             Document documentSection = docServerSection.Document;
 
@@ -359,5 +361,6 @@ public partial class Templates: IDisposable
     void IDisposable.Dispose()
     {
         NotificationService.OnJobUpdate -= OnJobUpdate;
+        _httpClient.Dispose();
     }
 }

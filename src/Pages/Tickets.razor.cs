@@ -34,6 +34,7 @@ public partial class Tickets : IDisposable
 
   protected override async Task OnParametersSetAsync()
   {
+    NotificationService.OnHeartBeatUpdated -= OnHeartBeatUpdated;
     NotificationService.OnHeartBeatUpdated += OnHeartBeatUpdated;
     _ticketCategories = await NotificationService.ApiService.GetAllTicketCategories();
     await ReloadTickets();
@@ -202,6 +203,10 @@ public partial class Tickets : IDisposable
     }
 
     _ticketComments = await NotificationService.ApiService.GetTicketComments(ticketId);
+    foreach (var comment in _ticketComments)
+    {
+      comment.CreatedDateTime = await TimezoneService.GetLocalDateTime(comment.CreatedDateTime);
+    }
     _ticketComment = "";
     _addingTicketComment = false;
   }

@@ -16,7 +16,7 @@ namespace EvvoTia.Pages
 {
     public class TrainingJobSideNav : ComponentBase, IDisposable
     {
-        private const string DateFormat = "yyyy/MM/dd HH:mm:ss tt";
+        private const string DateFormat = "yyyy/MM/dd hh:mm:ss tt";
         private const string LineBreak = "\r\n            <br>\r\n            ";
 
         [Parameter] public Services.NotificationService NotificationService { get; set; }
@@ -220,6 +220,7 @@ namespace EvvoTia.Pages
         {
             GetAllComments();
             NotificationService.OnSelectedTrainingJobChanged += OnSelectedTrainingJobChanged;
+            OnSelectedTrainingJobChanged();
         }
 
         private async void OnSelectedTrainingJobChanged()
@@ -278,11 +279,11 @@ namespace EvvoTia.Pages
                 return;
 
             var splitComment = _selectedComment.Split(' ');
-            _selectedComment = _selectedComment.Replace(splitComment[0], "").Trim();
+            var commentText = _selectedComment.Substring(splitComment[0].Length).Trim();
             
             Comment comment = ((SubDocument)NotificationService.TrainingJobRichEditControl.Document).Comments.Create(selection, string.Empty);
             SubDocument commentContents = comment.BeginUpdate();
-            commentContents.InsertText(commentContents.CreatePosition(0), _selectedComment);
+            commentContents.InsertText(commentContents.CreatePosition(0), commentText);
             comment.EndUpdate(commentContents);
         }
 

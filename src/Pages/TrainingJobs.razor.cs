@@ -112,6 +112,7 @@ namespace EvvoTia.Pages
 
         protected override async Task OnParametersSetAsync()
         {
+            NotificationService.OnPopulateTrainingJobs -= PopulateTrainingJobs;
             NotificationService.OnPopulateTrainingJobs += PopulateTrainingJobs;
             await PopulateTrainingJobs();
         }
@@ -119,6 +120,7 @@ namespace EvvoTia.Pages
         void IDisposable.Dispose()
         {
             NotificationService.OnPopulateTrainingJobs -= PopulateTrainingJobs;
+            _httpClient.Dispose();
         }
 
         private async Task OnRefreshButtonClicked()
@@ -128,7 +130,6 @@ namespace EvvoTia.Pages
 
         private async Task PopulateTrainingJobs()
         {
-            _trainingJobs.Clear();
             var trainingJobs = await NotificationService.ApiService.GetTrainingJobs();
             TrainingJobFullViewModel nextTrainingJob = null;
             if (NotificationService.MainForm.Typist.TypistType == Models.TypistType.Trainee)
@@ -137,6 +138,7 @@ namespace EvvoTia.Pages
                 _typistTrainingJobs = await NotificationService.ApiService.GetTypistTrainingJobs();
             }
 
+            _trainingJobs.Clear();
             foreach (var trainingJob in trainingJobs)
             {
                 TrainingJobModel trainingJobModel = new TrainingJobModel();

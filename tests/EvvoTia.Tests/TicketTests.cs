@@ -66,6 +66,25 @@ namespace EvvoTia.Tests
 		}
 
 		[Fact]
+		public async Task Ticket_and_comment_times_show_in_local_time_with_the_offset_in_force_at_their_date()
+		{
+			using var session = new MainFormSession(Typist, Password);
+			using var tickets = await session.PageOf<Tickets>();
+			// New York: the ticket's date in April is daylight-saving time (UTC-4), today may not be.
+			await tickets.Send("Emulation.setTimezoneOverride", new { timezoneId = "America/New_York" });
+			await tickets.Click("Refresh");
+			Assert.True(await tickets.WaitFor("[...document.querySelectorAll('tr')].some(r => r.textContent.includes('Swap Tuesday shift') && r.textContent.includes('2025/04/28 05:00:00 AM'))"), await tickets.Text());
+
+			await tickets.Evaluate("[...document.querySelectorAll('tr')].find(r => r.textContent.includes('Swap Tuesday shift')).querySelector('button').click()");
+			Assert.True(await tickets.WaitFor("document.querySelector('#viewTicketModal table').innerText.includes('2025/04/28 05:00:00 AM')"));
+			// The comments reloaded after a new one keep showing local times.
+			await tickets.Set("#viewTicketModal textarea", "Or Friday.");
+			await tickets.Click("Add Comment");
+			Assert.True(await tickets.WaitFor("document.querySelector('#viewTicketModal table').innerText.includes('Or Friday.')"));
+			Assert.Contains("2025/04/28 05:00:00 AM", await tickets.Evaluate("document.querySelector('#viewTicketModal table').innerText"));
+		}
+
+		[Fact]
 		public async Task The_star_marks_a_ticket_awaiting_the_typist_as_read()
 		{
 			using var session = new MainFormSession(Typist, Password);

@@ -90,8 +90,11 @@ namespace EvvoTia.Tests
 			Assert.True(await sideNav.WaitFor("document.querySelector('select').options.length > 1"));
 			var comment = await sideNav.Evaluate("document.querySelector('select').options[1].value");
 			await sideNav.Set("select", comment);
+			// Added twice over the same words: both comments hold the whole text.
 			await sideNav.Click("Add Comment");
 			Assert.True(await session.WaitUntil(() => editor.Document.Comments.Count == 1));
+			await sideNav.Click("Add Comment");
+			Assert.True(await session.WaitUntil(() => editor.Document.Comments.Count == 2));
 
 			await sideNav.Evaluate("document.querySelector('#approveModal .btn-primary').click()");
 			Assert.True(await sideNav.WaitFor("document.body.innerText.includes('Submission Type: Approved')"));
@@ -107,7 +110,8 @@ namespace EvvoTia.Tests
 			var corrected = (await StandInServer.Get("admin@evvotia.test", "Admin#1", "/typist/4/trainingjob/3")).GetProperty("correctedDocumentUrl").GetString();
 			using var docx = new ZipArchive(new MemoryStream(await WorkTests.Blob(corrected)));
 			using var comments = new StreamReader(docx.GetEntry("word/comments.xml").Open());
-			Assert.Contains(comment.Split(' ', 2)[1].Trim(), await comments.ReadToEndAsync());
+			var text = comment.Split(' ', 2)[1].Trim();
+			Assert.Equal(2, (await comments.ReadToEndAsync()).Split(text).Length - 1);
 		}
 	}
 }
