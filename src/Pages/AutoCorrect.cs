@@ -307,7 +307,8 @@ namespace EvvoTia.Pages
             if (e.File.Name.EndsWith("docx", StringComparison.OrdinalIgnoreCase))
             {
                 await using var ms = new MemoryStream();
-                await e.File.OpenReadStream(5242880).CopyToAsync(ms);
+                await using var upload = e.File.OpenReadStream(5242880);
+                await upload.CopyToAsync(ms);
                 var fileByes = ms.ToArray();
                 await LoadAutoCorrectFile(null, null, fileByes);
             }

@@ -1073,6 +1073,7 @@ namespace EvvoTia.Pages
                     if (!isTypistCurrentlyProofingConversation)
                     {
                         _onlyAllowPartialJobSubmit = true;
+                        _jobSubmitType = null;
                     }
                 }
                 else

@@ -63,6 +63,7 @@ public partial class Templates: IDisposable
         if (NotificationService.MainForm.TypistTrainingJob is not null)
         {
             var trainingJobTemplates = await NotificationService.ApiService.GetTrainingJobTemplates();
+            _templateModels.Clear();
 
             foreach (var trainingJobTemplate in trainingJobTemplates)
             {
@@ -78,6 +79,7 @@ public partial class Templates: IDisposable
         else if (NotificationService.MainForm.Job is not null)
         {
             var jobTemplates = await NotificationService.ApiService.GetJobTemplates();
+            _templateModels.Clear();
 
             foreach (var jobTemplate in jobTemplates)
             {
@@ -234,6 +236,7 @@ public partial class Templates: IDisposable
         if (templateDocument is null)
         {
             MessageBox.Show("Unable to load template", "Error");
+            templateForm.Dispose();
             _showLoading = false;
             return;
         }
