@@ -51,7 +51,7 @@ namespace EvvoTia.Tests
         static Task<CdpPage> OpenedPage(LoginForm form) => MainFormSession.PageOf(form, "document.querySelector('button.btn-primary') !== null");
 
         // Types the login into the page and clicks Login, as the typist does.
-        static Task LogIn(CdpPage page, string username, string password) => page.Evaluate($$"""
+        internal static Task LogIn(CdpPage page, string username, string password) => page.Evaluate($$"""
             (async () => {
             const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
             set(document.querySelector('input[type=email]'), {{JsonSerializer.Serialize(username)}});

@@ -87,15 +87,7 @@ namespace EvvoTia.Tests
 				{
 					try
 					{
-						login.Evaluate($$"""
-							(async () => {
-							const set = (element, value) => { element.value = value; element.dispatchEvent(new Event('change', { bubbles: true })); };
-							set(document.querySelector('input[type=email]'), {{JsonSerializer.Serialize(username)}});
-							set(document.querySelector('input[type=password]'), {{JsonSerializer.Serialize(password)}});
-							await new Promise(r => setTimeout(r, 200));
-							document.querySelector('button.btn-primary').click();
-							})()
-							""").Wait();
+						LoginTests.LogIn(login, username, password).Wait();
 					}
 					catch (AggregateException ex) when (ex.InnerException is WebSocketException)
 					{
