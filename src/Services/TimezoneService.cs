@@ -5,7 +5,6 @@ namespace EvvoTia.Services
     public sealed class TimezoneService
     {
         private readonly IJSRuntime _jSRuntime;
-        private int? _timezoneOffSetInMins;
         public TimezoneService(IJSRuntime jSRuntime)
         {
             _jSRuntime = jSRuntime;
@@ -16,8 +15,7 @@ namespace EvvoTia.Services
         {
             //The offset in force at that date, so a date in the other daylight-saving period gets its own
             var timezoneOffsetInMins = await _jSRuntime.InvokeAsync<int>("getTimezoneOffset", DateTime.SpecifyKind(dateTime, DateTimeKind.Utc));
-            _timezoneOffSetInMins = timezoneOffsetInMins;
-            return dateTime.AddMinutes(-1 * _timezoneOffSetInMins.Value);
+            return dateTime.AddMinutes(-1 * timezoneOffsetInMins);
         }
     }
 }
