@@ -66,10 +66,10 @@ namespace EvvoTia
 			}
 			if (ranges.Count == 1)
 			{
-				DocumentRange tmp = ranges.First();
+				DocumentRange range = ranges.First();
 				// BeginUpdateDocument and EndUpdateDocument are paired around the check, and
 				// EndUpdateDocument runs whether or not the range is in the main document.
-				var subDocument = tmp.BeginUpdateDocument();
+				var subDocument = range.BeginUpdateDocument();
 				if (subDocument.GetSubDocumentType() == SubDocumentType.Main)
 				{
 					string rtfText = richEditControl.Document.GetRtfText(ranges.First());
@@ -84,7 +84,7 @@ namespace EvvoTia
 					_clipBoardItems.Add(textCopy);
 					_clipBoardItems.RemoveRange(0, Math.Max(0, _clipBoardItems.Count - 20));
 				}
-				tmp.EndUpdateDocument(subDocument);
+				range.EndUpdateDocument(subDocument);
 			}
 			else 
 			{
@@ -162,8 +162,8 @@ namespace EvvoTia
 				// plain-text format goes on the clipboard.
 				foreach (var range in richEditControl.Document.Selections)
 				{
-					string test = richEditControl.Document.GetText(range);
-					documentServer.Document.AppendText(test);
+					string text = richEditControl.Document.GetText(range);
+					documentServer.Document.AppendText(text);
 				}
 				string textCopy = documentServer.Document.GetText(documentServer.Document.Range);
 				DataObject data = new DataObject();
