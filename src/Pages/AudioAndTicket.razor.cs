@@ -32,7 +32,7 @@ namespace EvvoTia.Pages
 
         private string _audioPlayerCss = "d-none";
         private bool _showAudioPlayer;
-        private List<Int32> _beepedAudioPositions = new List<int>();
+        private List<int> _beepedAudioPositions = new List<int>();
 
         private bool _showPictureDropdown;
         private int _selectedPictureIndex;
@@ -389,21 +389,20 @@ namespace EvvoTia.Pages
             }
 
             NotificationService.MainForm.JobStreams = _jobStreams;
-            JobStreamFullViewModel jss = _jobStreams.FirstOrDefault(x => x.JobStreamType == JobStreamType.HighQuality);
+            JobStreamFullViewModel highQualityStream = _jobStreams.FirstOrDefault(x => x.JobStreamType == JobStreamType.HighQuality);
 
-            if (jss != null)
+            if (highQualityStream != null)
             {
                 _jobStreamType = JobStreamType.HighQuality;
-                await JSRuntime.InvokeAsync<string>("InitializeAudioPlayer", jss.FileUrl);
+                await JSRuntime.InvokeAsync<string>("InitializeAudioPlayer", highQualityStream.FileUrl);
 
                 int seconds = NotificationService.MainForm.Job.IsPartialJob && NotificationService.MainForm.Job.JobStatus == JobStatus.AssignedToTypist ? NotificationService.MainForm.Job.LastAudioPositionTypedInSecs : 0;
                 await JSRuntime.InvokeAsync<string>("SetAudioPosition", seconds);
             }
 
-            List<JobPictureSegmentFullViewModel> jobPictureSegmentIestModels;
-            jobPictureSegmentIestModels = await NotificationService.ApiService.GetJobPictureSegments();
+            List<JobPictureSegmentFullViewModel> jobPictureSegments = await NotificationService.ApiService.GetJobPictureSegments();
 
-            foreach (JobPictureSegmentFullViewModel picture in jobPictureSegmentIestModels.OrderBy(x => x.AudioPositionInSecs))
+            foreach (JobPictureSegmentFullViewModel picture in jobPictureSegments.OrderBy(x => x.AudioPositionInSecs))
             {
                 TimeSpan ts = TimeSpan.FromSeconds(picture.AudioPositionInSecs);
                 string text;
@@ -414,7 +413,7 @@ namespace EvvoTia.Pages
                     imageNumber++;
                     imageIndex = 0;
 
-                    if (jobPictureSegmentIestModels.Count(x => x.AudioPositionInSecs == picture.AudioPositionInSecs) > 1)
+                    if (jobPictureSegments.Count(x => x.AudioPositionInSecs == picture.AudioPositionInSecs) > 1)
                     {
                         imageIndex++;
                         imageNumberAndIndex = $"{imageNumber}.{imageIndex}";
@@ -552,8 +551,8 @@ namespace EvvoTia.Pages
                 x,
                 y);
             
-            Color orangeColor = Color.FromArgb(index, 0, 0);
-            using SolidBrush lineBrush = new SolidBrush(orangeColor);
+            Color indexColor = Color.FromArgb(index, 0, 0);
+            using SolidBrush lineBrush = new SolidBrush(indexColor);
             using Pen linePen = new Pen(lineBrush);
             graphics.DrawLine(linePen, 0, 0, 0, 1);
 
