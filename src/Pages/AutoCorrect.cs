@@ -309,15 +309,15 @@ namespace EvvoTia.Pages
                 await using var ms = new MemoryStream();
                 await using var upload = e.File.OpenReadStream(5242880);
                 await upload.CopyToAsync(ms);
-                var fileByes = ms.ToArray();
-                await LoadAutoCorrectFile(null, null, fileByes);
+                var fileBytes = ms.ToArray();
+                await LoadAutoCorrectFile(null, null, fileBytes);
             }
             else
             {
                 var encoding = Encoding.GetEncoding(1252);
                 using var reader = new StreamReader(e.File.OpenReadStream(5242880), encoding);
-                var line = await reader.ReadToEndAsync();
-                var lines = line.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                var text = await reader.ReadToEndAsync();
+                var lines = text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 if (e.File.Name.EndsWith("txt", StringComparison.OrdinalIgnoreCase))
                 {
                     await LoadAutoCorrectFile(null, lines, null);
