@@ -128,13 +128,13 @@ public class FindAndReplace : ComponentBase
         builder.AddAttribute(35, "onchange", EventCallback.Factory.CreateBinder(this, (SearchDirection value) => _searchDirection = value, _searchDirection));
         builder.SetUpdatesAttributeName("value");
         builder.OpenElement(36, "option");
-        builder.AddAttribute(37, "value", (object)SearchDirection.Forward);
+        builder.AddAttribute(37, "value", SearchDirection.Forward);
         builder.AddAttribute(38, "selected");
         builder.AddContent(39, "Forward");
         builder.CloseElement();
         builder.AddMarkupContent(40, "\r\n");
         builder.OpenElement(41, "option");
-        builder.AddAttribute(42, "value", (object)SearchDirection.Backward);
+        builder.AddAttribute(42, "value", SearchDirection.Backward);
         builder.AddContent(43, "Backward");
         builder.CloseElement();
         builder.CloseElement();
