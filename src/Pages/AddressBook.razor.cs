@@ -149,11 +149,11 @@ namespace EvvoTia.Pages
 			StateHasChanged();
 		}
 
-		private void AddContactToDocument(AddressBookContactFullViewModel addressBook)
+		private void AddContactToDocument(AddressBookContactFullViewModel contact)
 		{
 			// Get the contact text block
 
-			var contactText = $"{addressBook.FirstName} {addressBook.LastName}\n{addressBook.Company}\n{addressBook.Address1}\n{addressBook.Address2}\n{addressBook.City}, {addressBook.State} {addressBook.Zip}";
+			var contactText = $"{contact.FirstName} {contact.LastName}\n{contact.Company}\n{contact.Address1}\n{contact.Address2}\n{contact.City}, {contact.State} {contact.Zip}";
 			
 			NotificationService.WordRichEditControl.Document.BeginUpdate();
 			NotificationService.WordRichEditControl.Document.InsertText(NotificationService.WordRichEditControl.Document.CaretPosition, contactText);
