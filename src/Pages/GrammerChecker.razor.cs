@@ -319,14 +319,14 @@ namespace EvvoTia.Pages {
 
                                 if (spaceOne == ' ' && spaceTwo != ' ')
                                 {
-                                    var lanugageToolModel = new LanguageToolMatch
+                                    var spacingMatch = new LanguageToolMatch
                                     {
                                         length = 2,
                                         offset = i,
                                         message = "Please use two spaces after a period to start a sentence."
                                     };
 
-                                    matches.Add(lanugageToolModel);
+                                    matches.Add(spacingMatch);
                                 }
                         }
 
@@ -338,14 +338,14 @@ namespace EvvoTia.Pages {
 
                         if (spaceOne == ' ' && spaceTwo == ' ' && spaceThree == ' ')
                         {
-                            var lanugageToolModel = new LanguageToolMatch
+                            var spacingMatch = new LanguageToolMatch
                             {
                                 length = 4,
                                 offset = i,
                                 message = "Please use two spaces after a period to start a sentence."
                             };
 
-                            matches.Add(lanugageToolModel);
+                            matches.Add(spacingMatch);
                         }
                     }
                 }
@@ -433,7 +433,7 @@ namespace EvvoTia.Pages {
 
                         if (spaceOne == ' ' && spaceTwo != ' ')
                         {
-                            var lanugageToolModel = new GrammarCheckModel
+                            var spacingMatch = new GrammarCheckModel
                             {
                                 Length = 2,
                                 StartIndex = i,
@@ -441,7 +441,7 @@ namespace EvvoTia.Pages {
                                 Context = ". "
                             };
 
-                            matches.Add(lanugageToolModel);
+                            matches.Add(spacingMatch);
                         }
                     }
 
@@ -453,7 +453,7 @@ namespace EvvoTia.Pages {
 
                         if (spaceOne == ' ' && spaceTwo == ' ' && spaceThree == ' ')
                         {
-                            var lanugageToolModel = new GrammarCheckModel
+                            var spacingMatch = new GrammarCheckModel
                             {
                                 Length = 4,
                                 StartIndex = i,
@@ -461,7 +461,7 @@ namespace EvvoTia.Pages {
                                 Context = ".   "
                             };
 
-                            matches.Add(lanugageToolModel);
+                            matches.Add(spacingMatch);
                         }
                     }
                 }
