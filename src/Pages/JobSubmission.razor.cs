@@ -748,8 +748,8 @@ namespace EvvoTia.Pages
 
         private async Task<bool> HandleSubmittingJob()
         {
-            TimeSpan timespan;
-            if (!TimeSpan.TryParse(_endTimeString, out timespan))
+            TimeSpan typingEndTime;
+            if (!TimeSpan.TryParse(_endTimeString, out typingEndTime))
             {
                 MessageBox.Show("The typing position end value is in an invalid format.", "Invalid Entry");
                 _showSubmitButton = true;
@@ -834,7 +834,7 @@ namespace EvvoTia.Pages
             viewModel.TypistFeedbackIds = _selectedFeedbackIds;
             viewModel.JobStreamType = _jobStreamType;
             viewModel.TypistRejectReasonsIds = _selectedRejectReasonIds;
-            viewModel.LastAudioPositionTypedInSecs = (int)timespan.TotalSeconds;
+            viewModel.LastAudioPositionTypedInSecs = (int)typingEndTime.TotalSeconds;
 
             byte[] wordBytes = NotificationService.WordRichEditControl.SaveDocument(DocumentFormat.OpenXml);
             var customerJobDocument = await UploadStreamToAzure
@@ -1006,15 +1006,15 @@ namespace EvvoTia.Pages
                 var cloudBlobClient = account.CreateCloudBlobClient();
                 var container = cloudBlobClient.GetContainerReference(containerName);
                 var destinationFilename = Path.GetRandomFileName();
-                var destintationCloudBlockBlob = container.GetBlockBlobReference(destinationFilename);
-                destintationCloudBlockBlob.Properties.ContentType = "application/octet-stream";
-                destintationCloudBlockBlob.Properties.ContentDisposition = $"filename=\"{filename}\"";
+                var destinationCloudBlockBlob = container.GetBlockBlobReference(destinationFilename);
+                destinationCloudBlockBlob.Properties.ContentType = "application/octet-stream";
+                destinationCloudBlockBlob.Properties.ContentDisposition = $"filename=\"{filename}\"";
                 stream.Position = 0;
-                await destintationCloudBlockBlob.UploadFromStreamAsync(stream);
+                await destinationCloudBlockBlob.UploadFromStreamAsync(stream);
                 return new FileUploadMetadata()
                 {
                     FileName = filename,
-                    FileUrl = destintationCloudBlockBlob.Uri.AbsoluteUri,
+                    FileUrl = destinationCloudBlockBlob.Uri.AbsoluteUri,
                 };
             }
             catch (Exception ex)
@@ -1096,18 +1096,18 @@ namespace EvvoTia.Pages
                 var cloudBlobClient = account.CreateCloudBlobClient();
                 var container = cloudBlobClient.GetContainerReference(containerName);
                 var destinationFilename = Path.GetRandomFileName();
-                var destintationCloudBlockBlob = container.GetBlockBlobReference(destinationFilename);
-                destintationCloudBlockBlob.Properties.ContentType = "application/json";
-                destintationCloudBlockBlob.Properties.ContentDisposition = $"filename=\"{filename}\"";
+                var destinationCloudBlockBlob = container.GetBlockBlobReference(destinationFilename);
+                destinationCloudBlockBlob.Properties.ContentType = "application/json";
+                destinationCloudBlockBlob.Properties.ContentDisposition = $"filename=\"{filename}\"";
 
                 byte[] jsonBytes = Encoding.UTF8.GetBytes(json);
                 using MemoryStream stream = new MemoryStream(jsonBytes);
-                await destintationCloudBlockBlob.UploadFromStreamAsync(stream);
+                await destinationCloudBlockBlob.UploadFromStreamAsync(stream);
 
                 return new FileUploadMetadata()
                 {
                     FileName = filename,
-                    FileUrl = destintationCloudBlockBlob.Uri.AbsoluteUri,
+                    FileUrl = destinationCloudBlockBlob.Uri.AbsoluteUri,
                 };
             }
             catch (Exception ex)

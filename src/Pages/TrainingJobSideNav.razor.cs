@@ -281,7 +281,7 @@ namespace EvvoTia.Pages
             var splitComment = _selectedComment.Split(' ');
             var commentText = _selectedComment.Substring(splitComment[0].Length).Trim();
             
-            Comment comment = ((SubDocument)NotificationService.TrainingJobRichEditControl.Document).Comments.Create(selection, string.Empty);
+            Comment comment = NotificationService.TrainingJobRichEditControl.Document.Comments.Create(selection, string.Empty);
             SubDocument commentContents = comment.BeginUpdate();
             commentContents.InsertText(commentContents.CreatePosition(0), commentText);
             comment.EndUpdate(commentContents);
@@ -320,16 +320,16 @@ namespace EvvoTia.Pages
                 var client = account.CreateCloudBlobClient();
                 var container = client.GetContainerReference(containerName);
                 string destinationBlobFilename = Path.GetRandomFileName();
-                var destintationCloudBlockBlob = container.GetBlockBlobReference(destinationBlobFilename);
-                destintationCloudBlockBlob.Properties.ContentType = "application/octet-stream";
-                destintationCloudBlockBlob.Properties.ContentDisposition = "filename=\"" + filename + "\"";
+                var destinationCloudBlockBlob = container.GetBlockBlobReference(destinationBlobFilename);
+                destinationCloudBlockBlob.Properties.ContentType = "application/octet-stream";
+                destinationCloudBlockBlob.Properties.ContentDisposition = "filename=\"" + filename + "\"";
                 using (MemoryStream stream = new MemoryStream(bytes))
                 {
                     stream.Position = 0;
-                    await destintationCloudBlockBlob.UploadFromStreamAsync(stream);
+                    await destinationCloudBlockBlob.UploadFromStreamAsync(stream);
                     FileUploadMetadata metadata = new FileUploadMetadata();
                     metadata.FileName = filename;
-                    metadata.FileUrl = destintationCloudBlockBlob.Uri.AbsoluteUri;
+                    metadata.FileUrl = destinationCloudBlockBlob.Uri.AbsoluteUri;
                     return metadata;
                 }
             }
