@@ -212,8 +212,7 @@ namespace EvvoTia.Pages
                     try
                     {
                         var bytes = await _httpClient.GetByteArrayAsync(typistTrainingJob.TrainingJob.FileUrl);
-                        MemoryStream ms = new MemoryStream(bytes);
-                        NotificationService.WordPdfViewer.LoadDocument(ms);
+                        NotificationService.WordPdfViewer.LoadDocument(new MemoryStream(bytes));
                         System.Windows.Forms.MessageBox.Show("There is a PDF on this training job.", "Alert");
                     }
                     catch (Exception exception)

@@ -562,8 +562,8 @@ namespace EvvoTia.Pages
             StateHasChanged();
 
             // get stream
-            var audioStream = (NotificationService.MainForm.JobStreams.FirstOrDefault(
-                x => x.JobStreamType == JobStreamType.HighQuality));
+            var audioStream = NotificationService.MainForm.JobStreams.FirstOrDefault(
+                x => x.JobStreamType == JobStreamType.HighQuality);
             // Without a high-quality stream, the button comes back and no request is made.
             if (audioStream == null)
             {
