@@ -146,11 +146,7 @@ public partial class Tickets : IDisposable
   private async Task SetSelectedTicket(TicketFullViewModel ticket)
   {
     _selectedTicket = ticket;
-    _ticketComments = await NotificationService.ApiService.GetTicketComments(ticket.Id);
-    foreach (var comment in _ticketComments)
-    {
-      comment.CreatedDateTime = await TimezoneService.GetLocalDateTime(comment.CreatedDateTime);
-    }
+    await LoadTicketComments(ticket.Id);
 
     if (ticket.TicketCannedResponseType == CannedResponseType.ScheduleChangeTicket)
     {
@@ -160,6 +156,15 @@ public partial class Tickets : IDisposable
         claimChange.ShiftStartDateTime = await TimezoneService.GetLocalDateTime(claimChange.ShiftStartDateTime);
         claimChange.ShiftEndDateTime = await TimezoneService.GetLocalDateTime(claimChange.ShiftEndDateTime);
       }
+    }
+  }
+
+  private async Task LoadTicketComments(int ticketId)
+  {
+    _ticketComments = await NotificationService.ApiService.GetTicketComments(ticketId);
+    foreach (var comment in _ticketComments)
+    {
+      comment.CreatedDateTime = await TimezoneService.GetLocalDateTime(comment.CreatedDateTime);
     }
   }
 
@@ -202,11 +207,7 @@ public partial class Tickets : IDisposable
       MessageBox.Show(serviceResponse.Message);
     }
 
-    _ticketComments = await NotificationService.ApiService.GetTicketComments(ticketId);
-    foreach (var comment in _ticketComments)
-    {
-      comment.CreatedDateTime = await TimezoneService.GetLocalDateTime(comment.CreatedDateTime);
-    }
+    await LoadTicketComments(ticketId);
     _ticketComment = "";
     _addingTicketComment = false;
   }
