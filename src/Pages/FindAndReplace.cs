@@ -513,49 +513,21 @@ public class FindAndReplace : ComponentBase
 
                 _replacedWords.Clear();
 
-                while (searchResult.FindNext())
-                {
-                    ReplaceWord(searchResult, false);
-
-                    // Start the next search from just after the end of this one's
-                    searchResult = CreateSearchResult(_find, true, searchResult.CurrentResult.End.ToInt());
-
-                    replaceAllCount++;
-                }
+                replaceAllCount = ReplaceEachMatch(searchResult, _find);
 
                 // If the find terms includes a non-breaking space then try again by replacing the non-breaking space with a normal space
                 if (_find.Contains("\u00A0"))
                 {
                     var find = _find.Replace("\u00A0", " ");
                     NotificationService.WordRichEditControl.Document.CaretPosition = position;
-                    searchResult = CreateSearchResult(find, true);
-
-                    while (searchResult.FindNext())
-                    {
-                        ReplaceWord(searchResult, false);
-
-                        // Start the next search from just after the end of this one's
-                        searchResult = CreateSearchResult(find, true, searchResult.CurrentResult.End.ToInt());
-
-                        replaceAllCount++;
-                    }
+                    replaceAllCount += ReplaceEachMatch(CreateSearchResult(find, true), find);
                 }
 
                 if (_find.Contains(" "))
                 {
                     var find = _find.Replace(" ", "\u00A0");
                     NotificationService.WordRichEditControl.Document.CaretPosition = position;
-                    searchResult = CreateSearchResult(find, true);
-
-                    while (searchResult.FindNext())
-                    {
-                        ReplaceWord(searchResult, false);
-
-                        // Start the next search from just after the end of this one's
-                        searchResult = CreateSearchResult(find, true, searchResult.CurrentResult.End.ToInt());
-
-                        replaceAllCount++;
-                    }
+                    replaceAllCount += ReplaceEachMatch(CreateSearchResult(find, true), find);
                 }
             }
             finally
@@ -574,6 +546,22 @@ public class FindAndReplace : ComponentBase
         {
             _working = false;
         }
+    }
+
+    // Replaces each match from the search result on, continuing after each replacement, and returns how many there were
+    private int ReplaceEachMatch(ISearchResult searchResult, string find)
+    {
+        int count = 0;
+        while (searchResult.FindNext())
+        {
+            ReplaceWord(searchResult, false);
+
+            // Start the next search from just after the end of this one's
+            searchResult = CreateSearchResult(find, true, searchResult.CurrentResult.End.ToInt());
+
+            count++;
+        }
+        return count;
     }
 
     private void ReplaceButtonClicked()
