@@ -62,7 +62,7 @@ namespace EvvoTia.Tests
 				{
 					Environment.SetEnvironmentVariable("EVVOTIA_LANGUAGETOOL_URL", languageTool);
 				}
-				Assert.True(await session.WaitUntil(() => !Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == "MessageBoxForm")));
+				Assert.True(await session.NoMessageBoxOpen());
 				await options.Evaluate(grammarCheck);
 				Assert.True(await session.WaitUntil(() => !session.Field<Control>("grammarCheckerBlazorWebView").Visible));
 				await options.Evaluate(grammarCheck);
@@ -72,7 +72,7 @@ namespace EvvoTia.Tests
 				Assert.True(await session.WaitUntil(() => !session.Field<Control>("wordListsPanel").Visible));
 
 				// Notes clicked twice: the window closed first keeps its own text (once no message box holds the closes back).
-				Assert.True(await session.WaitUntil(() => !Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == "MessageBoxForm")));
+				Assert.True(await session.NoMessageBoxOpen());
 				await options.Click("Notes");
 				var first = await session.OpenForm<NotesForm>();
 				await options.Click("Notes");

@@ -196,7 +196,7 @@ namespace EvvoTia.Tests
 				async Task Reported(string message)
 				{
 					Assert.Equal(message, await session.CloseMessageBox());
-					Assert.True(await session.WaitUntil(() => !Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == "MessageBoxForm")));
+					Assert.True(await session.NoMessageBoxOpen());
 				}
 				async Task ReplaceAll(string find, int count, string text)
 				{

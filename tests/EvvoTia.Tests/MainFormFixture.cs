@@ -213,6 +213,9 @@ namespace EvvoTia.Tests
 		/// <summary>The next message box shown since the session began (each is closed as it shows): its caption and text.</summary>
 		public Task<string> CloseMessageBox() => NextMessageBox();
 
+		/// <summary>Waits until no message box is open, so the page takes the next click.</summary>
+		public Task<bool> NoMessageBoxOpen() => WaitUntil(() => !Application.OpenForms.OfType<Form>().Any(f => f.GetType().Name == "MessageBoxForm"));
+
 		public static async Task<string> NextMessageBox()
 		{
 			return await Task.Run(() => MessageBoxes.TryTake(out var box, 20000) ? box : throw new TimeoutException("no message box showed"));
