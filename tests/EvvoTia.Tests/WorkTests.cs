@@ -98,6 +98,7 @@ namespace EvvoTia.Tests
 
 			using var submission = await session.PageOf<JobSubmission>();
 			await submission.Click("Submit");
+			Assert.True(await submission.WaitFor("document.body.innerText.includes('Partial or Group')"));
 			// A Partial's end position typed over stays as the dialog renders again.
 			await submission.Evaluate("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('Partial or Group')).querySelector('input').click()");
 			const string end = "[...document.querySelectorAll('.row')].find(r => r.textContent.includes('Typing Position End')).querySelector('input')";
