@@ -18,7 +18,7 @@ dotnet build tests/EvvoTia.Tests
 # authorization file; its messages are shown when no client can reach it.
 xvfb_log=$(mktemp)
 Xvfb -displayfd 3 -nolisten tcp -screen 0 1600x1000x24 3> "$xvfb_log.display" 2> "$xvfb_log" &
-trap "kill $! 2> /dev/null || true; ${stop_services:-}" EXIT
+trap "kill $! 2> /dev/null || true; rm -f $xvfb_log $xvfb_log.display; ${stop_services:-}" EXIT
 for _ in $(seq 100); do if [ -s "$xvfb_log.display" ]; then break; fi; sleep 0.1; done
 export DISPLAY=":$(cat "$xvfb_log.display")"
 unset XAUTHORITY

@@ -15,6 +15,10 @@ namespace EvvoTia.Tests
         readonly List<string> clipboardHistory = new();
         readonly TextFormatState formatState = new();
 
+        // WinForms posts every UI thread's await continuations to the thread that made the first
+        // control: the sessions' UI thread is made before these editors, whichever test runs first.
+        public EditorTests() => MainFormSession.StartOnUiThread(() => { });
+
         RichEditControl Editor(string text)
         {
             var editor = new RichEditControl();
