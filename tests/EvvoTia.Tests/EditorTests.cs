@@ -53,21 +53,34 @@ namespace EvvoTia.Tests
         }
 
         [Fact]
-        public void Copy_of_two_selections_puts_their_text_and_rtf_on_the_clipboard_and_in_the_history()
+        public async Task Copy_of_two_selections_puts_their_text_and_rtf_on_the_clipboard_and_in_the_history()
         {
-            using var editor = Editor("alpha beta\ngamma");
-            var doc = editor.Document;
-            doc.Selection = doc.CreateRange(11, 5);
-            doc.Selections.Add(doc.CreateRange(0, 5));
-            editor.CreateCommand(RichEditCommandId.CopySelection).Execute();
-            Assert.Equal(new[] { "alphagamma" }, clipboardHistory);
-            // Mono reads the clipboard back through the X selection, which may not answer at once.
-            string rtf = null;
-            for (var tries = 0; rtf == null && tries < 50; tries++, Thread.Sleep(100))
+            // The X selection is served and read by the sessions' UI thread, as in the program.
+            var copied = new TaskCompletionSource<string>();
+            MainFormSession.StartOnUiThread(() =>
             {
-                rtf = (string)Clipboard.GetDataObject()?.GetData(OfficeDataFormats.Rtf);
-            }
-            Assert.Equal("alphagamma", new RichTextBox { Rtf = rtf }.Text);
+                try
+                {
+                    using var editor = Editor("alpha beta\ngamma");
+                    var doc = editor.Document;
+                    doc.Selection = doc.CreateRange(11, 5);
+                    doc.Selections.Add(doc.CreateRange(0, 5));
+                    editor.CreateCommand(RichEditCommandId.CopySelection).Execute();
+                    Assert.Equal(new[] { "alphagamma" }, clipboardHistory);
+                    // Mono reads the clipboard back through the X selection, which may not answer at once.
+                    string rtf = null;
+                    for (var tries = 0; rtf == null && tries < 50; tries++, Thread.Sleep(100))
+                    {
+                        rtf = (string)Clipboard.GetDataObject()?.GetData(OfficeDataFormats.Rtf);
+                    }
+                    copied.SetResult(rtf);
+                }
+                catch (Exception ex)
+                {
+                    copied.SetException(ex);
+                }
+            });
+            Assert.Equal("alphagamma", new RichTextBox { Rtf = await copied.Task }.Text);
         }
 
         [Fact]
