@@ -30,15 +30,16 @@ wait_for() {
 }
 
 # create_container NAME: the blob containers the program uploads to, made in azurite with its
-# well-known development account key (Shared Key signing).
+# well-known development account key (Shared Key signing), with public read access for blobs, as the
+# program reads the blobs back from their plain URLs.
 create_container() {
 	local account=devstoreaccount1 version=2020-10-02 date
 	local key="Eby8vdM02xNOcqFlqUwJPLlmEtlCDXJ1OUzFT50uSRZ6IFsuFq2UVErCz4I6tq/K1SZFPTOtr/KBHBeksoGMGw=="
 	date="$(LC_ALL=C TZ=GMT date '+%a, %d %b %Y %H:%M:%S GMT')"
-	local sign="PUT\n\n\n\n\n\n\n\n\n\n\n\nx-ms-date:$date\nx-ms-version:$version\n/$account/$account/$1\nrestype:container"
+	local sign="PUT\n\n\n\n\n\n\n\n\n\n\n\nx-ms-blob-public-access:blob\nx-ms-date:$date\nx-ms-version:$version\n/$account/$account/$1\nrestype:container"
 	local signature
 	signature="$(printf "$sign" | openssl dgst -sha256 -mac HMAC -macopt "hexkey:$(printf %s "$key" | base64 -d | xxd -p -c 256)" -binary | base64 -w0)"
-	curl -s -o /dev/null -X PUT -H "x-ms-date: $date" -H "x-ms-version: $version" -H "Content-Length: 0" \
+	curl -s -o /dev/null -X PUT -H "x-ms-blob-public-access: blob" -H "x-ms-date: $date" -H "x-ms-version: $version" -H "Content-Length: 0" \
 		-H "Authorization: SharedKey $account:$signature" "http://127.0.0.1:10000/$account/$1?restype=container"
 }
 

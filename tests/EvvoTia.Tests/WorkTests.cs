@@ -86,7 +86,7 @@ namespace EvvoTia.Tests
 		}
 
 		[Fact]
-		public async Task Submitting_warns_once_of_unheard_audio_and_no_grammar_check_then_uploads_the_document_and_posts_the_job()
+		public async Task Submitting_warns_once_of_unheard_audio_and_no_grammar_check_then_uploads_the_document_that_a_partial_opens_with_at_the_next_accept()
 		{
 			using var session = new MainFormSession(Typist, Password);
 			using (await AcceptOffer(session))
@@ -99,18 +99,21 @@ namespace EvvoTia.Tests
 			using var submission = await session.PageOf<JobSubmission>();
 			await submission.Click("Submit");
 			Assert.True(await submission.WaitFor("document.body.innerText.includes('Partial or Group')"));
+			const string option = "[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('{0}')).querySelector('input').click()";
 			// A Partial's end position typed over stays as the dialog renders again.
-			await submission.Evaluate("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('Partial or Group')).querySelector('input').click()");
+			await submission.Evaluate(string.Format(option, "Partial or Group"));
 			const string end = "[...document.querySelectorAll('.row')].find(r => r.textContent.includes('Typing Position End')).querySelector('input')";
 			Assert.True(await submission.WaitFor(end + " !== undefined"));
 			await submission.Evaluate($"(() => {{ const e = {end}; e.value = '00:00:07'; e.dispatchEvent(new Event('change', {{ bubbles: true }})); }})()");
 			await Task.Delay(500);
 			Assert.Equal("00:00:07", await submission.Evaluate(end + ".value"));
-			await submission.Evaluate("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('Complete, Ready For Client')).querySelector('input').click()");
+			await submission.Evaluate(string.Format(option, "Complete, Ready For Client"));
 			await submission.Click("Submit This Job Now");
 			Assert.Contains("haven't listened to all of the audio", await session.CloseMessageBox());
 			await submission.Click("Submit This Job Now");
 			Assert.Contains("without performing a grammar check", await session.CloseMessageBox());
+			// Each warning is given once, so the job goes as the Partial chosen again.
+			await submission.Evaluate(string.Format(option, "Partial or Group"));
 			await submission.Click("Submit This Job Now");
 			Assert.True(await session.WaitUntil(() => session.Form.Job == null));
 
@@ -120,6 +123,21 @@ namespace EvvoTia.Tests
 			var documentUrl = submitted.GetProperty("jobDocumentUrl").GetString();
 			Assert.StartsWith("http://127.0.0.1:10000/devstoreaccount1/customerjobdocument/", documentUrl);
 			Assert.Contains("Submitted by the test.", TextOf(await Blob(documentUrl)));
+
+			// The partial comes back to the typist with the uploaded document, read from its plain URL.
+			try
+			{
+				session.Invoke(() => session.NotificationService.WordRichEditControl.CreateNewDocument(false));
+				using (await AcceptOffer(session))
+				{
+				}
+				Assert.Equal(job.Id, session.Form.Job.Id);
+				Assert.Contains("Submitted by the test.", EditorText(session));
+			}
+			finally
+			{
+				await session.NotificationService.ApiService.ReturnCurrentlyAssignedJob();
+			}
 		}
 	}
 }
