@@ -53,34 +53,26 @@ namespace EvvoTia.Tests
         }
 
         [Fact]
-        public async Task Copy_of_two_selections_puts_their_text_and_rtf_on_the_clipboard_and_in_the_history()
+        public void Copy_of_two_selections_puts_their_text_and_rtf_on_the_clipboard_and_in_the_history()
         {
             // The X selection is served and read by the sessions' UI thread, as in the program.
-            var copied = new TaskCompletionSource<string>();
-            MainFormSession.StartOnUiThread(() =>
+            var rtf = MainFormSession.OnUiThread(() =>
             {
-                try
+                using var editor = Editor("alpha beta\ngamma");
+                var doc = editor.Document;
+                doc.Selection = doc.CreateRange(11, 5);
+                doc.Selections.Add(doc.CreateRange(0, 5));
+                editor.CreateCommand(RichEditCommandId.CopySelection).Execute();
+                Assert.Equal(new[] { "alphagamma" }, clipboardHistory);
+                // Mono reads the clipboard back through the X selection, which may not answer at once.
+                string copied = null;
+                for (var tries = 0; copied == null && tries < 50; tries++, Thread.Sleep(100))
                 {
-                    using var editor = Editor("alpha beta\ngamma");
-                    var doc = editor.Document;
-                    doc.Selection = doc.CreateRange(11, 5);
-                    doc.Selections.Add(doc.CreateRange(0, 5));
-                    editor.CreateCommand(RichEditCommandId.CopySelection).Execute();
-                    Assert.Equal(new[] { "alphagamma" }, clipboardHistory);
-                    // Mono reads the clipboard back through the X selection, which may not answer at once.
-                    string rtf = null;
-                    for (var tries = 0; rtf == null && tries < 50; tries++, Thread.Sleep(100))
-                    {
-                        rtf = (string)Clipboard.GetDataObject()?.GetData(OfficeDataFormats.Rtf);
-                    }
-                    copied.SetResult(rtf);
+                    copied = (string)Clipboard.GetDataObject()?.GetData(OfficeDataFormats.Rtf);
                 }
-                catch (Exception ex)
-                {
-                    copied.SetException(ex);
-                }
+                return copied;
             });
-            Assert.Equal("alphagamma", new RichTextBox { Rtf = await copied.Task }.Text);
+            Assert.Equal("alphagamma", new RichTextBox { Rtf = rtf }.Text);
         }
 
         [Fact]

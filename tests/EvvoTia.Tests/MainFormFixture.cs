@@ -144,7 +144,10 @@ namespace EvvoTia.Tests
 			throw new TimeoutException($"the page of {form.Text} did not show");
 		}
 
-		public T Invoke<T>(Func<T> function) => (T)UiThread.Value.Invoke(function);
+		public T Invoke<T>(Func<T> function) => OnUiThread(function);
+
+		/// <summary>Runs the function on the sessions' UI thread and returns its result, with no session needed.</summary>
+		public static T OnUiThread<T>(Func<T> function) => (T)UiThread.Value.Invoke(function);
 
 		public void Invoke(Action action) => UiThread.Value.Invoke(action);
 
