@@ -173,12 +173,11 @@ namespace EvvoTia.Tests
 				// Send back to typing, ticked under Reject, does not follow the status to Complete.
 				using var submission = await session.PageOf<JobSubmission>();
 				await submission.Click("Submit");
-				const string option = "[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('{0}')).querySelector('input').click()";
-				await submission.Evaluate(string.Format(option, "Reject (ONLY"));
+				await submission.Evaluate(string.Format(WorkTests.ClickChoice, "Reject (ONLY"));
 				Assert.True(await submission.WaitFor("document.body.innerText.includes('send back to typing')"));
-				await submission.Evaluate(string.Format(option, "send back to typing"));
+				await submission.Evaluate(string.Format(WorkTests.ClickChoice, "send back to typing"));
 				Assert.True(await submission.WaitFor("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('send back to typing')).querySelector('input').checked"));
-				await submission.Evaluate(string.Format(option, "Complete, Ready For Client"));
+				await submission.Evaluate(string.Format(WorkTests.ClickChoice, "Complete, Ready For Client"));
 				foreach (var warning in new[] { "haven't listened to all of the audio", "without performing a grammar check" })
 				{
 					await submission.Click("Submit This Job Now");

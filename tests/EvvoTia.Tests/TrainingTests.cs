@@ -31,7 +31,7 @@ namespace EvvoTia.Tests
 			session.Invoke(() => session.NotificationService.WordRichEditControl.Document.AppendText("Handout spellings followed."));
 			using var submission = await session.PageOf<JobSubmission>();
 			await submission.Click("Submit");
-			await submission.Evaluate("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('Complete, Ready For Client')).querySelector('input').click()");
+			await submission.Evaluate(string.Format(WorkTests.ClickChoice, "Complete, Ready For Client"));
 			await submission.Click("Submit This Job Now");
 			Assert.True(await session.WaitUntil(() => session.Form.TypistTrainingJob == null));
 

@@ -11,6 +11,9 @@ namespace EvvoTia.Tests
 	{
 		const string Typist = "typist@evvotia.test", Password = "Typist#1";
 
+		// A script that clicks the input of the choice (a .form-check) whose text holds {0}.
+		internal const string ClickChoice = "[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('{0}')).querySelector('input').click()";
+
 		internal static string TextOf(byte[] document)
 		{
 			using var server = new RichEditDocumentServer();
@@ -99,21 +102,20 @@ namespace EvvoTia.Tests
 			using var submission = await session.PageOf<JobSubmission>();
 			await submission.Click("Submit");
 			Assert.True(await submission.WaitFor("document.body.innerText.includes('Partial or Group')"));
-			const string option = "[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('{0}')).querySelector('input').click()";
 			// A Partial's end position typed over stays as the dialog renders again.
-			await submission.Evaluate(string.Format(option, "Partial or Group"));
+			await submission.Evaluate(string.Format(ClickChoice, "Partial or Group"));
 			const string end = "[...document.querySelectorAll('.row')].find(r => r.textContent.includes('Typing Position End')).querySelector('input')";
 			Assert.True(await submission.WaitFor(end + " !== undefined"));
 			await submission.Evaluate($"(() => {{ const e = {end}; e.value = '00:00:07'; e.dispatchEvent(new Event('change', {{ bubbles: true }})); }})()");
 			await Task.Delay(500);
 			Assert.Equal("00:00:07", await submission.Evaluate(end + ".value"));
-			await submission.Evaluate(string.Format(option, "Complete, Ready For Client"));
+			await submission.Evaluate(string.Format(ClickChoice, "Complete, Ready For Client"));
 			await submission.Click("Submit This Job Now");
 			Assert.Contains("haven't listened to all of the audio", await session.CloseMessageBox());
 			await submission.Click("Submit This Job Now");
 			Assert.Contains("without performing a grammar check", await session.CloseMessageBox());
 			// Each warning is given once, so the job goes as the Partial chosen again.
-			await submission.Evaluate(string.Format(option, "Partial or Group"));
+			await submission.Evaluate(string.Format(ClickChoice, "Partial or Group"));
 			await submission.Click("Submit This Job Now");
 			Assert.True(await session.WaitUntil(() => session.Form.Job == null));
 
