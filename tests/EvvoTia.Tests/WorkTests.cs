@@ -102,10 +102,10 @@ namespace EvvoTia.Tests
 			using var submission = await session.PageOf<JobSubmission>();
 			await submission.Click("Submit");
 			Assert.True(await submission.WaitFor("document.body.innerText.includes('Partial or Group')"));
-			// A Partial's end position typed over stays as the dialog renders again.
+			// A Partial's end position typed over, once Submit has filled it from the player, stays as the dialog renders again.
 			await submission.Evaluate(string.Format(ClickChoice, "Partial or Group"));
 			const string end = "[...document.querySelectorAll('.row')].find(r => r.textContent.includes('Typing Position End')).querySelector('input')";
-			Assert.True(await submission.WaitFor(end + " !== undefined"));
+			Assert.True(await submission.WaitFor($"/^\\d\\d:\\d\\d:\\d\\d$/.test({end}.value)"));
 			await submission.Evaluate($"(() => {{ const e = {end}; e.value = '00:00:07'; e.dispatchEvent(new Event('change', {{ bubbles: true }})); }})()");
 			await Task.Delay(500);
 			Assert.Equal("00:00:07", await submission.Evaluate(end + ".value"));
