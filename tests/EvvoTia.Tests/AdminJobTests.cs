@@ -176,7 +176,7 @@ namespace EvvoTia.Tests
 				await submission.Evaluate(string.Format(WorkTests.ClickChoice, "Reject (ONLY"));
 				Assert.True(await submission.WaitFor("document.body.innerText.includes('send back to typing')"));
 				await submission.Evaluate(string.Format(WorkTests.ClickChoice, "send back to typing"));
-				Assert.True(await submission.WaitFor("[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('send back to typing')).querySelector('input').checked"));
+				Assert.True(await submission.WaitFor(string.Format(WorkTests.Choice, "send back to typing") + ".checked"));
 				await submission.Evaluate(string.Format(WorkTests.ClickChoice, "Complete, Ready For Client"));
 				foreach (var warning in new[] { "haven't listened to all of the audio", "without performing a grammar check" })
 				{

@@ -11,8 +11,9 @@ namespace EvvoTia.Tests
 	{
 		const string Typist = "typist@evvotia.test", Password = "Typist#1";
 
-		// A script that clicks the input of the choice (a .form-check) whose text holds {0}.
-		internal const string ClickChoice = "[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('{0}')).querySelector('input').click()";
+		// Scripts for the input of the choice (a .form-check) whose text holds {0}: the input, and a click on it.
+		internal const string Choice = "[...document.querySelectorAll('.form-check')].find(d => d.textContent.includes('{0}')).querySelector('input')";
+		internal const string ClickChoice = Choice + ".click()";
 
 		internal static string TextOf(byte[] document)
 		{
