@@ -171,7 +171,7 @@ namespace EvvoTia.Tests
 				Assert.True(await session.WaitUntil(() => ratings.Visible));
 
 				// Send back to typing, ticked under Reject, does not follow the status to Complete.
-				using var submission = await session.PageOf<JobSubmission>();
+				using var submission = await WorkTests.SubmissionPage(session);
 				await submission.Click("Submit");
 				await submission.Evaluate(string.Format(WorkTests.ClickChoice, "Reject (ONLY"));
 				Assert.True(await submission.WaitFor("document.body.innerText.includes('send back to typing')"));

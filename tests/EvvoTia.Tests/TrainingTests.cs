@@ -29,7 +29,7 @@ namespace EvvoTia.Tests
 			Assert.True(await session.WaitUntil(() => session.Field<Control>("wordPdfViewer").Visible));
 
 			session.Invoke(() => session.NotificationService.WordRichEditControl.Document.AppendText("Handout spellings followed."));
-			using var submission = await session.PageOf<JobSubmission>();
+			using var submission = await WorkTests.SubmissionPage(session);
 			await submission.Click("Submit");
 			await submission.Evaluate(string.Format(WorkTests.ClickChoice, "Complete, Ready For Client"));
 			await submission.Click("Submit This Job Now");

@@ -33,6 +33,15 @@ namespace EvvoTia.Tests
 			return stream.ToArray();
 		}
 
+		// The Job Submission page, once the player's page is up: its Submit asks the player for the audio position.
+		internal static async Task<CdpPage> SubmissionPage(MainFormSession session)
+		{
+			using (await session.PageOf<AudioAndTicket>())
+			{
+			}
+			return await session.PageOf<JobSubmission>();
+		}
+
 		// At Work, then the offer's Accept: the job loads into the editor on the Word tab.
 		static async Task<CdpPage> AcceptOffer(MainFormSession session)
 		{
@@ -100,7 +109,7 @@ namespace EvvoTia.Tests
 			session.Invoke(() => session.NotificationService.WordRichEditControl.Document.AppendText("Submitted by the test."));
 			session.Invoke(session.Form.AutoSaveDocument);
 
-			using var submission = await session.PageOf<JobSubmission>();
+			using var submission = await SubmissionPage(session);
 			await submission.Click("Submit");
 			Assert.True(await submission.WaitFor("document.body.innerText.includes('Partial or Group')"));
 			// A Partial's end position typed over, once Submit has filled it from the player, stays as the dialog renders again.
